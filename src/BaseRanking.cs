@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BaseRanking : MonoBehaviour {
+	
+	/// <summary>
+	/// Does nothing unless a subclass overrides it.
+	/// </summary>
+	public virtual void onRankingUpdate(){}
+}

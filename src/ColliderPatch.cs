@@ -1,0 +1,10 @@
+using UnityEngine;
+using GameLogic;
+
+/// <summary>
+/// Empty component with no fields or behaviour of its own.
+/// </summary>
+public class ColliderPatch : MonoBehaviour
+{
+
+}

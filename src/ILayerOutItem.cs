@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+using LitJson;
+
+/// <summary>
+/// Lets layout code ask an item whether it is active and reach its GameObject without knowing its
+/// concrete type.
+/// </summary>
+public interface ILayerOutItem
+{
+    bool IsActive();
+    GameObject getGameObject();
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain holder of three colour values.
+/// </summary>
+public class MapData
+{
+    public Color SkyColor;
+    public Color EquatorColor;
+    public Color GroundColor;
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/*更多按钮ui移动
+ * 
+ */
+public class UIStartMoreButtonController : MonoBehaviour {
+
+    void Start()
+    {
+       //规范比例缩放
+        float _scaleW = (float)GameConfigs.width / 1280.0f;
+        float _scaleH = (float)GameConfigs.height / 720.0f;
+        float _scale = Mathf.Min(_scaleW, _scaleH);
+        // Uses the smaller ratio to 1280x720, so on wide screens height drives the scale.
+        transform.localScale = Vector3.one * _scale;
+
+         //按钮的缩放
+        UIButtonScale _customButtonScale = this.GetComponent<UIButtonScale>();
+        if (_customButtonScale)
+        {
+            // Hover and pressed sizes are absolute, so they are multiplied to stay in proportion
+            // with the button.
+            _customButtonScale.hover = (_customButtonScale.hover * _scale);
+            _customButtonScale.pressed = (_customButtonScale.pressed * _scale);
+        }
+
+        //需要移动的位置
+        this.transform.localPosition =new Vector3((float)GameConfigs.width/2- 260*_scale, (float)GameConfigs.height / 2 - 56 * _scale, 1.0f);
+
+    }
+
+	// Update is called once per frame
+	void Update () 
+    {
+	
+	}
+}

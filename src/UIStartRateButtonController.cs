@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/*
+ * 评分按钮ui
+ */
+public class UIStartRateButtonController : MonoBehaviour {
+    void Start()
+    {
+        //规范比例缩放
+        float _scaleW = (float)GameConfigs.width / 1280.0f;
+        float _scaleH = (float)GameConfigs.height / 720.0f;
+        float _scale = Mathf.Min(_scaleW, _scaleH);
+        // The smaller ratio to 1280x720 fits the layout; at 1920x1080 it is 1.5.
+        transform.localScale = Vector3.one * _scale;
+
+         //按钮的缩放
+        UIButtonScale _customButtonScale = this.GetComponent<UIButtonScale>();
+        if (_customButtonScale)
+        {
+            // Hover and press sizes are absolute, so they are scaled to match the button.
+            _customButtonScale.hover = (_customButtonScale.hover * _scale);
+            _customButtonScale.pressed = (_customButtonScale.pressed * _scale);
+        }
+
+        //需要移动的位置
+        this.transform.localPosition = new Vector3(((float)GameConfigs.width / 2) - 155 * _scale, (float)GameConfigs.height / 2 - 56 * _scale, 1.0f);
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
