@@ -41,7 +41,7 @@ public class AIController : MonoBehaviour
 	private ArrowEvent m_arrowEvent;
 	private SkillController m_skillController;
 
-	private EDirectionState direction = EDirectionState.eLeft;
+	private EDirectionState direction = EDirectionState.Left;
 
 	private float ran1;
 	private float ran2;

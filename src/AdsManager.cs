@@ -223,7 +223,7 @@ public class AdsManager : Singleton<AdsManager>
     public void endGameAndCheckInsert()
     {
         // The first game and games during the guide never count toward interstitials.
-        if (Singleton<UserDataManager>.Instance.getIsFirstGame() || Singleton<GuideManager>.Instance.guideStep != GuideStep.NONE)
+        if (Singleton<UserDataManager>.Instance.getIsFirstGame() || Singleton<GuideManager>.Instance.guideStep != eGuideStep.None)
         {
             return;
         }

@@ -1358,7 +1358,7 @@ public class ArrowController : MonoBehaviour {
                         // A cross bomb waits on the ground for Melee_Bomb_ArrowCross value1
                         // seconds after landing before it explodes. That entry must exist in
                         // m_SkillList or the lookup throws.
-                        bool allDied = (Time.time - createTime) > Singleton<SkillManager>.Instance.m_SkillList[ESkillType.Melee_Bomb_ArrowCross].value1;
+                        bool allDied = (Time.time - createTime) > Singleton<SkillManager>.Instance.m_SkillList[(int)ESkillType.Melee_Bomb_ArrowCross].value1;
                         if (allDied)
                         {
                             if (!playDisable)
@@ -1481,13 +1481,13 @@ public class ArrowController : MonoBehaviour {
                                 // On landing, the gift splits into four projectiles of
                                 // arrowTypePrivate spaced 90 degrees apart. The first one points
                                 // at the negated angle of the current move input.
-                                float angle = -Utils.getAngle(Singleton<TempNetData>.Instance.moveX,Singleton<TempNetData>.Instance.moveY);
+                                float giftAngle = -Utils.getAngle(Singleton<TempNetData>.Instance.moveX,Singleton<TempNetData>.Instance.moveY);
                                  for (int i = 0; i < 4; i++)
                                 {
                                   GameObject   go = Singleton<ObjectPool>.Instance.GetObjectByName(Utils.getArrowPath(arrowTypePrivate));
                             go.transform.parent = Singleton<GameValues>.Instance.ArrowObjects.transform;
                             go.transform.position = transform.position;
-                            go.transform.rotation = Quaternion.Euler(90,angle+i*90,0);
+                            go.transform.rotation = Quaternion.Euler(90,giftAngle+i*90,0);
                                     go.transform.localScale = Vector3.one * 1;
 
                             if (arrowTypePrivate == ESkillType.Change_Radial)
@@ -1585,10 +1585,10 @@ public class ArrowController : MonoBehaviour {
         go.transform.localRotation = transform.localRotation;
         go.transform.name = "cross_stay";
         ArrowController ac = go.transform.GetComponent<ArrowController>();
-        if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey(ESkillType.Change_Cross))
+        if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey((int)ESkillType.Change_Cross))
         {
             // A lingering cross hits for Change_Cross value3, or 10 when the skill is not listed.
-            ac.hit = Singleton<SkillManager>.Instance.m_SkillList[ESkillType.Change_Cross].value3;
+            ac.hit = Singleton<SkillManager>.Instance.m_SkillList[(int)ESkillType.Change_Cross].value3;
         }
         else
         {
@@ -1667,12 +1667,12 @@ public class ArrowController : MonoBehaviour {
             }
             if (arrowType == ESkillType.Change_Cross)
             {
-                if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey(ESkillType.Change_Cross))
+                if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey((int)ESkillType.Change_Cross))
                 {
                     // Linger time and hit interval come from the Change_Cross skill values when
                     // that skill is listed.
-                    stayTime = Singleton<SkillManager>.Instance.m_SkillList[ESkillType.Change_Cross].value1;
-                    updateTime = Singleton<SkillManager>.Instance.m_SkillList[ESkillType.Change_Cross].value2;
+                    stayTime = Singleton<SkillManager>.Instance.m_SkillList[(int)ESkillType.Change_Cross].value1;
+                    updateTime = Singleton<SkillManager>.Instance.m_SkillList[(int)ESkillType.Change_Cross].value2;
                 }
             }
         }
@@ -2010,14 +2010,14 @@ public class ArrowController : MonoBehaviour {
         {
             isCrit = true;
 
-			if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey(ESkillType.Melee_Crit))
+			if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey((int)ESkillType.Melee_Crit))
 			{
-                hit *= Singleton<SkillManager>.Instance.m_SkillList[ESkillType.Melee_Crit].value2;
+                hit *= Singleton<SkillManager>.Instance.m_SkillList[(int)ESkillType.Melee_Crit].value2;
             }
 
-			if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey(ESkillType.Change_Crit))
+			if (Singleton<SkillManager>.Instance.m_SkillList.ContainsKey((int)ESkillType.Change_Crit))
             {
-                hit *= Singleton<SkillManager>.Instance.m_SkillList[ESkillType.Change_Crit].value2;
+                hit *= Singleton<SkillManager>.Instance.m_SkillList[(int)ESkillType.Change_Crit].value2;
             }
         }
         
@@ -2232,77 +2232,77 @@ public class ArrowController : MonoBehaviour {
     /// </summary>
     ESkillType getBombType()
     {
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_Radial))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_Radial))
         {
             return ESkillType.Change_Radial;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_Track))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_Track))
         {
             return ESkillType.Change_Track;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_Boomerang))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_Boomerang))
         {
             return ESkillType.Change_Boomerang;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_LaserCannon))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_LaserCannon))
         {
             return ESkillType.Change_LaserCannon;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_BigLascon))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_BigLascon))
         {
             return ESkillType.Change_BigLascon;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_Dumbbell))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_Dumbbell))
         {
             return ESkillType.Change_Dumbbell;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_FireBall))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_FireBall))
         {
             return ESkillType.Change_FireBall;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_Shuriken))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_Shuriken))
         {
             return ESkillType.Change_Shuriken;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_Sickle))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_Sickle))
         {
             return ESkillType.Change_Sickle;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_Wave))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_Wave))
         {
             return ESkillType.Change_Wave;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_MonsterFireBall))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_MonsterFireBall))
         {
             return ESkillType.Change_MonsterFireBall;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_BlowArrow))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_BlowArrow))
         {
             return ESkillType.Change_BlowArrow;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_ElectricBall))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_ElectricBall))
         {
             return ESkillType.Change_ElectricBall;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_SnowBall))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_SnowBall))
         {
             return ESkillType.Change_SnowBall;
         }
 
-        if (m_skillCtrl.m_currentSkillList.ContainsKey(ESkillType.Change_FireCracker))
+        if (m_skillCtrl.m_currentSkillList.ContainsKey((int)ESkillType.Change_FireCracker))
         {
             return ESkillType.Change_FireCracker;
         }

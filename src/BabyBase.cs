@@ -75,7 +75,7 @@ public abstract class BabyBase : MonoBehaviour
     public void setAutoShoot()
     {
         // Pets auto-fire while the owner has any auto-aim type or the fire melee skill.
-        if (m_arrowEvent.autoType != EArrowAutoType.eNone || m_arrowEvent.meleeType == ESkillType.Melee_Fire)
+        if (m_arrowEvent.autoType != ESkillType.TYPE_END || m_arrowEvent.meleeType == ESkillType.Melee_Fire)
         {
             autoShooter = true;
         }

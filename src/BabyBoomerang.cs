@@ -186,7 +186,7 @@ public class BabyBoomerang : BabyBase
         {
             return;
         }
-        if (m_arrowEvent.autoType != EArrowAutoType.eNone || m_arrowEvent.meleeType == ESkillType.Melee_Fire)
+        if (m_arrowEvent.autoType != ESkillType.TYPE_END || m_arrowEvent.meleeType == ESkillType.Melee_Fire)
         {
             autoShooter = true;
             return;
@@ -313,7 +313,7 @@ public class BabyBoomerang : BabyBase
 
         if (!autoShooter)
         {
-            if (m_arrowEvent.autoType != EArrowAutoType.eNone || m_arrowEvent.meleeType == ESkillType.Melee_Fire)
+            if (m_arrowEvent.autoType != ESkillType.TYPE_END || m_arrowEvent.meleeType == ESkillType.Melee_Fire)
             {
                 autoShooter = true;
             }

@@ -464,7 +464,7 @@ public class BattleManager : Singleton<BattleManager>
         {
             if (GameLogic.ModeManager.getModeLimited() || GameLogic.ModeManager.getModeType() == EModeType.e5V5Limited || EModeType.eQualifying == GameLogic.ModeManager.getModeType())
             {
-                if (Singleton<TempNetData>.Instance.isInGame && UIManager.GetStackTopUIType() == UIType.UI_Game && Singleton<NetDataCache>.Instance.getTimeTriaEnd() == 1
+                if (Singleton<TempNetData>.Instance.isInGame && UIManager.GetStackTopUIType() == UIType.UI_Null && Singleton<NetDataCache>.Instance.getTimeTriaEnd() == 1
                     && GameLogic.UITimeController != null)
                 {
                     switch (GameLogic.ModeManager.getModeType())

@@ -1,7 +1,6 @@
 using System;
 using System.Net; //HttpWebRequest
 using System.IO; //  //StreamWriter   //StreamReader
-using FastBuf;
 using LitJson;
 using UnityEngine;
 

@@ -57,10 +57,10 @@ public class BattleStartNet : Singleton<BattleStartNet>
     {
         // Slot order must match the placeholders of getRegisterUrl: device id, nick name, icon,
         // key, protocol version, checkout.
-        registerObj = new Object[] { DeviceHelper.getDeviceId(), string.Empty, 1, int.Parse(NetConfig.RegisterKey), NetConfig.httpProtocolVer, NetConfig.checkout };
+        registerObj = new object[] { DeviceHelper.getDeviceId(), string.Empty, 1, int.Parse(NetConfig.RegisterKey), NetConfig.httpProtocolVer, NetConfig.checkout };
         // Fourteen slots although the pair URL uses indices 0 to 12; String.Format ignores the
         // extra slot, but dropping below 13 throws FormatException.
-        pairObj = new Object[] { string.Empty, TempNetData.Instance.width, TempNetData.Instance.height, int.Parse(NetConfig.PairKey), NetConfig.httpProtocolVer, string.Empty, NetConfig.checkout, 0, 0, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
+        pairObj = new object[] { string.Empty, TempNetData.Instance.width, TempNetData.Instance.height, int.Parse(NetConfig.PairKey), NetConfig.httpProtocolVer, string.Empty, NetConfig.checkout, 0, 0, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
         checkTimeObj = new object[] { NetConfig.CheckTimeKey, NetConfig.httpProtocolVer, NetConfig.checkout };
         isRegister = true;
         //here set test

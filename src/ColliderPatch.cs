@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic;
 
 /// <summary>
 /// Empty component with no fields or behaviour of its own.

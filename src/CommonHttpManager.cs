@@ -80,7 +80,7 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
 
             CoinChangeData data = new CoinChangeData();
             data.userId = Singleton<UserDataManager>.Instance.UserId;
-            data.idType = (int)CoinChangeData.PP_IdType.pktCoin;
+            data.idType = int.Parse(NetConfig.platform);
             data.deviceId = DeviceHelper.getDeviceId();
             data.oldHardid = SystemInfo.deviceUniqueIdentifier;
             data.type = (int)COIN_CHANGE_TYPE.COIN_SYNC;
@@ -165,7 +165,7 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
 
             CoinChangeData data = new CoinChangeData();
             data.userId = Singleton<UserDataManager>.Instance.UserId;
-            data.idType = (int)CoinChangeData.PP_IdType.pktCoin;
+            data.idType = int.Parse(NetConfig.platform);
             data.deviceId = DeviceHelper.getDeviceId();
             data.oldHardid = SystemInfo.deviceUniqueIdentifier;
             data.type = (int)COIN_CHANGE_TYPE.COIN_COST;
@@ -317,7 +317,7 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
 
             CoinChangeData data = new CoinChangeData();
             data.userId = Singleton<UserDataManager>.Instance.UserId;
-            data.idType = (int)CoinChangeData.PP_IdType.pktCoin;
+            data.idType = int.Parse(NetConfig.platform);
             data.deviceId = DeviceHelper.getDeviceId();
             data.oldHardid = SystemInfo.deviceUniqueIdentifier;
             data.type = (int)COIN_CHANGE_TYPE.COIN_COST;
@@ -462,7 +462,7 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
 
             CoinChangeData data = new CoinChangeData();
             data.userId = Singleton<UserDataManager>.Instance.UserId;
-            data.idType = (int)CoinChangeData.PP_IdType.pktCoin;
+            data.idType = int.Parse(NetConfig.platform);
             data.deviceId = DeviceHelper.getDeviceId();
             data.oldHardid = SystemInfo.deviceUniqueIdentifier;
             data.type = (int)COIN_CHANGE_TYPE.COIN_COST;
@@ -556,7 +556,7 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
 
             SendUserDeviceData userDevice = new SendUserDeviceData();
             userDevice.userId = Singleton<UserDataManager>.Instance.UserId;
-            userDevice.idType = (int)CoinChangeData.PP_IdType.pktCoin;
+            userDevice.idType = int.Parse(NetConfig.platform);
             userDevice.deviceId = DeviceHelper.getDeviceId();
             
             string url = Singleton<NetManager>.Instance.call(NetConfig.HttpTaskType.HttpTaskType_WeekCardStateRefresh, userDevice, responseRefreshWeekCardState);
@@ -664,7 +664,7 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
             UIManager.showLoading(true);
             SendRewardCardData userDevice = new SendRewardCardData();
             userDevice.userId = Singleton<UserDataManager>.Instance.UserId;
-            userDevice.idType = (int)CoinChangeData.PP_IdType.pktCoin;
+            userDevice.idType = int.Parse(NetConfig.platform);
             userDevice.deviceId = DeviceHelper.getDeviceId();
             // getType is sent to the server as the claim type. The handler later receives the type
             // the server echoes back.

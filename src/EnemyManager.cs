@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using LitJson;
-using Fighting;
 //这个脚本，用来放敌人，以及自己这边的玩家的操作（包括敌人的一些状态 创建 删除等）作用
 public class EnemyManager : Singleton<EnemyManager>
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using Fighting;
 
 /// <summary>
 /// A single queued position that an EnemyMove walks toward.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameLogic;
 
 /// <summary>
 /// Tracks pickups by server id in one dictionary per food type, plus separate lists for orbs and
@@ -177,7 +176,7 @@ public class FoodsManager : Singleton<FoodsManager> {
 	 * 一次性更新食物列表，对服务器数据进行校正 
 	 */
 	public void onUpdateObjs (List<Obj> objs) {
-		if (Singleton<GameValues>.Instance.OnNet && ModeManager.getModeType() == EModeType.eOneUnlimitedRoomNew) {
+		if (Singleton<GameValues>.Instance.OnNet && GameLogic.ModeManager.getModeType() == EModeType.eOneUnlimitedRoomNew) {
 			Singleton<MiniMapManager>.Instance.UpdateBoxesPosition();
 		}
 		

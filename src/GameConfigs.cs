@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using GameLogic;
 
 public class GameConfigs {
     public enum GameOverType {
@@ -127,7 +126,7 @@ public class GameConfigs {
 
         if(Singleton<GameValues>.Instance.OnNet) {
 			Debugger.Log("dana BattleEnd 1");
-            if(!ModeManager.getModeLimited()) {
+            if(!GameLogic.ModeManager.getModeLimited()) {
 				Debugger.Log("非计时模式在线结束");
 				if(type == GameOverType.GameOver_BattleRoyale)
 				{
@@ -138,9 +137,9 @@ public class GameConfigs {
 				}
 				else
 				{
-	                if(ModeManager.getModeType()==EModeType.eOneUnlimited ||
-	                        ModeManager.getModeType()==EModeType.eOneUnlimitedNew ||
-	                        ModeManager.getModeType()==EModeType.eOneUnlimitedRoomNew) {
+	                if(GameLogic.ModeManager.getModeType()==EModeType.eOneUnlimited ||
+	                        GameLogic.ModeManager.getModeType()==EModeType.eOneUnlimitedNew ||
+	                        GameLogic.ModeManager.getModeType()==EModeType.eOneUnlimitedRoomNew) {
 	                    if(Singleton<GameOverGiftManager>.Instance.ifShowGiftBox()) {
 	                        // Under the limit, the game pauses and shows the gift box instead of
 	                        // going to the result screen, and goBattleEnd is not called on that

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameLogic;
 using LitJson;
 
 public class GameOverpanelManager : MonoBehaviour
@@ -265,7 +264,7 @@ public class GameOverpanelManager : MonoBehaviour
         Singleton<AudioManager>.Instance.playButton();
         // In an online team battle, unless the mode is limited, leaving needs confirmation from
         // the tips panel. Only button 1 leaves. Any other button keeps this screen open.
-        if (Singleton<GameValues>.Instance.OnNet && Singleton<GameValues>.Instance.TeamBattle && !ModeManager.getModeLimited())
+        if (Singleton<GameValues>.Instance.OnNet && Singleton<GameValues>.Instance.TeamBattle && !GameLogic.ModeManager.getModeLimited())
         {
             UIClass ui = UIManager.CreateUI(UIType.UI_TeamSelectTips);
             if (ui != null)
@@ -307,7 +306,7 @@ public class GameOverpanelManager : MonoBehaviour
         
         if (ui != null) {
             ChooseSkinPanelManager panel = ui.obj.GetComponent<ChooseSkinPanelManager>();
-            panel.setNewHeroInfo();
+            panel.setNewHeroInfo(null);
         }
     }
 

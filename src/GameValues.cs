@@ -40,6 +40,17 @@ public class GameValues : Singleton<GameValues>
     public GameObject ExpArticle;
     public GameObject moveJoy;
     public GameObject arrowJoy;
+    // Offset of the joysticks' touch areas from the screen edge.
+    public float padWidth;
+    public float padHeight;
+    // Latest stick offsets, and whether each stick is held; set by KeyboardController.
+    public Vector2 currentJoyMovingOffset;
+    public bool currentJoyMovingStarted;
+    public Vector2 currentArrowJoyMovingOffset;
+    public bool currentArrowJoyMovingStarted;
+    // True only on frames the move stick is held; autoArrowDir is cleared when the player moves.
+    public bool moveOffsetDir;
+    public bool autoArrowDir;
     public GameObject GuideUI;
     public GameObject GameUI;
     public GameObject StartUI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Utility;
 
 /// <summary>
 /// Post-match chest panel. All child references are looked up by name in Start, so renaming a child

@@ -78,7 +78,7 @@ public class GiftPanelManager : MonoBehaviour
 			if (DeviceHelper.isNetworkReady ()) {
 				UIManager.showLoading (true);
 			UserSynchroizedType accountSyncState = Singleton<UserDataManager>.Instance.getUserSynchroizedType ();
-			if (accountSyncState == UserSynchroizedType.Not) {
+			if (accountSyncState == UserSynchroizedType.NoSynchronized) {
 					Singleton<UserDataManager>.Instance.checkAccountSync (checkAccountSyncCallBack);
 			} else if (accountSyncState == UserSynchroizedType.SynchronizedIng) {
 				// A sync is already running, so Update waits for it to finish instead of starting
@@ -91,7 +91,7 @@ public class GiftPanelManager : MonoBehaviour
 				// With no network, unwind the UI stack down to and including the money panel,
 				// stopping at the main screen if that panel is not found.
 				if (UIManager.GetUI (UIType.UI_newMoneySystem) != null) {
-				while (UIManager.GetStackTopUIType () != UIType.UI_Main) {
+				while (UIManager.GetStackTopUIType () != UIType.UI_Start) {
 						if (UIManager.GetStackTopUIType () == UIType.UI_newMoneySystem) {
 							UIManager.PopUI ();
 						break;
@@ -174,7 +174,7 @@ public class GiftPanelManager : MonoBehaviour
 			if (UIManager.GetUI (UIType.UI_newMoneySystem) != null) {
 				// Pops until the money panel is closed so the main screen shows the new diamond
 				// count.
-				while (UIManager.GetStackTopUIType () != UIType.UI_Main) {
+				while (UIManager.GetStackTopUIType () != UIType.UI_Start) {
 					if (UIManager.GetStackTopUIType () == UIType.UI_newMoneySystem) {
 						UIManager.PopUI ();
 						Singleton<UpdateTipsManager>.Instance.OnStart ();

@@ -7,9 +7,11 @@ using UnityEngine;
 public enum eGuideStep
 {
 	Disable = -1,
-	StepFirst = 0,
-	StepSecond = 1,
-	StepThird = 2,
+	None = 0,
+	StepFirst = 1,
+	StepSecond = 2,
+	StepThird = 3,
+	StepFourth = 4,
 }
 
 /// <summary>
@@ -34,9 +36,11 @@ public class GuideManager : Singleton<GuideManager> {
 		Singleton<GameValues>.Instance.UIRoot.transform.Find ("label3").GetComponent<UILabel>().text = Singleton<LanguageManager>.Instance.getLanguageByTID("chooseskill");
 	}
 
-	public void removeChooseSkillLabel()
+	public GameObject removeChooseSkillLabel()
 	{
-		Singleton<GameValues>.Instance.UIRoot.transform.Find ("label3").gameObject.SetActive(false);
+		GameObject node = Singleton<GameValues>.Instance.UIRoot.transform.Find ("label3").gameObject;
+		node.SetActive(false);
+		return node;
 	}
 
 	/// <summary>

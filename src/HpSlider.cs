@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using GameLogic;
 
 /// <summary>
 /// Head-up bar for one character: a health bar split into cells of m_fValuePerCell, a red trailing

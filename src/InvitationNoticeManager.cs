@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.tencent.pandora;
-using CoClass;
 
 /// <summary>
 /// Polls the message list every 10 seconds and sends a status heartbeat every 20 seconds; polling

@@ -37,9 +37,8 @@ public class KeyboardController : MonoBehaviour {
         return vec;
     }
 
-    void CallArrowFunc(float x, float y)
+    void CallArrowFunc(Vector2 vec)
     {
-        Vector2 vec = new Vector2(x, y);
         if (useAutoArrow)
         {
             if (On_JoystickMove != null)
@@ -53,6 +52,16 @@ public class KeyboardController : MonoBehaviour {
             Singleton<GameValues>.Instance.currentArrowJoyMovingOffset = vec;
             Singleton<GameValues>.Instance.currentArrowJoyMovingStarted = true;
         }
+    }
+
+    /// <summary>
+    /// The aim stick was released: aiming stops and On_JoystickMoveEnd listeners are told.
+    /// </summary>
+    void CallOnJoystickMoveEnd()
+    {
+        Singleton<GameValues>.Instance.currentArrowJoyMovingStarted = false;
+        if (On_JoystickMoveEnd != null)
+            On_JoystickMoveEnd(this.mArrowJoystick);
     }
 
     /// <summary>

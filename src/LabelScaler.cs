@@ -6,7 +6,7 @@ public class LabelScaler : MonoBehaviour
     {
         // Scale is proportional to screen height: a height of 1000 gives a scale of 2, and 500
         // gives 1.
-        float height = com.tencent.pandora.GameConfigs.height;
+        float height = GameConfigs.height;
         transform.localScale = Vector3.one * height / 500;
     }
 

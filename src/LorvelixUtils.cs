@@ -80,6 +80,18 @@ public class LorvelixUtils
 		reportLorvelix (LorvelixTable.ARROWIO_GAMES_INNERPUSH, values);
 	}
 
+	/// <summary>
+	/// Action codes of reportAdsArchive: 1 the video offer is shown, 2 it is clicked, 3 the video
+	/// completed, 4 the panel holding the offer opened, 5 it failed, 6 it was not completed, 7 no
+	/// video was ready.
+	/// </summary>
+	public static class ADS_ARCHIVE_ACT
+	{
+		public const int ADS_ARCHIVE_SHOW = 1;
+		public const int ADS_ARCHIVE_CLICK = 2;
+		public const int ADS_ARCHIVE_ENTRY = 4;
+	}
+
 #region tab页上报
 	public static void reportTabShow(TAB_SENCE sceneType, int actionType)
 	{

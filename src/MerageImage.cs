@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Foundation.Util;
 using System.Text;
 using System.IO;
 

@@ -1,10 +1,4 @@
 using UnityEngine;
-public enum UIMessageType
-{
-    UI_INVITE_MESSAGE, // 邀请消息界面
-    UI_MESSAGE_TIPS    // 提示消息界面
-};
-
 public class MessageTipsUIManager : MonoBehaviour
 {
 	public UILabel labelMessage01;
@@ -84,7 +78,7 @@ public class MessageTipsUIManager : MonoBehaviour
 						// Pops screens until the main screen or an empty stack is reached. A team
 						// screen on the way is left first: a captain dissolves the team, anyone
 						// else quits it.
-						if (UIManager.GetStackTopUIType () == UIType.UI_Start || UIManager.GetStackTopUIType () == UIType.EMPTY) {
+						if (UIManager.GetStackTopUIType () == UIType.UI_Start || UIManager.GetStackTopUIType () == UIType.UI_Null) {
 						// 找到主界面或者空界面就停止关闭UI界面
 							break;
 						}
@@ -109,7 +103,7 @@ public class MessageTipsUIManager : MonoBehaviour
 					}
 									
 					// UI栈为空，即UI界面关闭完毕，则创建主界面
-					if (UIManager.GetStackTopUIType () == UIType.EMPTY) {
+					if (UIManager.GetStackTopUIType () == UIType.UI_Null) {
 						UIManager.CreateUI (UIType.UI_Start);
 					}
 					// 关闭必要的Loading

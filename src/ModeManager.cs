@@ -16,7 +16,9 @@ public enum EModeType
     eTeamFriendship,
     eOneUnlimitedNew,
     eOneUnlimitedRoomNew,
-    eBattleRoyale
+    eBattleRoyale,
+    eOneLimited,
+    eTeamLimited
 }
 
 /// <summary>

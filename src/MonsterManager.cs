@@ -9,6 +9,9 @@ public enum EMonsterType
 	eGoldne, //黄
 	eRed, //红
 	eQiang, //墙
+	eStandShoot,
+	ePursuit,
+	eRandomMove,
 }
 public class MonsterManager : Singleton<MonsterManager>
 {

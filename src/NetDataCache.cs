@@ -1,5 +1,3 @@
-using GameLogic;
-using Mogo.Util;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -243,14 +241,14 @@ public class NetDataCache : Singleton<NetDataCache>
             // unlimited and battle royale modes send score, icon, killed and killMonsterNum, and
             // any other mode sends score and icon. The mode must match the sender's or every later
             // field is read misaligned.
-            if (ModeManager.getModeType() == EModeType.eOneLimited) //1v1
+            if (GameLogic.ModeManager.getModeType() == EModeType.eOneLimited) //1v1
             {
                 data.icon = BitConverter.ToInt32(buffer, skipIdx);
                 skipIdx += 4;
                 data.killed = BitConverter.ToInt32(buffer, skipIdx);
                 skipIdx += 4;
             }
-            else if (ModeManager.getModeType() == EModeType.eOneUnlimitedNew || ModeManager.getModeType() == EModeType.eOneUnlimitedRoomNew || ModeManager.getModeType() == EModeType.eBattleRoyale)
+            else if (GameLogic.ModeManager.getModeType() == EModeType.eOneUnlimitedNew || GameLogic.ModeManager.getModeType() == EModeType.eOneUnlimitedRoomNew || GameLogic.ModeManager.getModeType() == EModeType.eBattleRoyale)
             {
                 data.score = BitConverter.ToInt32(buffer, skipIdx);
                 skipIdx += 4;

@@ -3,11 +3,9 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using Newnet;
 
 using System.Threading;
 using Qualifying;
-using GameLogic;
 
 
 
@@ -320,7 +318,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
         // contentOffsetIndex carries on from where the hero block ended (0 if that block was
         // absent). The sections after it are read in a fixed order. Each one skips two marker
         // bytes and reads one count or flag byte, so changing the order breaks the parse.
-        if (ModeManager.getModeType() == EModeType.e5V5Limited || ModeManager.getModeType() == EModeType.eQualifying) {
+        if (GameLogic.ModeManager.getModeType() == EModeType.e5V5Limited || GameLogic.ModeManager.getModeType() == EModeType.eQualifying) {
 			//解析5V5时间赛
 			if (contentOffsetIndex < contentLen && contentOffsetIndex >= 0) {
 				if (hasBytes (content, contentLen, contentOffsetIndex, 3) && content [contentOffsetIndex] == 0x83 && content [contentOffsetIndex + 1] == 0x8c) {
@@ -359,7 +357,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
 			}
 		}
 		
-		if (ModeManager.getModeType() == EModeType.eBattleRoyale) {
+		if (GameLogic.ModeManager.getModeType() == EModeType.eBattleRoyale) {
 			// Needs 4 bytes: two marker bytes, then the alive-player count, then the rank, one
 			// byte each.
 			if (hasBytes (content, contentLen, contentOffsetIndex, 4) && content [contentOffsetIndex] == 's' && content [contentOffsetIndex + 1] == '`') {
@@ -1436,7 +1434,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
     public void onConnectSocket()
 	{
         Singleton<NetDataCache>.Instance.clearNetData();
-		UIRootController.checkWifiNodePos();
+		GameLogic.UIRootController.checkWifiNodePos();
         QualifyingNetManager.Instance.DebugLog("m_bIsConnectSocekt", m_bIsConnectSocekt.ToString());
         QualifyingNetManager.Instance.DebugLog("m_bNewConnectSocket", m_bNewConnectSocket.ToString());
 
@@ -1452,7 +1450,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
 			}
 		}
 
-        if (ModeManager.getModeType() == EModeType.eQualifying)
+        if (GameLogic.ModeManager.getModeType() == EModeType.eQualifying)
         {
             Singleton<QualifyingDataManager>.Instance.CurClientStatus = QualifyingClientStatus.LOADING;
             Singleton<AgeManager>.Instance.arenaType = EArenaType.eHeigh;
@@ -1498,7 +1496,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
 		}
         QualifyingNetManager.Instance.DebugLog("onConnectSocket", "11111111111");
         
-		if (ModeManager.getModeType () == EModeType.e5V5Limited || ModeManager.getModeType() == EModeType.eQualifying) {
+		if (GameLogic.ModeManager.getModeType () == EModeType.e5V5Limited || GameLogic.ModeManager.getModeType() == EModeType.eQualifying) {
 
 			// Local seconds since the epoch. The tick string loses its last 7 digits, which
 			// divides by 10,000,000 ticks per second. For example, 17000000000000000 ticks becomes
@@ -1537,7 +1535,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
 		string socketUrl = string.Empty;
 		string checkSocketUrl = string.Empty;
 		if (roomData != null && ((IDictionary)roomData).Contains ("websocketUrl")) {
-			if (ModeManager.getModeType() == EModeType.eQualifying)
+			if (GameLogic.ModeManager.getModeType() == EModeType.eQualifying)
 			{
 				UIManager.showLoading(false);
 			}
@@ -1621,7 +1619,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
 		}
         QualifyingNetManager.Instance.DebugLog("onConnectSocket", "55555555555555555555");
 
-		UIRootController.startCommonBattleOnline();
+		GameLogic.UIRootController.startCommonBattleOnline();
         
 		if (Debugger.ifLog) {
 			Debug.Log ("Socket URL===================" + socketUrl);
@@ -1631,7 +1629,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
 	public void checkNetState(){
 
 		long timeOffset = getDelay();
-		UIRootController.updateWifiNetState (timeOffset);
+		GameLogic.UIRootController.updateWifiNetState (timeOffset);
         
 		if (Debugger.ifLog) {
 			Debugger.Log ("offsetTime: " + timeOffset);

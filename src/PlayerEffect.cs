@@ -54,7 +54,7 @@ public class PlayerEffect : Singleton<PlayerEffect> {
         {
             return;
         }
-        if (player.GetComponent<PlayerEvent>().playerType != PlayerType.PlayerType_Human)
+        if (player.GetComponent<PlayerEvent>().playerType != EPlayerType.ePlayer)
         {
             return;
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Text;
 using UnityEngine;
-using GameLogic;
 
 
 /// <summary>
@@ -647,6 +646,11 @@ public class PlayerEvent : MonoBehaviour
         {
             m_skillController.UpdateBodyNail();
         }
+    }
+
+    public float getCurrentSpeed()
+    {
+        return moveSpeed;
     }
 
     public void slowCurrentSpeed()
@@ -1556,14 +1560,14 @@ public class PlayerEvent : MonoBehaviour
             {
                 UmengUtils.m_builder.SendMessageByID(GAEventType.Online_DeadLevel, (new StringBuilder(Singleton<AgeManager>.Instance.arenaType.ToString()).Append("_").Append(m_skillController.level)).ToString());
 
-                if (ModeManager.getModeLimited())
+                if (GameLogic.ModeManager.getModeLimited())
                 {
-                    UITimeController.startDeadTime();
+                    GameLogic.UITimeController.startDeadTime();
                 }
-                else if (ModeManager.getModeType() == EModeType.e5V5Limited
-                   || ModeManager.getModeType() == EModeType.eQualifying)
+                else if (GameLogic.ModeManager.getModeType() == EModeType.e5V5Limited
+                   || GameLogic.ModeManager.getModeType() == EModeType.eQualifying)
                 {
-                    UITimeController.start5V5DeadTime();
+                    GameLogic.UITimeController.start5V5DeadTime();
                 }
             }
             else
@@ -1858,7 +1862,7 @@ public class PlayerEvent : MonoBehaviour
             Singleton<BabyManager>.Instance.clear();
 
             Singleton<EnemyManager>.Instance.isShowingMachine = false;
-            UITimeController.isDeadTimeEnd = true;
+            GameLogic.UITimeController.isDeadTimeEnd = true;
         }
         else
         {
@@ -2404,7 +2408,7 @@ public class PlayerEvent : MonoBehaviour
             {
                 if (GameLogic.ModeManager.getModeType() == EModeType.eBattleRoyale
                     || GameLogic.ModeManager.getModeType() == EModeType.eQualifying
-                    || ModeManager.getModeType() == EModeType.e5V5Limited)
+                    || GameLogic.ModeManager.getModeType() == EModeType.e5V5Limited)
                 {
                     ProcessGrass();
                 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TriggerAction;
 using LitJson;
 /// <summary>
 /// Applies server state to the local player: hp, level, buffs, companions and team colour.

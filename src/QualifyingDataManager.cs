@@ -130,20 +130,20 @@ public class QualifyingDataManager : Singleton<QualifyingDataManager>
             {
                 var item = json[j];
                 // type is a numeric string cast to RewardType; unknown values are kept with num 0.
-                RewardType type = (RewardType)int.Parse(item.type);
+                Qualifying.RewardType type = (Qualifying.RewardType)int.Parse(item.type);
                 int num = 0;
                 List<int> skinIds = new List<int>();
                 switch (type)
                 {
-                    case RewardType.NONE:
+                    case Qualifying.RewardType.NONE:
                         break;
-                    case RewardType.COIN:
+                    case Qualifying.RewardType.COIN:
                         num = int.Parse(item.coinNum);
                         break;
-                    case RewardType.DIAMOND:
+                    case Qualifying.RewardType.DIAMOND:
                         num = int.Parse(item.diamondNum);
                         break;
-                    case RewardType.SKIN:
+                    case Qualifying.RewardType.SKIN:
                         // Skin ids are joined by '|', for example "3|7" gives [3,7].
                         string[] ids = item.skinIds.Split('|');
                         for (int f = 0; f < ids.Length; f++)

@@ -202,7 +202,7 @@ public class QualifyingEnterComponent : MonoBehaviour
     private void S2C_CreateTeamHandle(CreateTeamBase netData)
     {
         // Every create-team reply opens the ready panel and fills it with the returned members.
-        QualifyingReadyPanelComponent component = UIManager.CreateUI(UIType.UI_QualifyingReady).obj.GetComponent<QualifyingReadyPanelComponent>();
+        Prefabs.UI.QualifyingReadyPanelComponent component = UIManager.CreateUI(UIType.UI_QualifyingReady).obj.GetComponent<Prefabs.UI.QualifyingReadyPanelComponent>();
 
         //刷新所有队伍信息
         component.RefreshPlayerIcon(netData.data.members);

@@ -183,7 +183,7 @@ public class QualifyingPollingStatusProxy:Singleton<QualifyingPollingStatusProxy
                 // exist; an empty dataList gives null.
                 if(list3!=null && list3.Count>0)
                 {
-                    var  selectPanel = selectUI.GetComponent<Prefabs.UI.QualifyingSelectPanelComponent>();
+                    var  selectPanel = selectUI.GetComponent<QualifyingSelectPanelComponent>();
                     selectPanel.RefreshPlayerIcon(list3);
                 }
                 UIManager.showLoading(false);
@@ -207,7 +207,7 @@ public class QualifyingPollingStatusProxy:Singleton<QualifyingPollingStatusProxy
                 }
                 var list4 = GetMemberList(pollingData);
 
-                var selectPanel1 = selectUI1.GetComponent<Prefabs.UI.QualifyingSelectPanelComponent>();
+                var selectPanel1 = selectUI1.GetComponent<QualifyingSelectPanelComponent>();
                 selectPanel1.RefreshPlayerIcon(list4);
                 // The countdown is capped at 10 seconds, so a wait of 25 shows 10 and a wait of 7
                 // shows 7.

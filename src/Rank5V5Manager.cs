@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameLogic;
 
 /// <summary>
 /// Scoreboard for a 5v5 match: team kill totals, each team's top scorer with an MVP mark, and the

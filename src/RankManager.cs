@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic;
 
 public class RankManager : Singleton<RankManager>
 {
@@ -8,7 +7,7 @@ public class RankManager : Singleton<RankManager>
 	private Rank5V5Manager           _rank5V5Manager;
 	private MonsterRankManager       _monsterRankManager;
     private RoyaleRankManager        _royaleRankManager;
-    private QualifyingRankPanelComponent    _qualifyingRankPanelComponent;
+    private Prefabs.UI.QualifyingRankPanelComponent    _qualifyingRankPanelComponent;
 
 	void Start()
 	{
@@ -25,7 +24,7 @@ public class RankManager : Singleton<RankManager>
         removeRankingListView();
 		GameObject go = null;
 
-        EModeType mode = ModeManager.getModeType();
+        EModeType mode = GameLogic.ModeManager.getModeType();
 		// Offline play always uses the single ranking panel, whatever the mode.
 		if (!GameValues.Instance.OnNet 
             || mode == EModeType.eOneUnlimited
@@ -59,7 +58,7 @@ public class RankManager : Singleton<RankManager>
             {
                 GameObject obj = Singleton<ResourcesManager>.Instance.getObject("UIPanels/BattleRankingList/rank5v5_") as GameObject;
                 go = NGUITools.AddChild(GameValues.Instance.UIRoot, obj);
-                _qualifyingRankPanelComponent = go.GetComponent<QualifyingRankPanelComponent>();
+                _qualifyingRankPanelComponent = go.GetComponent<Prefabs.UI.QualifyingRankPanelComponent>();
             }
         }
 
@@ -161,7 +160,7 @@ public class RankManager : Singleton<RankManager>
 		}
         else
         {
-            EModeType mode = ModeManager.getModeType();
+            EModeType mode = GameLogic.ModeManager.getModeType();
             if (mode == EModeType.eOneUnlimited
                 || mode == EModeType.eTeamLimited)
             {
@@ -217,19 +216,19 @@ public class RankManager : Singleton<RankManager>
 	/// </summary>
 	public ScoreData MeItem {
 		get {
-			if (ModeManager.getModeType () == EModeType.eOneLimited) {
+			if (GameLogic.ModeManager.getModeType () == EModeType.eOneLimited) {
 				return _limitedManager.MeItem;
-			} else if(ModeManager.getModeType () == EModeType.e5V5Limited){
+			} else if(GameLogic.ModeManager.getModeType () == EModeType.e5V5Limited){
 				return _rank5V5Manager.MeItem;
-			} else if(ModeManager.getModeType () == EModeType.eOneUnlimitedNew ||
-				ModeManager.getModeType () == EModeType.eOneUnlimitedRoomNew){
+			} else if(GameLogic.ModeManager.getModeType () == EModeType.eOneUnlimitedNew ||
+				GameLogic.ModeManager.getModeType () == EModeType.eOneUnlimitedRoomNew){
 				return _monsterRankManager.MeItem;
 			}
-            else if (ModeManager.getModeType() == EModeType.eBattleRoyale)
+            else if (GameLogic.ModeManager.getModeType() == EModeType.eBattleRoyale)
             {
                 return _royaleRankManager.MeItem;
             }
-            else if (ModeManager.getModeType() == EModeType.eQualifying)
+            else if (GameLogic.ModeManager.getModeType() == EModeType.eQualifying)
             {
                 return _qualifyingRankPanelComponent.MeItem;
             }

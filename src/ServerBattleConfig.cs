@@ -1,4 +1,3 @@
-using BabyFrameWork;
 using LitJson;
 using UnityEngine;
 

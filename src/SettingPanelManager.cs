@@ -362,12 +362,12 @@ public class SettingPanelManager : MonoBehaviour {
 
             // Resets the previous tile to white, and only then records the new one as current.
             if(this.defaultLanguageNode && this.defaultLanguageNode.transform.FindChild("bg_white") != null && this.defaultLanguageNode.transform.FindChild("bg_red") != null){
-                Transform child =  this.defaultLanguageNode.transform.FindChild("bg_red");
+                child =  this.defaultLanguageNode.transform.FindChild("bg_red");
                 if (child) {
                     child.gameObject.SetActive(false);
                 }
                 
-                UILabel label = this.defaultLanguageNode.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
+                label = this.defaultLanguageNode.transform.FindChild("Label").gameObject.GetComponent<UILabel>();
                 if(label){
                     label.color = new Color(1.0f, 1.0f, 1.0f);
                 }

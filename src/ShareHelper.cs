@@ -1,5 +1,3 @@
-using Team5;
-using Team5v5;
 using UnityEngine;
 
 public class ShareHelper
@@ -70,7 +68,7 @@ public class ShareHelper
         // join5v5Team reads only the first two parts.
         string shareText = inviteText + inviteUrl + "_" + Singleton<AndroidNativeUtils>.Instance.getChanelId();
         // Share types other than the four handled here send nothing.
-        if (shareType == ShareType.SHARE_MESSENGER)
+        if (shareType == ShareType.SHARE_MESSAGER)
         {
             Singleton<AndroidNativeUtils>.Instance.shareToMessenger(shareCode, shareText, string.Empty);
         }
@@ -94,7 +92,7 @@ public class ShareHelper
     /// </summary>
     public static bool isSupportShareType(ShareType shareType)
     {
-        if (shareType == ShareType.SHARE_MESSENGER)
+        if (shareType == ShareType.SHARE_MESSAGER)
         {
             return Singleton<AndroidNativeUtils>.Instance.isMessengerInstalled();
         }
@@ -173,7 +171,7 @@ public class ShareHelper
                 return;
             }
             // 回到开始界面
-            while (UIManager.GetStackTopUIType() != UIType.UI_Start && UIManager.GetStackTopUIType() != UIType.UI_None)
+            while (UIManager.GetStackTopUIType() != UIType.UI_Start && UIManager.GetStackTopUIType() != UIType.UI_Null)
             {
 
                 if (UIManager.GetStackTopUIType() == UIType.UI_Team)
@@ -202,7 +200,7 @@ public class ShareHelper
             }
             // If the stack emptied, the start screen is created again so it lies under the join
             // result.
-            if (UIManager.GetStackTopUIType() == UIType.UI_None)
+            if (UIManager.GetStackTopUIType() == UIType.UI_Null)
             {
                 UIManager.CreateUI(UIType.UI_Start);
             }

@@ -197,7 +197,7 @@ public class SkillController : MonoBehaviour
             return;
         // Queues the learned id for upload only for the local player online, only for skills that
         // pass getCanUpLoad, and only for skills not already coming from the server.
-        if (Singleton<GameValues>.Instance.OnNet && m_playerEvent.playerType == PlayerType.MySelf && getCanUpLoad((ESkillType)index) && !isServer)
+        if (Singleton<GameValues>.Instance.OnNet && m_playerEvent.playerType == EPlayerType.ePlayer && getCanUpLoad((ESkillType)index) && !isServer)
         {
             JsonData JD = (JsonData)Singleton<SkillManager>.Instance.m_mySkill;
             // A first element of -1 in m_mySkill means the list should be cleared before the first
@@ -225,7 +225,7 @@ public class SkillController : MonoBehaviour
             {
                 // The local player's skin data is set up once, just before the first skin skill is
                 // stored.
-                if (m_skinSkillList.Count == 0 && m_playerEvent.playerType == PlayerType.MySelf)
+                if (m_skinSkillList.Count == 0 && m_playerEvent.playerType == EPlayerType.ePlayer)
                 {
                     m_playerEvent.initSkinData();
                 }
@@ -472,7 +472,7 @@ public class SkillController : MonoBehaviour
                 m_playerEvent.checkAnimation();
                 break;
             case ESkillType.Special_Sniper:
-                if (m_playerEvent.playerType == PlayerType.MySelf)
+                if (m_playerEvent.playerType == EPlayerType.ePlayer)
                 {
                     m_arrowEvent.bLearnSniper = true;
                 }
@@ -499,7 +499,7 @@ public class SkillController : MonoBehaviour
             case ESkillType.New_Ability_Speed2:
                 // Move speed changes apply to the local player only. Other players take their
                 // speed from elsewhere.
-                if (m_playerEvent.playerType == PlayerType.MySelf)
+                if (m_playerEvent.playerType == EPlayerType.ePlayer)
                 {
                     m_playerEvent.moveSpeedBase += m_currentSkillList[index].value1;
                 }
@@ -627,7 +627,7 @@ public class SkillController : MonoBehaviour
             #region 追踪类
             case ESkillType.Special_Hawkeye1:
             case ESkillType.Special_Hawkeye2:
-                if (m_playerEvent.playerType == PlayerType.MySelf)
+                if (m_playerEvent.playerType == EPlayerType.ePlayer)
                 {
                     Singleton<GameValues>.Instance.camera.transform.parent.GetComponent<CameraManager>().setSniper();
                 }
@@ -663,7 +663,7 @@ public class SkillController : MonoBehaviour
             #endregion
 
             case ESkillType.Ability_CoinAdd:
-                if (m_playerEvent.playerType == PlayerType.MySelf)
+                if (m_playerEvent.playerType == EPlayerType.ePlayer)
                 {
                     Singleton<GameValues>.Instance.coinRatio = m_currentSkillList[index].value1;
                 }
@@ -760,7 +760,7 @@ public class SkillController : MonoBehaviour
                 break;
 
             case ESkillType.MinMap_BoxSkillShow:
-                if(m_playerEvent.playerType == PlayerType.MySelf)
+                if(m_playerEvent.playerType == EPlayerType.ePlayer)
                 {
                     Singleton<MiniMapManager>.Instance.IsShowBox = true;
                 }
@@ -1061,7 +1061,7 @@ public class SkillController : MonoBehaviour
                 }
 
 
-                if(m_playerEvent.playerType == PlayerType.MySelf)
+                if(m_playerEvent.playerType == EPlayerType.ePlayer)
                 {
                     if(i == 2 || i == 5 || i == 8)
                     {
@@ -1400,7 +1400,7 @@ public class SkillController : MonoBehaviour
         }
 
         m_arrowEvent.updateTime = m_arrowEvent.updateTimeInit;
-        if (m_playerEvent.playerType == PlayerType.MySelf)
+        if (m_playerEvent.playerType == EPlayerType.ePlayer)
         {
             m_playerEvent.updateSpeed();
         }
@@ -1465,7 +1465,7 @@ public class SkillController : MonoBehaviour
         if (m_playerEvent.moveSpeed > 7.5f)
             m_playerEvent.moveSpeed = 7.5f;
 
-        if (m_playerEvent.playerType == PlayerType.MySelf)
+        if (m_playerEvent.playerType == EPlayerType.ePlayer)
         {
             Singleton<GameValues>.Instance.moveJoy.GetComponent<EasyJoystick>().speed = Vector2.one * m_playerEvent.moveSpeed;
         }

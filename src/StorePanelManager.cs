@@ -268,7 +268,7 @@ public class StorePanelManager : MonoBehaviour
         UISprite diamondCountHint = sellItem.transform.FindChild("sell_bg").gameObject.GetComponent<UISprite>();
         if (diamondCountHint)
         {
-            diamondCountHint.spriteName = "gem" + ((int)(itemData.picId));
+            diamondCountHint.spriteName = "gem" + int.Parse(itemData.picId);
         }
         UILabel sellLabel = sellItem.transform.FindChild("sell_count").gameObject.GetComponent<UILabel>();
         sellLabel.text = itemData.count.ToString();
@@ -338,7 +338,7 @@ public class StorePanelManager : MonoBehaviour
             buy_btn_text_label.text = purchasePrice[itemData.id];
         }
 
-        diamondCountHint2.spriteName = "gem" + ((int)(itemData.picId));
+        diamondCountHint2.spriteName = "gem" + int.Parse(itemData.picId);
 
         free_btn_text_label.text = LanguageManager.Instance.getLanguageByTID("buy_label_free");
         get_btn_text_label.text = LanguageManager.Instance.getLanguageByTID("firstpay_get_reward");
@@ -558,7 +558,7 @@ public class StorePanelManager : MonoBehaviour
                 UISprite glodSprite = sellItem.transform.FindChild("sell_bg").gameObject.GetComponent<UISprite>();
                 if (glodSprite)
                 {
-                    glodSprite.spriteName = "coin" + ((int)(itemData.picId));
+                    glodSprite.spriteName = "coin" + int.Parse(itemData.picId);
                 }
                 UILabel sellLabel = sellItem.transform.FindChild("sell_count").gameObject.GetComponent<UILabel>();
                 sellLabel.text = itemData.count.ToString();
@@ -612,7 +612,7 @@ public class StorePanelManager : MonoBehaviour
         UIManager.showLoading(false);
         // For any screen other than the start screen or undefined, the store closes and that
         // screen is opened again. The revive panel also gets its saved countdown parameter back.
-        if ((mFrom != UIType.UI_Start) && (mFrom != UIType.UI_Undefine))
+        if ((mFrom != UIType.UI_Start) && (mFrom != UIType.UI_Null))
         {
             AudioManager.Instance.playButton();
             UIManager.PopUI();

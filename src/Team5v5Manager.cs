@@ -29,6 +29,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
         TEAM_STATE_End = 6, // 队伍解散
         TEAM_STARE_RETURN_Concentrate = 7, //  回到集合状态
         TEAM_STARE_CancelPair = 8,  //  取消匹配
+        TEAM_STATE_STOP = 9,
 
 
     }
@@ -560,7 +561,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
         if (!netData._isSuccess)
         {
             Debugger.Log("responseUpdatePair 连接失败 1");
-            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_pair_update_fail + "errorcode= " + netData._errorCode.ToString());
+            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_update_pair_fail + "errorcode= " + netData._errorCode.ToString());
             return;
 
         }
@@ -655,7 +656,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
 
             Debugger.Log("responseUpdateTeam 连接失败 2 code==" + netData._data);
             JsonData obj1 = JsonMapper.ToObject(netData._data);
-            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_pair_update_fail + " msg:" + obj1.ToJson() + "errorcode= " + netData._errorCode.ToString());
+            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_update_pair_fail + " msg:" + obj1.ToJson() + "errorcode= " + netData._errorCode.ToString());
         }
     }
     /// <summary>
@@ -1010,7 +1011,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
         // Three sync paths. Synchronized runs checkAccountSync first and registers inside its
         // callback. SynchronizedIng hands the request to UserDataManager to retry later. Any other
         // state registers immediately.
-        if (userType == UserSynchroizedType.Synchronized)
+        if (userType == UserSynchroizedType.SynchronizedFinish)
         {
             Singleton<UserDataManager>.Instance.checkAccountSync(delegate(int state)
                 {
@@ -1602,7 +1603,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
         if (!netData._isSuccess)
         {
             Debugger.Log("returnGameResponce 连接失败 1");
-            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_game_fail + "errorcode= " + netData._errorCode.ToString());
+            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_team_fail + "errorcode= " + netData._errorCode.ToString());
             return;
         }
         Debugger.Log("== update json ===" + netData._data.ToString());
@@ -1640,7 +1641,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
         {
             Debugger.Log("returnGameResponce 连接失败 2 code==" + netData._data);
             JsonData obj1 = JsonMapper.ToObject(netData._data);
-            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_game_fail + " msg:" + obj1.ToJson() + "errorcode= " + netData._errorCode.ToString());
+            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_team_fail + " msg:" + obj1.ToJson() + "errorcode= " + netData._errorCode.ToString());
         }
     }
     /// <summary>
@@ -1676,7 +1677,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
         {
             UIManager.PopUI();
             Debugger.Log("reconnectionResponce 连接失败 1");
-            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_game_fail + "errorcode= " + netData._errorCode.ToString());
+            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_team_fail + "errorcode= " + netData._errorCode.ToString());
             return;
         }
         Debugger.Log("== update json ===" + netData._data.ToString());
@@ -1712,7 +1713,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
             UIManager.PopUI();
             Debugger.Log("reconnectionResponce 连接失败 2 code==" + netData._data);
             JsonData obj1 = JsonMapper.ToObject(netData._data);
-            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_game_fail + " msg:" + obj1.ToJson() + "errorcode= " + netData._errorCode.ToString());
+            UmengUtils.m_builder.SendMessageByID(GAEventType.ERROENET, "http_" + (int)ErrorNetType.eError_5v5_return_team_fail + " msg:" + obj1.ToJson() + "errorcode= " + netData._errorCode.ToString());
         }
     }
     /// <summary>

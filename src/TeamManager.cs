@@ -27,6 +27,7 @@ public class TeamManager : Singleton<TeamManager> {
         ERROR_CODE_Team_full,
         ERROR_CODE_Net_Error,
         ERROR_CODE_USER_ERROR,
+        ERROR_CODE_INPUT_ERROR,
     }
 
     // 完成建队的回调的回调

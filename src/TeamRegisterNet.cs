@@ -55,11 +55,11 @@ public class TeamRegisterNet  : Singleton<TeamRegisterNet>
 	/// </summary>
 	private void register()
 	{    
-        registerObj = new Object[] { DeviceHelper.getDeviceId(), string.Empty, 1, int.Parse(NetConfig.RegisterKey), NetConfig.httpProtocolVer, NetConfig.checkout};
+        registerObj = new object[] { DeviceHelper.getDeviceId(), string.Empty, 1, int.Parse(NetConfig.RegisterKey), NetConfig.httpProtocolVer, NetConfig.checkout};
         // Ten slots, but the pair URL reads index 10 as well, so formatting it with this array
         // would throw.
-        pairObj = new Object[] { string.Empty, TempNetData.Instance.width, TempNetData.Instance.height, int.Parse(NetConfig.PairKey), NetConfig.httpProtocolVer, string.Empty, NetConfig.checkout, 0, 0, string.Empty };
-        checkTimeObj = new Object[] { NetConfig.CheckTimeKey, NetConfig.httpProtocolVer, NetConfig.checkout};
+        pairObj = new object[] { string.Empty, TempNetData.Instance.width, TempNetData.Instance.height, int.Parse(NetConfig.PairKey), NetConfig.httpProtocolVer, string.Empty, NetConfig.checkout, 0, 0, string.Empty };
+        checkTimeObj = new object[] { NetConfig.CheckTimeKey, NetConfig.httpProtocolVer, NetConfig.checkout};
 		isRegister = true;
 		//here set test
 		if (GameValues.Instance.isTestPlayer)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using FastBuf;
 public class TempNetData : Singleton<TempNetData>
 {
 	private int uid = -1;

@@ -190,7 +190,7 @@ public class TipsManager : Singleton<TipsManager>
     {
         // The no-network message is never shown during the first game or an active guide step,
         // even when forced.
-        if (Singleton<UserDataManager>.Instance.getIsFirstGame() || Singleton<GuideManager>.Instance.guideStep != GuideStepType.None)
+        if (Singleton<UserDataManager>.Instance.getIsFirstGame() || Singleton<GuideManager>.Instance.guideStep != eGuideStep.None)
         {
             //新手引导不显示断网提示
             if (text == Singleton<LanguageManager>.Instance.getLanguageByTID("no_network_connection"))
@@ -251,6 +251,18 @@ public class TipsManager : Singleton<TipsManager>
     {
         GameObject goTip = NGUITools.AddChild(Singleton<GameValues>.Instance.UIRoot, Resources.Load("UIPanels/TeamTips") as GameObject);
         goTip.GetComponent<TeamTipsEasy>().setTips(index);
+    }
+
+    // The team error codes map onto the tip labels of TeamTipsEasy.setTips.
+    public void showTeamTips(TeamManager.ERROR_CODE code)
+    {
+        switch (code)
+        {
+            case TeamManager.ERROR_CODE.ERROR_CODE_INPUT_ERROR: showTeamTips(1); break;
+            case TeamManager.ERROR_CODE.ERROR_CODE_TeamID_error: showTeamTips(2); break;
+            case TeamManager.ERROR_CODE.ERROR_CODE_Team_full: showTeamTips(3); break;
+            default: showTeamTips(6); break;
+        }
     }
 
     /// <summary>

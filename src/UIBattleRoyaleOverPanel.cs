@@ -4,7 +4,6 @@ using System;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using GameLogic;
 
 /// <summary>
 /// Fight out UI manager.
@@ -338,7 +337,7 @@ public class UIBattleRoyaleOverPanel : MonoBehaviour
                            Debugger.Log(Singleton<TempNetData>.Instance.pairJsonData.ToJson());
 
                            Singleton<AgeManager>.Instance.arenaType = EArenaType.eHeigh;
-                           ModeManager.setModeType(EModeType.eBattleRoyale);
+                           GameLogic.ModeManager.setModeType(EModeType.eBattleRoyale);
 
                            Singleton<TempNetData>.Instance.gameState = GameState.E_Game_Paring;
                            Singleton<NetManager>.Instance.onConnectSocket();

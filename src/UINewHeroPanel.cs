@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataResource;
 
 /// <summary>
 /// Panel that introduces two fixed heroes; every label is optional and is only filled when assigned

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameLogic;
 
 public class UIRoomOverController : MonoBehaviour
 {
@@ -236,7 +235,7 @@ public class UIRoomOverController : MonoBehaviour
 		if(scoreLabel)
 		{
 			// In limited mode the score column holds kills, so its caption changes to match.
-			if(ModeManager.getModeType() == EModeType.eOneLimited)
+			if(GameLogic.ModeManager.getModeType() == EModeType.eOneLimited)
 			{
 				scoreLabel.text = Singleton<LanguageManager>.Instance.getLanguageByTID("defeat_enemy_amount");
 			}
@@ -292,7 +291,7 @@ public class UIRoomOverController : MonoBehaviour
 
 	void initUI()
 	{
-		if(ModeManager.getModeType() == EModeType.eOneLimited)
+		if(GameLogic.ModeManager.getModeType() == EModeType.eOneLimited)
 		{
 			button_again.gameObject.SetActive(true);
 		}
@@ -301,7 +300,7 @@ public class UIRoomOverController : MonoBehaviour
 		Label_return.text 			= Singleton<LanguageManager>.Instance.getLanguageByTID("home");
 		Label_again.text 			= Singleton<LanguageManager>.Instance.getLanguageByTID("restart");
 				
-		if (ModeManager.getModeType() == EModeType.eOneLimited) {
+		if (GameLogic.ModeManager.getModeType() == EModeType.eOneLimited) {
 			initLimitedView ();
 		} else {
 			initView ();
@@ -501,7 +500,7 @@ public class UIRoomOverController : MonoBehaviour
 		Singleton<AudioManager>.Instance.playButton();
 		
 		//在线无限，在线限时
-		if(Singleton<GameValues>.Instance.OnNet && !Singleton<GameValues>.Instance.TeamBattle && ModeManager.getModeType() == EModeType.eOneLimited) //<! 6v6不支持再来一局
+		if(Singleton<GameValues>.Instance.OnNet && !Singleton<GameValues>.Instance.TeamBattle && GameLogic.ModeManager.getModeType() == EModeType.eOneLimited) //<! 6v6不支持再来一局
 		{
 			GameConfigs.StartGame(Singleton<GameValues>.Instance.OnNet, Singleton<TempNetData>.Instance.nickName);
 		}
@@ -623,7 +622,7 @@ public class UIRoomOverController : MonoBehaviour
 		}
 
 		// The completion reward row belongs only to limited mode.
-		if(ModeManager.getModeType() != EModeType.eOneLimited)
+		if(GameLogic.ModeManager.getModeType() != EModeType.eOneLimited)
 		{
 			complete_node.SetActive(false);
 		}

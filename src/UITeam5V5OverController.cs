@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using com.net.u3d.ugame.team.data;
 using System.Collections.Generic;
-using GameLogic;
 using LitJson;
 
 public class UITeam5V5OverController : MonoBehaviour {

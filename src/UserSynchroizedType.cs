@@ -1,4 +1,3 @@
-using BabyFrameWork;
 using LitJson;
 using UnityEngine;
 
@@ -10,4 +9,5 @@ public enum UserSynchroizedType
     NoSynchronized = 0,
     SynchronizedIng = 1,
     SynchronizedFinish = 2,
+    TYPE_FORCE_SYNC = 3,
 }

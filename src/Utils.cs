@@ -1,14 +1,7 @@
 using UnityEngine;
-using libx;
 using System;
 using System.Text;
 using System.IO;
-using DG.Tweening;
-using LibhoteVariable;
-using libNetwork;
-using cn.sharesdk.unity3d;
-using Soldier;
-using GameLogic;
 
 /// <summary>
 /// Static helpers shared across game modes; all state they read lives in singletons and config

@@ -96,15 +96,3 @@ namespace Qualifying
         SETTLEMENT
     }
 }
-
-/// <summary>
-/// Implicit values 0 to 4; None means no tutorial step is active.
-/// </summary>
-public enum eGuideStep
-{
-    None = 0,
-    StepFirst,
-    StepSecond,
-    StepThird,
-    StepFourth
-}

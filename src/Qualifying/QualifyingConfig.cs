@@ -152,7 +152,7 @@ namespace Qualifying
         /// <returns></returns>
         public static Color GetSorceProgressBarColor(Segment segment)
         {
-            if (segment == Segment.None)
+            if (segment == Segment.NONE)
             {
                 return Color.white;
             }
@@ -169,7 +169,7 @@ namespace Qualifying
 
         public static string GetSegmentTid(Segment segment)
         {
-            if (segment == Segment.None)
+            if (segment == Segment.NONE)
             {
                 // Callers look up "none" as a language key.
                 return "none";

@@ -29,6 +29,7 @@ namespace QualifyingNetConfig
         CANCEL = 1,
         //检查队伍是否存在
         EXIST = 2,
+        OTHER = 3,
     }
 
     /// <summary>

@@ -1,0 +1,4 @@
+public enum EAIState
+{
+    ePatrol = 0,
+}

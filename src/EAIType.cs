@@ -1,0 +1,6 @@
+public enum EAIType
+{
+    Common = 0,
+    Middle = 1,
+    Heigh = 2,
+}

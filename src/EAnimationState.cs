@@ -1,0 +1,6 @@
+public enum EAnimationState
+{
+    eStand = 0,
+    eRun = 1,
+    eShoot = 2,
+}

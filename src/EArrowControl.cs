@@ -1,0 +1,5 @@
+public enum EArrowControl
+{
+    Move = 0,
+    Stand = 1,
+}

@@ -1,0 +1,5 @@
+public enum EArrowState
+{
+    Enable = 0,
+    Disable = 1,
+}

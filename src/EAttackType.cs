@@ -1,0 +1,6 @@
+public enum EAttackType
+{
+    eNormal = 0,
+    eXuliActive = 1,
+    eXuliAuto = 2,
+}

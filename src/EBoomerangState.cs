@@ -1,0 +1,5 @@
+public enum EBoomerangState
+{
+    Forward = 0,
+    Backward = 1,
+}

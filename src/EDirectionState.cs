@@ -1,0 +1,7 @@
+public enum EDirectionState
+{
+    Up = 0,
+    Down = 1,
+    Left = 2,
+    Right = 3,
+}

@@ -1,0 +1,5 @@
+public enum ELearnSkillType
+{
+    eLevel = 1,
+    eMonster = 2,
+}

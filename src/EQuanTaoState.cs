@@ -1,0 +1,5 @@
+public enum EQuanTaoState
+{
+    None = 0,
+    Forward = 1,
+}

@@ -1,0 +1,5 @@
+public enum ETrackState
+{
+    No = 0,
+    Yes = 1,
+}

@@ -1,0 +1,5 @@
+// Button index that TeamTipsSelected hands its callback.
+public enum TipsClickIndex
+{
+    CLICK_CANCEL = 0,
+}

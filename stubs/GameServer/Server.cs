@@ -1,0 +1,717 @@
+// Stand-in for the game's HTTP server: a plain in-memory server on 127.0.0.1 that answers the client's menu tasks; it plays no battles.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace GameServer
+{
+    public static class Server
+    {
+        public static string BaseUrl { get; private set; }
+        // A ws:// address on 127.0.0.1 where nothing listens: rooms name it, so the client's socket-failure path runs.
+        public static string SocketUrl { get; private set; }
+        // What the server holds besides its users; a test or the start may change it before or while it runs.
+        //   config: the data of the config task ({version, skillDatas, ...}); unset = the config task answers an error.
+        //   marquee: {lan: text}; noticeTabs: the notice board's tabs; noticeVersion; noticeRewards: {actBussId: {coin, diamond}}
+        //   coinPacks: {pid: coins}; coinsPerDiamond; videosPerDay; weekCardDiamonds; newUserCoin; newUserDiamond;
+        //   qualifyingDan (tier table as JSON text); qualifyingOpenTime; qualifyingMatchTimeOut; pollsToMatch; mapId
+        public static JsonObject Settings = DefaultSettings();
+        // Every request taken, as "path key=<task>", for tests.
+        public static readonly List<string> Received = new List<string>();
+
+        static HttpListener listener;
+        static readonly object gate = new object();
+        static readonly Dictionary<int, Func<JsonObject, JsonNode>> handlers = new Dictionary<int, Func<JsonObject, JsonNode>>();
+        static readonly Dictionary<int, JsonObject> users = new Dictionary<int, JsonObject>();
+        static readonly Dictionary<string, JsonObject> teams = new Dictionary<string, JsonObject>();
+        static readonly Dictionary<int, JsonObject> royaleQueue = new Dictionary<int, JsonObject>();
+        static int nextUserId = 100000, nextId = 1;
+        static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+        static JsonObject DefaultSettings()
+        {
+            return new JsonObject
+            {
+                ["marquee"] = new JsonObject(), ["noticeVersion"] = "1", ["noticeRewards"] = new JsonObject(),
+                ["coinPacks"] = new JsonObject(), ["coinsPerDiamond"] = 100, ["videosPerDay"] = 5, ["weekCardDiamonds"] = 20,
+                ["newUserCoin"] = 0, ["newUserDiamond"] = 0, ["qualifyingDan"] = "[[0,100,200],[300,450,600],[800,1000,1200]]",
+                ["qualifyingOpenTime"] = "0", ["qualifyingMatchTimeOut"] = 60000, ["pollsToMatch"] = 2, ["mapId"] = 1,
+            };
+        }
+
+        public static string Start(int port = 0)
+        {
+            Stop();
+            if (port == 0) port = FreePort();
+            SocketUrl = "ws://127.0.0.1:" + FreePort();
+            listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            BaseUrl = "http://127.0.0.1:" + port;
+            if (handlers.Count == 0) Register();
+            HttpListener l = listener;
+            new Thread(() => Serve(l)) { IsBackground = true, Name = "GameServer" }.Start();
+            return BaseUrl;
+        }
+
+        public static void Stop()
+        {
+            if (listener == null) return;
+            try { listener.Close(); } catch (Exception) { }
+            listener = null;
+        }
+
+        static int FreePort()
+        {
+            TcpListener t = new TcpListener(IPAddress.Loopback, 0);
+            t.Start();
+            int p = ((IPEndPoint)t.LocalEndpoint).Port;
+            t.Stop();
+            return p;
+        }
+
+        static void Serve(HttpListener l)
+        {
+            while (l.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = l.GetContext(); } catch (Exception) { return; }
+                ThreadPool.QueueUserWorkItem(_ => Answer(ctx));
+            }
+        }
+
+        static void Answer(HttpListenerContext ctx)
+        {
+            int status = 200;
+            string reply;
+            try
+            {
+                string raw = ctx.Request.RawUrl ?? "/";
+                int q = raw.IndexOf('?');
+                string path = q < 0 ? raw : raw.Substring(0, q);
+                Dictionary<string, string> args = ParseQuery(q < 0 ? "" : raw.Substring(q + 1));
+                string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                if (body.Length > 0) foreach (KeyValuePair<string, string> kv in ParseQuery(body)) args[kv.Key] = kv.Value;
+                string key;
+                args.TryGetValue("key", out key);
+                lock (gate)
+                {
+                    Received.Add(path + " key=" + key);
+                    reply = Dispatch(path, key, args, ref status);
+                }
+            }
+            catch (Exception e)
+            {
+                status = 500;
+                reply = Error(-1, "server error: " + e.Message).ToJsonString(json);
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(reply);
+            try
+            {
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = "application/json; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
+        }
+
+        static string Dispatch(string path, string key, Dictionary<string, string> args, ref int status)
+        {
+            if (path.EndsWith("/report"))
+            {
+                return new JsonObject { ["code"] = 0, ["message"] = "reported" }.ToJsonString(json);
+            }
+            if (!path.EndsWith("/operation") && path != "/gamep")
+            {
+                status = 404;
+                return Error(-404, "no such path " + path).ToJsonString(json);
+            }
+            int task;
+            Func<JsonObject, JsonNode> handler;
+            if (!int.TryParse(key, out task) || !handlers.TryGetValue(task, out handler))
+                return Error(-1, "task " + key + " is not served by the stand-in").ToJsonString(json);
+            JsonObject request = ParseContent(args.TryGetValue("content", out string content) ? content : "");
+            if (!request.ContainsKey("userId") && args.TryGetValue("user", out string user) && int.TryParse(user, out int uid)) request["userId"] = uid;
+            JsonNode answer = handler(request);
+            JsonObject o = answer as JsonObject;
+            if (o == null || !o.ContainsKey("code")) o = new JsonObject { ["code"] = 0, ["data"] = answer };
+            o["key"] = task;
+            if (!o.ContainsKey("message")) o["message"] = "";
+            return o.ToJsonString(json);
+        }
+
+        // The content holds raw JSON that may itself carry '&': it runs up to the task tail "&key=".
+        static Dictionary<string, string> ParseQuery(string q)
+        {
+            Dictionary<string, string> args = new Dictionary<string, string>();
+            int c = q.StartsWith("content=") ? 0 : q.IndexOf("&content=") + 1;
+            if (c > 0 || q.StartsWith("content="))
+            {
+                int end = q.IndexOf("&key=", c);
+                if (end < 0) end = q.Length;
+                args["content"] = Unescape(q.Substring(c + 8, end - c - 8));
+                q = q.Substring(0, Math.Max(0, c - 1)) + q.Substring(end);
+            }
+            foreach (string part in q.Split('&'))
+            {
+                int eq = part.IndexOf('=');
+                if (eq > 0) args[part.Substring(0, eq)] = Unescape(part.Substring(eq + 1)).Trim('"');
+            }
+            return args;
+        }
+
+        static string Unescape(string s) { try { return Uri.UnescapeDataString(s); } catch (Exception) { return s; } }
+
+        static JsonObject ParseContent(string content)
+        {
+            if (string.IsNullOrWhiteSpace(content)) return new JsonObject();
+            try { return JsonNode.Parse(content) as JsonObject ?? new JsonObject(); }
+            catch (JsonException) { }
+            try { return JsonNode.Parse(Regex.Replace(content, @"([{,]\s*)([A-Za-z_]\w*)\s*:", "$1\"$2\":")) as JsonObject ?? new JsonObject(); }
+            catch (JsonException) { return new JsonObject(); }
+        }
+
+        static JsonObject Error(int code, string message) { return new JsonObject { ["code"] = code, ["message"] = message }; }
+        static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
+        static int Int(JsonNode n, int dflt = 0)
+        {
+            JsonValue v = n as JsonValue;
+            if (v == null) return dflt;
+            if (v.TryGetValue(out int i)) return i;
+            if (v.TryGetValue(out long l)) return (int)l;
+            if (v.TryGetValue(out double d)) return (int)d;
+            if (v.TryGetValue(out string s)) return int.TryParse(s, out i) ? i : dflt;
+            if (v.TryGetValue(out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetDouble(out d)) return (int)d;
+            return dflt;
+        }
+        static string Str(JsonNode n) { return n == null ? "" : n is JsonValue v && v.TryGetValue(out string s) ? s : n.ToJsonString(); }
+        static JsonNode Copy(JsonNode n) { return n == null ? null : JsonNode.Parse(n.ToJsonString()); }
+
+        static JsonObject User(JsonObject req)
+        {
+            JsonObject u;
+            return users.TryGetValue(Int(req["userId"], -1), out u) ? u : null;
+        }
+
+        static void Register()
+        {
+            handlers[10] = Login;
+            handlers[63] = r => Settings["config"] is JsonObject cfg ? Copy(cfg) : Error(-1, "the stand-in holds no game config");
+            handlers[40] = SyncUser;
+            handlers[41] = r => Balance(r, "coin");
+            handlers[23] = r => Balance(r, "diamond");
+            handlers[24] = r => WithUser(r, u => new JsonObject { ["a_times"] = VideosLeft(u), ["diamond"] = Int(u["diamond"]), ["utc"] = Now() });
+            handlers[66] = r => WithUser(r, u => new JsonObject
+            {
+                ["perpetual"] = Int(u["perpetual"]), ["common"] = Int(u["common"]), ["commonRemain"] = Int(u["commonRemain"], -1),
+                ["advance"] = Int(u["advance"]), ["advanceRemain"] = Int(u["advanceRemain"], -1),
+            });
+            handlers[65] = WeekCardReward;
+            handlers[35] = r => new JsonObject { ["value"] = Str((Settings["marquee"] as JsonObject)?[Str(r["lan"])]) };
+            handlers[82] = r => new JsonObject { ["version"] = Str(Settings["noticeVersion"]), ["tabs"] = Copy(Settings["noticeTabs"]) };
+            handlers[83] = NoticeReward;
+            handlers[15] = RoomTeam;
+            handlers[16] = RoomTeamOp;
+            handlers[17] = RoomTeamStart;
+            handlers[19] = r => true;
+            handlers[12] = r => WithUser(r, u => Room(new List<JsonObject> { Member(u, r) }));
+            handlers[30] = r => WithUser(r, u => TeamJson(FindTeam(u, "5v5") ?? NewTeam(u, r, "5v5")));
+            handlers[31] = r => WithTeam(r, t => TeamJson(t));
+            handlers[32] = TeamOp;
+            handlers[36] = r => WithTeam(r, t => { t["state"] = 1; t["polls"] = 0; return true; });
+            handlers[33] = PairPoll;
+            handlers[34] = r => WithTeam(r, t =>
+            {
+                if (Int(r["operatorType"]) == 2) Leave(t, Int(r["userId"]));
+                else t["state"] = 8;
+                return PairJson(t);
+            });
+            handlers[80] = Royale;
+            handlers[81] = r => { royaleQueue.Remove(Int(r["userId"])); return true; };
+            handlers[90] = SeasonReward;
+            handlers[91] = r => WithUser(r, u => QualifyingTeamJson(FindTeam(u, "ranked") ?? NewTeam(u, r, "ranked"), u));
+            handlers[92] = r => WithTeam(r, t => { t["state"] = 1; t["polls"] = 0; return new JsonObject { ["code"] = 0 }; });
+            handlers[93] = RankedPoll;
+            handlers[94] = r => WithTeam(r, t =>
+            {
+                if (Int(r["operatorType"]) == 2) Leave(t, Int(r["userId"]));
+                else t["state"] = 0;
+                return new JsonObject { ["operatorType"] = Int(r["operatorType"]) };
+            });
+            handlers[95] = r => WithUser(r, u => new JsonObject { ["coin"] = 0, ["score"] = Int(u["qualifyingScore"]) });
+        }
+
+        static JsonNode WithUser(JsonObject r, Func<JsonObject, JsonNode> f)
+        {
+            JsonObject u = User(r);
+            return u == null ? Error(-101, "unknown user " + Str(r["userId"])) : f(u);
+        }
+
+        static JsonNode WithTeam(JsonObject r, Func<JsonObject, JsonNode> f)
+        {
+            JsonObject t;
+            string id = Str(r["teamId"]);
+            if (id.Length == 0) id = Str(r["groupId"]);
+            return teams.TryGetValue(id, out t) ? f(t) : Error(-203, "unknown team " + id);
+        }
+
+        // register: a new device gets a new user id; a known user or device gets its id back (and a new nickname if sent)
+        static JsonNode Login(JsonObject r)
+        {
+            JsonObject u = User(r);
+            string hardid = Str(r["hardid"]);
+            if (u == null && hardid.Length > 0) u = users.Values.FirstOrDefault(x => Str(x["hardid"]) == hardid);
+            if (u == null)
+            {
+                int id = ++nextUserId;
+                u = new JsonObject
+                {
+                    ["userId"] = id, ["hardid"] = hardid, ["coin"] = Int(Settings["newUserCoin"]), ["diamond"] = Int(Settings["newUserDiamond"]),
+                    ["skins"] = new JsonArray(), ["firstCharge"] = 1, ["qualifyingScore"] = 0,
+                };
+                users[id] = u;
+            }
+            string nick = Str(r["nickName"]);
+            if (nick.Length > 0) u["nickName"] = nick;
+            return Int(u["userId"]);
+        }
+
+        // sync: the user's data comes back as it was sent, with what the server adds (skins it unlocked, week cards, ranked data)
+        static JsonNode SyncUser(JsonObject r)
+        {
+            int id = Int(r["userId"], -1);
+            if (id > 0 && !users.ContainsKey(id))
+            {
+                users[id] = new JsonObject { ["userId"] = id, ["hardid"] = Str(r["deviceId"]), ["skins"] = new JsonArray(), ["firstCharge"] = 1, ["qualifyingScore"] = 0 };
+                nextUserId = Math.Max(nextUserId, id);
+            }
+            return WithUser(r, u =>
+            {
+                u["coin"] = Int(r["coin"]);
+                u["diamond"] = Int(r["diamond"]);
+                u["skinId"] = Int(r["currentSkinId"]);
+                JsonArray skins = (JsonArray)u["skins"];
+                foreach (JsonNode s in r["skinData"] as JsonArray ?? new JsonArray())
+                    if (Int(s?["unlock"]) == 1 && !skins.Any(x => Int(x) == Int(s["id"]))) skins.Add(Int(s["id"]));
+                JsonArray arenas = r["arenaData"]?["list"] as JsonArray ?? new JsonArray();
+                u["arenas"] = Copy(arenas);
+                JsonObject data = new JsonObject
+                {
+                    ["gamedata"] = new JsonObject
+                    {
+                        ["coin"] = Int(u["coin"]), ["diamond"] = Int(u["diamond"]),
+                        ["arenaList"] = string.Join(",", arenas.Where(a => Int(a?["unlock"]) == 1).Select(a => Int(a["arenaId"]))),
+                        ["skinList"] = string.Join(",", skins.Select(x => Int(x))),
+                    },
+                    ["arenaData"] = Copy(arenas),
+                    ["skinData"] = new JsonArray(skins.Select(x => (JsonNode)new JsonObject { ["id"] = Int(x), ["unlock"] = 1 }).ToArray()),
+                    ["isNewUser"] = Int(r["isNewUser"]),
+                    ["perpetual"] = Int(u["perpetual"]), ["common"] = Int(u["common"]), ["commonRemain"] = Int(u["commonRemain"], -1),
+                    ["advance"] = Int(u["advance"]), ["advanceRemain"] = Int(u["advanceRemain"], -1),
+                    ["qualifyingOpenTime"] = Str(Settings["qualifyingOpenTime"]),
+                    ["qualifyingScoreRank"] = (users.Values.Count(x => Int(x["qualifyingScore"]) > Int(u["qualifyingScore"])) + 1).ToString(),
+                    ["qualifyingGameScoreDan"] = Str(Settings["qualifyingDan"]),
+                    ["qualifyingGameSeasonReward"] = Settings["seasonRewards"] == null ? "[]" : Settings["seasonRewards"].ToJsonString(),
+                    ["qualifyingGameMatchTimeOut"] = Int(Settings["qualifyingMatchTimeOut"]),
+                    ["qualifyingScore"] = Int(u["qualifyingScore"]),
+                    ["canReceiveSeasonReward"] = u["seasonReward"] == null ? 0 : 1,
+                    ["limitHeroStatus"] = -1,
+                    ["saleActive"] = new JsonObject { ["saleActiveOpen"] = 0 },
+                    ["firstCharge"] = Int(u["firstCharge"], 1),
+                };
+                return new JsonObject { ["code"] = 0, ["data"] = data };
+            });
+        }
+
+        // coin and diamond operations: type 0 spends num (op_code -1 when short, -2 when the skin is already owned; a plain
+        // spend such as a revive that falls short is an error), 1 adds (a video's diamonds count against videosPerDay), 2 only reads
+        static JsonNode Balance(JsonObject r, string currency)
+        {
+            return WithUser(r, u =>
+            {
+                int type = Int(r["type"]), num = Math.Max(0, Int(r["num"])), op = 0, operate = Int(r["operateType"]);
+                JsonObject business = ParseContent(Str(r["business"]));
+                int skinId = Int(business["skinId"], -1);
+                string pid = Str(business["pid"]);
+                JsonArray skins = (JsonArray)u["skins"];
+                bool video = currency == "diamond" && type == 1 && business.Count == 0 && operate == 1001;
+                if (video && VideosLeft(u) <= 0) op = -1;
+                else if (type == 0 && skinId >= 0 && skins.Any(x => Int(x) == skinId)) op = -2;
+                else if (type == 0 && Int(u[currency]) < num && skinId < 0 && pid.Length == 0) return Error(-3, "not enough " + currency);
+                else if (type == 0 && Int(u[currency]) < num) op = -1;
+                else if (type == 0)
+                {
+                    u[currency] = Int(u[currency]) - num;
+                    if (skinId >= 0) skins.Add(skinId);
+                    if (pid.Length > 0) u["coin"] = Int(u["coin"]) + Int((Settings["coinPacks"] as JsonObject)?[pid], num * Int(Settings["coinsPerDiamond"]));
+                }
+                else if (type == 1)
+                {
+                    u[currency] = Int(u[currency]) + num;
+                    if (video) u["videosUsed"] = Int(u["videosUsed"]) + 1;
+                }
+                JsonObject data = new JsonObject
+                {
+                    ["coin"] = Int(u["coin"]), ["diamond"] = Int(u["diamond"]), ["op_code"] = op, ["operateType"] = operate, ["pid"] = pid, ["utc"] = Now(),
+                };
+                if (skinId >= 0) data["skinId"] = skinId;
+                return new JsonObject { ["code"] = 0, ["data"] = data };
+            });
+        }
+
+        static int VideosLeft(JsonObject u)
+        {
+            long day = Now() / 86400000;
+            if (Int(u["videoDay"]) != day) { u["videoDay"] = day; u["videosUsed"] = 0; }
+            return Math.Max(0, Int(Settings["videosPerDay"]) - Int(u["videosUsed"]));
+        }
+
+        // type 1 = the common card, 2 = the advanced card; a card's reward is given once per refresh of its remain flag
+        static JsonNode WeekCardReward(JsonObject r)
+        {
+            return WithUser(r, u =>
+            {
+                int type = Int(r["type"], 1);
+                string card = type == 2 ? "advance" : "common";
+                if (Int(u[card]) <= 0 && Int(u["perpetual"]) <= 0) return Error(-1, "no week card held");
+                if (Int(u[card + "Remain"], -1) == 1) return Error(-2, "week card reward already taken");
+                u[card + "Remain"] = 1;
+                u["diamond"] = Int(u["diamond"]) + Int(Settings["weekCardDiamonds"]);
+                return new JsonObject { ["code"] = 0, ["data"] = new JsonObject { ["diamond"] = Int(u["diamond"]), ["type"] = type } };
+            });
+        }
+
+        static JsonNode NoticeReward(JsonObject r)
+        {
+            return WithUser(r, u =>
+            {
+                string act = Str(r["actBussId"]);
+                JsonObject reward = (Settings["noticeRewards"] as JsonObject)?[act] as JsonObject;
+                JsonArray taken = u["noticesTaken"] as JsonArray ?? (JsonArray)(u["noticesTaken"] = new JsonArray());
+                if (reward == null) return Error(-1, "no reward for notice " + act);
+                if (taken.Any(x => Str(x) == act)) return Error(-2, "notice reward already taken");
+                taken.Add(act);
+                u["coin"] = Int(u["coin"]) + Int(reward["coin"]);
+                u["diamond"] = Int(u["diamond"]) + Int(reward["diamond"]);
+                return new JsonObject
+                {
+                    ["code"] = 0,
+                    ["data"] = new JsonObject { ["coin"] = Int(reward["coin"]), ["diamond"] = Int(reward["diamond"]), ["actBussId"] = Int(r["actBussId"]), ["tabId"] = Int(r["tabId"]) },
+                };
+            });
+        }
+
+        static JsonObject SeasonReward(JsonObject r)
+        {
+            JsonObject u = User(r);
+            if (u == null) return Error(-101, "unknown user");
+            JsonObject reward = u["seasonReward"] as JsonObject;
+            if (reward == null) return Error(-1, "no season reward to take");
+            u.Remove("seasonReward");
+            u["coin"] = Int(u["coin"]) + Int(reward["coin"]);
+            u["diamond"] = Int(u["diamond"]) + Int(reward["diamond"]);
+            return new JsonObject
+            {
+                ["code"] = 0,
+                ["data"] = new JsonObject { ["coin"] = Int(reward["coin"]), ["diamond"] = Int(reward["diamond"]), ["skin"] = Str(reward["skin"]), ["score"] = Int(u["qualifyingScore"]) },
+            };
+        }
+
+        // ---- teams: the room team (15-17), the 5v5 team (30-36) and the ranked team (91-94) ----
+        static JsonObject Member(JsonObject u, JsonObject r)
+        {
+            string nick = Str(r["nickname"]);
+            if (nick.Length == 0) nick = Str(r["nickName"]);
+            if (nick.Length == 0) nick = Str(u["nickName"]);
+            return new JsonObject { ["userId"] = Int(u["userId"]), ["skinId"] = Int(r["skinId"], Int(u["skinId"])), ["nick"] = nick };
+        }
+
+        static JsonObject FindTeam(JsonObject u, string kind)
+        {
+            return teams.Values.FirstOrDefault(t => Str(t["kind"]) == kind && Int(t["state"]) != 5 && Int(t["state"]) != 6 &&
+                ((JsonArray)t["members"]).Any(m => Int(m["userId"]) == Int(u["userId"])));
+        }
+
+        static JsonObject NewTeam(JsonObject u, JsonObject r, string kind)
+        {
+            string id = (kind == "room" ? "G" : kind == "5v5" ? "T" : "Q") + (nextId++);
+            JsonObject t = new JsonObject
+            {
+                ["kind"] = kind, ["teamId"] = id, ["leaderUserId"] = Int(u["userId"]), ["state"] = 0, ["createTime"] = Now(),
+                ["roomType"] = Int(r["roomType"]), ["members"] = new JsonArray(Member(u, r)),
+            };
+            teams[id] = t;
+            return t;
+        }
+
+        static void Leave(JsonObject t, int userId)
+        {
+            JsonArray members = (JsonArray)t["members"];
+            JsonNode m = members.FirstOrDefault(x => Int(x["userId"]) == userId);
+            if (m != null) members.Remove(m);
+            if (members.Count == 0) { t["state"] = 6; teams.Remove(Str(t["teamId"])); }
+            else if (Int(t["leaderUserId"]) == userId) t["leaderUserId"] = Int(members[0]["userId"]);
+        }
+
+        static JsonArray MemberModels(JsonObject t)
+        {
+            JsonArray list = new JsonArray();
+            int i = 0;
+            foreach (JsonNode m in (JsonArray)t["members"])
+            {
+                int uid = Int(m["userId"]);
+                list.Add(new JsonObject
+                {
+                    ["userId"] = uid, ["skinId"] = Int(m["skinId"]), ["nick"] = Str(m["nick"]), ["eid"] = i + 1, ["index"] = i++,
+                    ["leader"] = uid == Int(t["leaderUserId"]) ? 2 : 1,
+                });
+            }
+            return list;
+        }
+
+        static JsonObject TeamJson(JsonObject t)
+        {
+            JsonObject d = new JsonObject
+            {
+                [Str(t["kind"]) == "room" ? "groupId" : "teamId"] = Str(t["teamId"]), ["createTime"] = t["createTime"].GetValue<long>(),
+                ["leaderUserId"] = Int(t["leaderUserId"]), ["number"] = ((JsonArray)t["members"]).Count, ["state"] = Int(t["state"]),
+                ["roomType"] = Int(t["roomType"]), ["updateTime"] = Now(), ["members"] = MemberModels(t).ToJsonString(json),
+            };
+            return new JsonObject { ["code"] = 0, ["data"] = d };
+        }
+
+        static JsonNode RoomTeam(JsonObject r)
+        {
+            return WithUser(r, u =>
+            {
+                if (Str(r["groupId"]).Length == 0) return TeamJson(FindTeam(u, "room") ?? NewTeam(u, r, "room"));
+                return WithTeam(r, t => Int(t["state"]) == 2 && t["room"] != null ? Copy(t["room"]) : TeamJson(t));
+            });
+        }
+
+        // opType 1 join, 2 kick (kickUid), 3 quit (the leader's quit dissolves the team)
+        static JsonNode RoomTeamOp(JsonObject r)
+        {
+            return WithUser(r, u => WithTeam(r, t =>
+            {
+                int op = Int(r["opType"]), uid = Int(u["userId"]);
+                JsonArray members = (JsonArray)t["members"];
+                if (op == 1)
+                {
+                    if (members.Count >= 3 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-2, "team full");
+                    if (!members.Any(m => Int(m["userId"]) == uid)) members.Add(Member(u, r));
+                    if (members.Count >= 2) t["state"] = 1;
+                    return TeamJson(t);
+                }
+                if (op == 2)
+                {
+                    if (Int(t["leaderUserId"]) != uid) return Error(-13, "only the leader kicks");
+                    Leave(t, Int(r["kickUid"]));
+                    if (members.Count < 2) t["state"] = 0;
+                    return TeamJson(t);
+                }
+                if (Int(t["leaderUserId"]) == uid) { t["state"] = 4; teams.Remove(Str(t["teamId"])); }
+                else Leave(t, uid);
+                return true;
+            }));
+        }
+
+        static JsonNode RoomTeamStart(JsonObject r)
+        {
+            return WithUser(r, u => WithTeam(r, t =>
+            {
+                if (Int(t["leaderUserId"]) != Int(u["userId"])) return Error(-13, "only the leader starts");
+                JsonObject room = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
+                t["state"] = 2;
+                room["data"]["state"] = 2;
+                t["room"] = Copy(room);
+                return room;
+            }));
+        }
+
+        static JsonNode TeamOp(JsonObject r)
+        {
+            return WithUser(r, u => WithTeam(r, t =>
+            {
+                int op = Int(r["opType"]), uid = Int(u["userId"]);
+                JsonArray members = (JsonArray)t["members"];
+                if (op == 1 && Int(r["kickUid"]) == 0)
+                {
+                    if (Int(t["state"]) == 5 || Int(t["state"]) == 6) return TeamJson(t);
+                    if (members.Count >= 5 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-404, "team full");
+                    if (!members.Any(m => Int(m["userId"]) == uid)) members.Add(Member(u, r));
+                    return TeamJson(t);
+                }
+                if (Int(r["kickUid"]) > 0)
+                {
+                    if (Int(t["leaderUserId"]) != uid) return Error(-13, "only the leader kicks");
+                    Leave(t, Int(r["kickUid"]));
+                    return true;
+                }
+                Leave(t, uid);
+                return true;
+            }));
+        }
+
+        static JsonObject PairJson(JsonObject t)
+        {
+            JsonArray members = MemberModels(t);
+            JsonObject item = new JsonObject
+            {
+                ["teamId"] = Str(t["teamId"]), ["createTime"] = t["createTime"].GetValue<long>(), ["leaderUserId"] = Int(t["leaderUserId"]),
+                ["number"] = members.Count, ["state"] = Int(t["state"]), ["teamMembers"] = members,
+            };
+            return new JsonObject
+            {
+                ["code"] = 0,
+                ["data"] = new JsonObject
+                {
+                    ["playerCount"] = members.Count, ["tid"] = Int(t["polls"]), ["ttid"] = Int(t["polls"]), ["state"] = Int(t["state"]),
+                    ["countDownTime"] = Now() + 3000, ["wariDiffTime"] = 3, ["dataList"] = new JsonArray(item),
+                },
+            };
+        }
+
+        // a pairing team moves on each poll: pairing (1) -> countdown (3) after pollsToMatch polls -> in game (5) with its room
+        static JsonNode PairPoll(JsonObject r)
+        {
+            return WithTeam(r, t =>
+            {
+                int state = Int(t["state"]), polls = Int(t["polls"]) + 1, need = Int(Settings["pollsToMatch"]);
+                t["polls"] = polls;
+                if ((state == 1 || state == 2) && polls >= need) t["state"] = state = 3;
+                else if (state == 3 && polls >= 2 * need) t["state"] = state = 5;
+                if (state != 5) return PairJson(t);
+                if (t["room"] == null) t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
+                JsonObject room = (JsonObject)Copy(t["room"]);
+                room["data"]["state"] = 5;
+                return room;
+            });
+        }
+
+        static JsonObject QualifyingTeamJson(JsonObject t, JsonObject u)
+        {
+            JsonArray members = new JsonArray(((JsonArray)t["members"]).Select(m => (JsonNode)new JsonObject
+            {
+                ["userId"] = Int(m["userId"]), ["nickName"] = Str(m["nick"]), ["skinId"] = Int(m["skinId"]), ["status"] = 0, ["inviteId"] = 0,
+            }).ToArray());
+            return new JsonObject
+            {
+                ["code"] = 0,
+                ["data"] = new JsonObject
+                {
+                    ["teamId"] = Str(t["teamId"]), ["state"] = Int(t["state"]), ["number"] = members.Count, ["leaderUserId"] = Int(t["leaderUserId"]),
+                    ["roomType"] = Int(t["roomType"]), ["members"] = members, ["score"] = Int(u["qualifyingScore"]),
+                },
+            };
+        }
+
+        // ranked status: 0 create team, 1 matching members, 3 countdown, 5 in game (with the room)
+        static JsonNode RankedPoll(JsonObject r)
+        {
+            JsonObject t;
+            if (!teams.TryGetValue(Str(r["teamId"]), out t))
+                return new JsonObject { ["code"] = 0, ["data"] = new JsonObject { ["status"] = 0, ["playerCount"] = 0, ["dataList"] = new JsonArray() } };
+            int state = Int(t["state"]), polls = Int(t["polls"]) + 1, need = Int(Settings["pollsToMatch"]);
+            t["polls"] = polls;
+            if (state == 1 && polls >= need) t["state"] = state = 3;
+            else if (state == 3 && polls >= 2 * need) t["state"] = state = 5;
+            JsonArray members = new JsonArray(((JsonArray)t["members"]).Select(m => (JsonNode)new JsonObject
+            {
+                ["userId"] = Int(m["userId"]), ["nickName"] = Str(m["nick"]), ["skinId"] = Int(m["skinId"]), ["status"] = state, ["inviteId"] = 0,
+            }).ToArray());
+            JsonObject data;
+            if (state == 5)
+            {
+                if (t["room"] == null) t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
+                data = (JsonObject)Copy(t["room"]["data"]);
+            }
+            else data = new JsonObject();
+            data["status"] = state;
+            data["playerCount"] = members.Count;
+            data["waitDiffTime"] = Math.Max(0, 2 * need - polls);
+            data["operatorType"] = 0;
+            data["dataList"] = new JsonArray(new JsonObject
+            {
+                ["leaderUserId"] = Int(t["leaderUserId"]), ["number"] = members.Count, ["roomId"] = Int(t["room"]?["data"]?["room"]?["roomId"]),
+                ["roomType"] = Int(t["roomType"]), ["roomMapId"] = Int(Settings["mapId"]), ["status"] = state, ["teamId"] = Str(t["teamId"]), ["teamMembers"] = members,
+            });
+            return new JsonObject { ["code"] = 0, ["data"] = data };
+        }
+
+        // battle royale: each poll of a queued player counts; after pollsToMatch polls the queue's players get a room (state 3)
+        static JsonNode Royale(JsonObject r)
+        {
+            return WithUser(r, u =>
+            {
+                int uid = Int(u["userId"]);
+                JsonObject entry;
+                if (!royaleQueue.TryGetValue(uid, out entry)) royaleQueue[uid] = entry = new JsonObject { ["member"] = Member(u, r), ["polls"] = 0 };
+                int polls = Int(entry["polls"]) + 1;
+                entry["polls"] = polls;
+                if (entry["room"] != null || polls > Int(Settings["pollsToMatch"]))
+                {
+                    if (entry["room"] == null)
+                    {
+                        JsonObject room = Room(royaleQueue.Values.Select(e => (JsonObject)e["member"]).ToList());
+                        foreach (JsonObject e in royaleQueue.Values) e["room"] = Copy(room);
+                    }
+                    royaleQueue.Remove(uid);
+                    JsonObject reply = (JsonObject)Copy(entry["room"]);
+                    reply["data"]["state"] = 3;
+                    return reply;
+                }
+                int i = 0;
+                JsonArray team = new JsonArray(royaleQueue.Values.Select(e => (JsonNode)new JsonObject
+                {
+                    ["userId"] = Int(e["member"]["userId"]), ["nickName"] = Str(e["member"]["nick"]), ["skinId"] = Int(e["member"]["skinId"]), ["index"] = i++,
+                }).ToArray());
+                return new JsonObject { ["code"] = 0, ["data"] = new JsonObject { ["state"] = polls == 1 ? 0 : 1, ["team"] = team } };
+            });
+        }
+
+        // a match room for the given players: what the client reads before it opens the battle socket at SocketUrl
+        static JsonObject Room(List<JsonObject> players)
+        {
+            long now = Now();
+            int roomId = nextId++;
+            JsonObject entities = new JsonObject();
+            for (int i = 0; i < players.Count; i++)
+            {
+                JsonObject p = players[i];
+                entities["1." + (i + 1)] = new JsonObject
+                {
+                    ["eid"] = i + 1,
+                    ["hattr"] = new JsonObject
+                    {
+                        ["hp"] = 100, ["dhp"] = 0, ["uid"] = Int(p["userId"]), ["name"] = Uri.EscapeDataString(Str(p["nick"])), ["lev"] = 1, ["exp"] = 0,
+                        ["max"] = 100, ["move"] = 0, ["etime"] = now, ["skinId"] = Int(p["skinId"]),
+                    },
+                    ["loc"] = new JsonObject { ["x"] = 1000 + 300 * i, ["y"] = 1000 },
+                };
+            }
+            JsonObject data = new JsonObject
+            {
+                ["websocketUrl"] = SocketUrl, ["enterRoomTime"] = now,
+                ["room"] = new JsonObject
+                {
+                    ["roomId"] = roomId, ["state"] = 0, ["aliveNumber"] = players.Count, ["level"] = 1, ["number"] = players.Count,
+                    ["createTime"] = now, ["beginTime"] = now, ["roomMap"] = Int(Settings["mapId"]),
+                },
+                ["entities"] = entities,
+            };
+            return new JsonObject { ["code"] = 0, ["data"] = data };
+        }
+    }
+}

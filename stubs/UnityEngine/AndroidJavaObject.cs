@@ -1,0 +1,46 @@
+// Stand-in for the Unity engine's bridge to Java (AndroidJavaObject) and the Java plug-ins behind it: there is no Java
+// side, so each call is recorded in Calls and answered with the empty value of its type (false, 0, "") unless a test
+// sets Answer. Ads thus answer "not available" and billing stays unpaid.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject
+    {
+        public struct JavaCall
+        {
+            public string className, method;
+            public object[] args;
+            public override string ToString() => className + "." + method + "(" + string.Join(", ", args) + ")";
+        }
+
+        public static readonly List<JavaCall> Calls = new List<JavaCall>();
+        // Test hook: (class, method, args) -> answer; a null answer falls back to the empty value.
+        public static Func<string, string, object[], object> Answer;
+
+        readonly string m_ClassName;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            m_ClassName = className;
+            Send("<init>", args);
+        }
+
+        object Send(string method, object[] args)
+        {
+            args = args ?? new object[0];
+            lock (Calls) Calls.Add(new JavaCall { className = m_ClassName, method = method, args = args });
+            return Answer?.Invoke(m_ClassName, method, args);
+        }
+
+        public void Call(string methodName, params object[] args) { Send(methodName, args); }
+        public void CallStatic(string methodName, params object[] args) { Send(methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            object r = Send(methodName, args);
+            if (r is T t) return t;
+            return typeof(T) == typeof(string) ? (T)(object)"" : default(T);
+        }
+    }
+}

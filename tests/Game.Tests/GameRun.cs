@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as Host does: the server stand-in, NetConfig pointed at it, the two scenes, and
+// the frame loop; each boot begins as a fresh install.
+static class GameRun
+{
+    static GameRun()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        MainScene.PointNetConfig(GameServer.Server.Start(), GameServer.Server.SocketUrl);
+    }
+
+    public static void Boot()
+    {
+        EngineLoop.Reset();
+        UIManager.PopAll();
+        PlayerPrefs.DeleteAll();
+        GameServer.Server.Received.Clear();
+        MainScene.Register();
+        SceneManager.LoadScene("EmptyScene");
+        Frames(30);
+    }
+
+    // Runs frames, giving the network threads time to answer between them.
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            EngineLoop.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+}
