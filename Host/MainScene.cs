@@ -27,7 +27,8 @@ public static class MainScene
         uiRoot.AddComponent<UIRoot>();
         Child(uiRoot, "exp");
         Wire(uiRoot.AddComponent<UIRootController>());
-        Child(uiRoot.GetComponent<UIRootController>().havePeople, "Label_info");
+        Child(uiRoot.GetComponent<UIRootController>().havePeople, "Label_info").AddComponent<UILabel>();
+        Child(uiRoot, "label3").AddComponent<UILabel>();
         Wire(uiRoot.AddComponent<UITimeController>());
 
         GameObject rig = new GameObject("cameraobj");
@@ -35,8 +36,7 @@ public static class MainScene
         cameraObj.tag = "MainCamera";
         Child(cameraObj, "sky_plane");
         Child(cameraObj, "bgmusic").AddComponent<AudioSource>();
-        CameraManager cameraManager = cameraObj.AddComponent<CameraManager>();
-        cameraManager.m_camera = cameraObj.AddComponent<Camera>();
+        rig.AddComponent<CameraManager>().m_camera = cameraObj.AddComponent<Camera>();
 
         GameObject joyParent = new GameObject("joyparent");
         GameObject moveJoy = Joystick(joyParent, "MoveJoy");

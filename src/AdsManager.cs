@@ -372,8 +372,8 @@ public class AdsManager : Singleton<AdsManager>
     }
 
     /// <summary>
-    /// The reward goes to whichever of the store, gift box or revive panel is on top of the UI
-    /// stack; otherwise nothing is granted.
+    /// The reward goes to whichever of the store, gift box, revive or free-coin panel is on top of
+    /// the UI stack; otherwise nothing is granted.
     /// </summary>
     public void showLoginVideoComplete()
     {
@@ -410,6 +410,17 @@ public class AdsManager : Singleton<AdsManager>
 				store.OnVideoAdComplete();
 			}
 
+		}
+		else if(UIManager.GetStackTopUIType() == UIType.UI_FreeAd)
+		{
+		        GameObject tempStore = UIManager.GetUI(UIType.UI_FreeAd);
+			if (tempStore)
+			{
+				LorvelixUtils.reportAdsArchive(AD_SENCE.SENCE_LOGIN_VIDEO, 3);
+				curVideoNum--;
+				Singleton<UserDataManager>.Instance.addCoin(vidoRewardNum);
+				tempStore.GetComponent<UIFreeAdPanel>().videoComplete();
+			}
 		}
         if (Debugger.ifLog)
         {

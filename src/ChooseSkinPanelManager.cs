@@ -502,7 +502,7 @@ public class ChooseSkinPanelManager : MonoBehaviour
         {
             SkinActivitesOwn.Sort((x, y) =>
             {
-                return x.skinNew.CompareTo(y.skinIndex);
+                return y.skinNew.CompareTo(x.skinNew);
             });
         }
 

@@ -130,9 +130,11 @@ public class DataManager : MonoBehaviour
         GameValues.Instance.screenshadow1 = screenshadow1;
         GameValues.Instance.quitGameBtn = quitGameBtn;
         GameValues.Instance.quitBtnLabel = quitBtnLabel;
+        GameValues.Instance.joyparent = joyparent;
 
         // deviceObj must carry a DeviceListener component or the listener is stored as null.
         GameValues.Instance.deviceListener = deviceObj.GetComponent<DeviceListener>();
+        GameValues.Instance.deviceListener.registerIronCallBack();
 
         GameValues.Instance.maskPanel = maskPanel;
         GameValues.Instance.guideTransfer = guideTransfer;

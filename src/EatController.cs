@@ -342,9 +342,9 @@ public class EatController : MonoBehaviour
 				else//不通知，在本地手动加Exp
 				{
 					Singleton<TempNetData>.Instance.eatObjId = 1;
-					Singleton<TempNetData>.Instance.eatObjType = (int)EEatType.HP;
+					Singleton<TempNetData>.Instance.eatObjType = 5;
 					//不通知，则只用在本地对食物进行删除
-					Singleton<FoodsManager>.Instance.removeFood(EFoodType.HP, other.gameObject);
+					Destroy(other);
 				}
             }
         }

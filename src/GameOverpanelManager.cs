@@ -115,6 +115,7 @@ public class GameOverpanelManager : MonoBehaviour
         checkArena(EArenaType.eHeigh);
         checkArena(EArenaType.eHot);
         checkArena(EArenaType.eDark);
+        Singleton<ConditionManager>.Instance.checkSkinIsUnlock();
 
         report(EArenaType.eHeigh);
         report(EArenaType.eHot);

@@ -132,7 +132,7 @@ public class HpSlider : MonoBehaviour
                         mBlueLines.RemoveAt(i);
 
                         line.transform.parent = null;
-                        UnityEngine.Object.Destroy(line);
+                        UnityEngine.Object.Destroy(line.gameObject);
                     }
                 }
 
@@ -253,7 +253,7 @@ public class HpSlider : MonoBehaviour
                 UITexture temp = m_Lines[0];
                 m_Lines.RemoveAt(0);
                 temp.transform.parent = null;
-                UnityEngine.Object.Destroy(temp);
+                UnityEngine.Object.Destroy(temp.gameObject);
             }
         }
 

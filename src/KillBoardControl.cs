@@ -33,7 +33,7 @@ public class KillBoardControl : MonoBehaviour {
         posList.Add(new Vector3(-275, -130, 0));
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         isMoving = true;
         StopAllCoroutines();

@@ -2024,9 +2024,7 @@ public partial class LoginPanelManager : MonoBehaviour
             Singleton<AgeManager>.Instance.arenaType = (EArenaType)arenaIndex;
 			startOnlineGame ();
 		} else if (enterNetType == IntoNetEntranceType.TeamBattle) {
-            // this.name is the GameObject's name, not the nickname field. It is passed exactly as
-            // the code has it.
-            Singleton<NativeDataManager>.Instance.SetTempNickName(this.name);
+            Singleton<NativeDataManager>.Instance.SetTempNickName(inputItem.value);
             UIManager.CreateUI(UIType.UI_CreateTeam);
 		} else if (enterNetType == IntoNetEntranceType.TimeLimited) {
 			GameLogic.ModeManager.setModeType (EModeType.eOneLimited);
@@ -2197,6 +2195,7 @@ public partial class LoginPanelManager : MonoBehaviour
         string minuteStr = string.Format("{0:D2}", tsCD.Minutes);
         string secondStr = string.Format("{0:D2}", tsCD.Seconds);
         string timeStr = Singleton<LanguageManager>.Instance.getLanguageByTID("activity_time") + hourStr + ":" + minuteStr + ":" + secondStr;
+        m_labelBattleRoyaleTimeBtnLabel.text = timeStr;
     }
 
 	private System.DateTime _startDateTime;

@@ -33,7 +33,7 @@ public class MonsterManager : Singleton<MonsterManager>
 	}
 	public void MonsterInit()
 	{
-
+		initMonsterData();
 	}
 	/// <summary>
 	/// Entries are appended, never cleared, so calling this twice adds every monster to its

@@ -133,7 +133,7 @@ public class NetByteClassData
 	
 	static string getNickNameStr(byte[] buffer, int skipIdx, ref int count){
 		byte[] json = getNickName(buffer, skipIdx, ref count);
-		return Encoding.GetEncoding("UTF-8").GetString(json);
+		return Encoding.GetEncoding("UTF-8").GetString(json).TrimEnd('\0');
 		
 	}
 	

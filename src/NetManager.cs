@@ -42,6 +42,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
     private Dictionary<string, EventHandler> m_mapCallbacks = new Dictionary<string, EventHandler>();
     private Dictionary<string, NetConfig.HttpTaskType> m_mapTaskTypes = new Dictionary<string, NetConfig.HttpTaskType>();
     private Dictionary<string, EventHandler> m_mapHttpSendDatas = new Dictionary<string, EventHandler>();
+    private Dictionary<string, KeyValuePair<NetConfig.HttpTaskType, string>> m_mapHttpSendInfos = new Dictionary<string, KeyValuePair<NetConfig.HttpTaskType, string>>();
     private bool m_bNewConnectSocket = false;
 
 
@@ -425,7 +426,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
 		CancelInvoke ("_reportDiagnose");
 
 		if (m_thrWs != null) {
-			m_thrWs.Abort ();
+			m_bExitThread = true;
 		}
 
 		lock (m_gameBrigeLock) {
@@ -1730,20 +1731,23 @@ public class NetManager : Singleton<NetManager>,SocketListener
             // and the next call made while it is active flushes all of them. Dictionary.Add throws
             // if the same URL is already pending.
             m_mapHttpSendDatas.Add(url, handler);
+            m_mapHttpSendInfos[url] = new KeyValuePair<NetConfig.HttpTaskType, string>(type, content);
 
             if (isHttpActive())
             {
                 foreach (KeyValuePair<string, EventHandler> pair in m_mapHttpSendDatas)
                 {
-					string key =  sendHttpTask(1, pair.Key, content, onHttpCallback);
+                    KeyValuePair<NetConfig.HttpTaskType, string> info = m_mapHttpSendInfos[pair.Key];
+					string key =  sendHttpTask(1, pair.Key, info.Value, onHttpCallback);
                     // m_mapTaskTypes.Add throws on a repeated task key.
-                    m_mapTaskTypes.Add(key, type);
+                    m_mapTaskTypes.Add(key, info.Key);
                     RegisterNetCallBack(key, pair.Value);
-					if (type != NetConfig.HttpTaskType.HttpTaskType_Report_Http && type != NetConfig.HttpTaskType.HttpTaskType_Report_Websocket) {
-						RegisterHttpStartTime(key, url);
+					if (info.Key != NetConfig.HttpTaskType.HttpTaskType_Report_Http && info.Key != NetConfig.HttpTaskType.HttpTaskType_Report_Websocket) {
+						RegisterHttpStartTime(key, pair.Key);
 					}
                 }
                 m_mapHttpSendDatas.Clear();
+                m_mapHttpSendInfos.Clear();
             }
         }
 		if (Debugger.ifLog) {
@@ -1773,6 +1777,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
             if (!m_mapHttpSendDatas.ContainsKey(url))
             {
                 m_mapHttpSendDatas.Add(url, handler);
+                m_mapHttpSendInfos[url] = new KeyValuePair<NetConfig.HttpTaskType, string>(type, string.Empty);
             }
             else
             {
@@ -1782,15 +1787,17 @@ public class NetManager : Singleton<NetManager>,SocketListener
             if (isHttpActive()) {
                 foreach (KeyValuePair<string, EventHandler> pair in m_mapHttpSendDatas)
                 {
-                    string key = sendHttpTask(1, pair.Key, string.Empty, onHttpCallback);
+                    KeyValuePair<NetConfig.HttpTaskType, string> info = m_mapHttpSendInfos[pair.Key];
+                    string key = sendHttpTask(1, pair.Key, info.Value, onHttpCallback);
                     if (Debugger.ifLog) {
 						Debug.Log("netlog : send http key is " + key);
 					}
-                    m_mapTaskTypes.Add(key, type);
+                    m_mapTaskTypes.Add(key, info.Key);
                     RegisterNetCallBack(key, pair.Value);
-					RegisterHttpStartTime(key, url);
+					RegisterHttpStartTime(key, pair.Key);
                 }
                 m_mapHttpSendDatas.Clear();
+                m_mapHttpSendInfos.Clear();
             }
         }
 		if (Debugger.ifLog) {

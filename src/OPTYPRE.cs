@@ -1,6 +1,6 @@
 public enum OPTYPRE
 {
     OPTypr_Join = 1,
-    OPTypr_Exit = 2,
-    OPTypr_KICKOFF = 3,
+    OPTypr_KICKOFF = 2,
+    OPTypr_Exit = 3,
 }

@@ -1339,7 +1339,7 @@ public class SkillController : MonoBehaviour
     public int getMonsterV1()
     {
         int index = UnityEngine.Random.Range(0, m_currentSkill.Count);
-        while (!getCanUpLoad((ESkillType)index))
+        while (!getCanUpLoad((ESkillType)m_currentSkill[index]))
         {
             index = UnityEngine.Random.Range(0, m_currentSkill.Count);
         }
@@ -1519,6 +1519,8 @@ public class SkillController : MonoBehaviour
             {
                 m_currentSkill.Add(item);
             }
+            m_unsualList = LoadSkill.getUnusualSkill();
+            m_bestList = LoadSkill.getBestSkill();
         }
     }
 

@@ -666,7 +666,8 @@ public class StorePanelManager : MonoBehaviour
         {
             Debugger.LogError("get type error");
         }
-        CommonHttpManager.Instance.weekCardRewardRequest(type, OnItemGetClickResp);
+        // A refused claim comes back with type 0, so the card clicked is handed on instead.
+        CommonHttpManager.Instance.weekCardRewardRequest(type, (ok, getType, errorCode) => OnItemGetClickResp(ok, ok ? getType : type, errorCode));
     }
     public void refreshWeekCardById(string productId)
     {

@@ -91,8 +91,8 @@ public class TileMapManager : Singleton<TileMapManager>
     public void removeXY(float x, float y)
     {
         Vector2 posv = getXYByPosition(x, y);
-        int posx = (int)posv.x;
-        int posy = (int)posv.y;
+        int posx = Mathf.RoundToInt(posv.x);
+        int posy = Mathf.RoundToInt(posv.y);
         // Out-of-grid positions are ignored rather than throwing.
         if (posx >= 0 && posx < width && posy >= 0 && posy < width)
         {
@@ -106,9 +106,9 @@ public class TileMapManager : Singleton<TileMapManager>
     /// </summary>
     public Vector2 getXYByPosition(float x, float y)
     {
-        x *= tilewidth;
+        x *= 100;
         x = (x - tilewidth / 2) / tilewidth + 20;
-        y *= tilewidth;
+        y *= 100;
         y = 20 - (y + tilewidth / 2) / tilewidth;
         return new Vector2(x, y);
     }

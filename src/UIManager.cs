@@ -67,6 +67,10 @@ public class UIManager
                 break;
             case UIType.UI_Reconnecting:
                 break;
+            case UIType.UI_TeamEasyTips:
+                // The tip is shown by TipsManager.showTeamTips and removes itself, so no panel is
+                // created or stacked for it here.
+                break;
             case UIType.UI_ChooseSkinPanel:
                 if(!check(_type))
                 {
@@ -295,9 +299,7 @@ public class UIManager
             }
             case UIType.UI_Team5V5Return:
             {
-                // These cases look for a duplicate on message_stack but push onto m_stack, so the
-                // duplicate check never finds the panel they created.
-                if(GetMessageUI(UIType.UI_Team5V5Return))
+                if(GetUI(UIType.UI_Team5V5Return))
                 {
                     return null;
                 }
@@ -311,7 +313,7 @@ public class UIManager
             }
             case UIType.UI_MoreGames:
             {
-                if(GetMessageUI(UIType.UI_MoreGames))
+                if(GetUI(UIType.UI_MoreGames))
                 {
                     return null;
                 }
@@ -325,7 +327,7 @@ public class UIManager
             }
             case UIType.UI_SharePanel:
             {
-                if(GetMessageUI(UIType.UI_SharePanel))
+                if(GetUI(UIType.UI_SharePanel))
                 {
                     return null;
                 }

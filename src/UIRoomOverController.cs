@@ -140,6 +140,7 @@ public class UIRoomOverController : MonoBehaviour
 		checkArena (EArenaType.eHeigh);
 		checkArena (EArenaType.eHot);
 		checkArena (EArenaType.eDark);
+		Singleton<ConditionManager>.Instance.checkSkinIsUnlock();
 		
 		report (EArenaType.eHeigh);
 		report (EArenaType.eHot);

@@ -118,6 +118,7 @@ public class UITeam5V5OverController : MonoBehaviour {
 		checkArena(EArenaType.eHeigh);
 		checkArena(EArenaType.eHot);
 		checkArena(EArenaType.eDark);
+		Singleton<ConditionManager>.Instance.checkSkinIsUnlock();
 		
 		report(EArenaType.eHeigh);
 		report(EArenaType.eHot);

@@ -258,6 +258,7 @@ public class UserDataManager : Singleton<UserDataManager>
 	private void init()
 	{
 		Singleton<TempNetData>.Instance.loginLogStr  += "-1,";
+		m_nUserId = LocalData.getUserId ();
 		if (m_nUserId != 0 && m_nUserId != -1) //上次同步userId合法
 		{
 			Singleton<TempNetData>.Instance.userId = m_nUserId;
@@ -275,7 +276,7 @@ public class UserDataManager : Singleton<UserDataManager>
 		m_nDiamondNum = LocalData.getDiamondNum (0);
 		m_bIsNewUser = LocalData.getIsNewUser (true);
 		m_emArenaType = (EArenaType)LocalData.getArenaType (EArenaType.eLow);
-		m_nOffLineBestScore = LocalData.getOnlineBestScore ();
+		m_nOffLineBestScore = LocalData.getOfflineBestScore ();
 		m_nOnLineBestScore = LocalData.getOnlineBestScore ();
 		m_nBestScore = LocalData.getBestScore (0);
 		m_nFinalScore = LocalData.getFinalScore ();

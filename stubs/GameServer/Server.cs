@@ -22,6 +22,7 @@ namespace GameServer
         // What the server holds besides its users; a test or the start may change it before or while it runs.
         //   config: the data of the config task ({version, skillDatas, ...}); unset = the config task answers an error.
         //   marquee: {lan: text}; noticeTabs: the notice board's tabs; noticeVersion; noticeRewards: {actBussId: {coin, diamond}}
+        //   updateTips: the update notice's data ({clientVersion, title, content, quantum, channelDownload}); unset = none
         //   coinPacks: {pid: coins}; coinsPerDiamond; videosPerDay; weekCardDiamonds; newUserCoin; newUserDiamond;
         //   qualifyingDan (tier table as JSON text); qualifyingOpenTime; qualifyingMatchTimeOut; pollsToMatch; mapId
         public static JsonObject Settings = DefaultSettings();
@@ -34,6 +35,8 @@ namespace GameServer
         static readonly Dictionary<int, JsonObject> users = new Dictionary<int, JsonObject>();
         static readonly Dictionary<string, JsonObject> teams = new Dictionary<string, JsonObject>();
         static readonly Dictionary<int, JsonObject> royaleQueue = new Dictionary<int, JsonObject>();
+        // Team invitations waiting for the invited player's next message-list poll.
+        static readonly List<JsonObject> invites = new List<JsonObject>();
         static int nextUserId = 100000, nextId = 1;
         static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -221,6 +224,18 @@ namespace GameServer
             handlers[35] = r => new JsonObject { ["value"] = Str((Settings["marquee"] as JsonObject)?[Str(r["lan"])]) };
             handlers[82] = r => new JsonObject { ["version"] = Str(Settings["noticeVersion"]), ["tabs"] = Copy(Settings["noticeTabs"]) };
             handlers[83] = NoticeReward;
+            handlers[64] = r => Settings["updateTips"] is JsonObject tips ? Copy(tips) : null;
+            handlers[20] = r => true;
+            handlers[21] = r => { lock (invites) invites.Add(new JsonObject { ["toUser"] = Str(r["toUser"]), ["fromUser"] = Int(r["fromUser"]), ["fromUserName"] = Str(r["fromUserName"]), ["fromTeamId"] = Str(r["fromTeamId"]) }); return true; };
+            handlers[22] = r =>
+            {
+                JsonArray mine = new JsonArray();
+                lock (invites)
+                {
+                    foreach (JsonObject m in invites.Where(m => Str(m["toUser"]) == Str(r["userId"])).ToList()) { invites.Remove(m); mine.Add(m); }
+                }
+                return new JsonObject { ["msessage"] = mine.ToJsonString(json) };
+            };
             handlers[15] = RoomTeam;
             handlers[16] = RoomTeamOp;
             handlers[17] = RoomTeamStart;
@@ -238,6 +253,9 @@ namespace GameServer
                 return PairJson(t);
             });
             handlers[80] = Royale;
+            handlers[37] = BattleResult;
+            // battle royale gift: no gift box (isHave 2); the gold falls with the rank, 80 for the first
+            handlers[84] = r => new JsonObject { ["code"] = 0, ["data"] = new JsonObject { ["isHave"] = 2, ["session"] = "s" + Int(r["roomId"]), ["gold"] = Math.Max(10, 90 - 10 * Int(r["rank"], 12)) } };
             handlers[81] = r => { royaleQueue.Remove(Int(r["userId"])); return true; };
             handlers[90] = SeasonReward;
             handlers[91] = r => WithUser(r, u => QualifyingTeamJson(FindTeam(u, "ranked") ?? NewTeam(u, r, "ranked"), u));
@@ -252,18 +270,37 @@ namespace GameServer
             handlers[95] = r => WithUser(r, u => new JsonObject { ["coin"] = 0, ["score"] = Int(u["qualifyingScore"]) });
         }
 
+        // battle result: the coins of the match are added up to the day's limit (Settings battleDayLimit, default 500 coins)
+        static JsonNode BattleResult(JsonObject r)
+        {
+            return WithUser(r, u =>
+            {
+                long day = Now() / 86400000;
+                if (Int(u["battleDay"]) != day) { u["battleDay"] = day; u["battleCoins"] = 0; }
+                int limit = Int(Settings["battleDayLimit"], 500), add = Math.Max(0, Math.Min(Int(r["coinNum"]), limit - Int(u["battleCoins"])));
+                u["battleCoins"] = Int(u["battleCoins"]) + add;
+                u["coin"] = Int(u["coin"]) + add;
+                return new JsonObject
+                {
+                    ["code"] = 0,
+                    ["data"] = new JsonObject { ["coin"] = Int(u["coin"]), ["roomId"] = Int(r["roomId"]), ["userId"] = Int(u["userId"]), ["dayLimit"] = limit, ["dayNum"] = Int(u["battleCoins"]) },
+                };
+            });
+        }
+
         static JsonNode WithUser(JsonObject r, Func<JsonObject, JsonNode> f)
         {
             JsonObject u = User(r);
             return u == null ? Error(-101, "unknown user " + Str(r["userId"])) : f(u);
         }
 
-        static JsonNode WithTeam(JsonObject r, Func<JsonObject, JsonNode> f)
+        // an unknown team answers -203 (ranked) or the code given (-22 for the room and 5v5 teams)
+        static JsonNode WithTeam(JsonObject r, Func<JsonObject, JsonNode> f, int missing = -203)
         {
             JsonObject t;
             string id = Str(r["teamId"]);
             if (id.Length == 0) id = Str(r["groupId"]);
-            return teams.TryGetValue(id, out t) ? f(t) : Error(-203, "unknown team " + id);
+            return teams.TryGetValue(id, out t) ? f(t) : Error(missing, "unknown team " + id);
         }
 
         // register: a new device gets a new user id; a known user or device gets its id back (and a new nickname if sent)
@@ -399,8 +436,11 @@ namespace GameServer
                 string act = Str(r["actBussId"]);
                 JsonObject reward = (Settings["noticeRewards"] as JsonObject)?[act] as JsonObject;
                 JsonArray taken = u["noticesTaken"] as JsonArray ?? (JsonArray)(u["noticesTaken"] = new JsonArray());
-                if (reward == null) return Error(-1, "no reward for notice " + act);
-                if (taken.Any(x => Str(x) == act)) return Error(-2, "notice reward already taken");
+                // 501 = no such award (expired); 500 = taken, 502 = not taken yet (type 2 asks the state, 1 claims),
+                // both with the award id as message.
+                if (reward == null) return Error(501, "no reward for notice " + act);
+                if (taken.Any(x => Str(x) == act)) return Error(500, act);
+                if (Int(r["type"], 1) == 2) return Error(502, act);
                 taken.Add(act);
                 u["coin"] = Int(u["coin"]) + Int(reward["coin"]);
                 u["diamond"] = Int(u["diamond"]) + Int(reward["diamond"]);
@@ -509,7 +549,7 @@ namespace GameServer
                 JsonArray members = (JsonArray)t["members"];
                 if (op == 1)
                 {
-                    if (members.Count >= 3 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-2, "team full");
+                    if (members.Count >= 3 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-24, "team full");
                     if (!members.Any(m => Int(m["userId"]) == uid)) members.Add(Member(u, r));
                     if (members.Count >= 2) t["state"] = 1;
                     return TeamJson(t);
@@ -524,7 +564,7 @@ namespace GameServer
                 if (Int(t["leaderUserId"]) == uid) { t["state"] = 4; teams.Remove(Str(t["teamId"])); }
                 else Leave(t, uid);
                 return true;
-            }));
+            }, -22));
         }
 
         static JsonNode RoomTeamStart(JsonObject r)
@@ -540,20 +580,21 @@ namespace GameServer
             }));
         }
 
+        // the 5v5 team: opType 1 join, 2 kick (kickUid), 3 quit
         static JsonNode TeamOp(JsonObject r)
         {
             return WithUser(r, u => WithTeam(r, t =>
             {
                 int op = Int(r["opType"]), uid = Int(u["userId"]);
                 JsonArray members = (JsonArray)t["members"];
-                if (op == 1 && Int(r["kickUid"]) == 0)
+                if (op == 1)
                 {
                     if (Int(t["state"]) == 5 || Int(t["state"]) == 6) return TeamJson(t);
-                    if (members.Count >= 5 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-404, "team full");
+                    if (members.Count >= 5 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-24, "team full");
                     if (!members.Any(m => Int(m["userId"]) == uid)) members.Add(Member(u, r));
                     return TeamJson(t);
                 }
-                if (Int(r["kickUid"]) > 0)
+                if (op == 2)
                 {
                     if (Int(t["leaderUserId"]) != uid) return Error(-13, "only the leader kicks");
                     Leave(t, Int(r["kickUid"]));
@@ -561,7 +602,7 @@ namespace GameServer
                 }
                 Leave(t, uid);
                 return true;
-            }));
+            }, -22));
         }
 
         static JsonObject PairJson(JsonObject t)

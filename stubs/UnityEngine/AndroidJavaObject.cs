@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's bridge to Java (AndroidJavaObject) and the Java plug-ins behind it: there is no Java
 // side, so each call is recorded in Calls and answered with the empty value of its type (false, 0, "") unless a test
-// sets Answer. Ads thus answer "not available" and billing stays unpaid.
+// sets Answer; only the network state answers from Application.internetReachability. Ads thus answer "not available" and billing stays unpaid.
 using System;
 using System.Collections.Generic;
 
@@ -31,7 +31,11 @@ namespace UnityEngine
         {
             args = args ?? new object[0];
             lock (Calls) Calls.Add(new JavaCall { className = m_ClassName, method = method, args = args });
-            return Answer?.Invoke(m_ClassName, method, args);
+            object answer = Answer?.Invoke(m_ClassName, method, args);
+            // The device's network state follows the engine's reachability: 0 offline, 1 wifi, 4 mobile data.
+            if (answer == null && method == "getNetworkState")
+                answer = Application.internetReachability == NetworkReachability.NotReachable ? 0 : Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork ? 1 : 4;
+            return answer;
         }
 
         public void Call(string methodName, params object[] args) { Send(methodName, args); }

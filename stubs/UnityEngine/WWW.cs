@@ -1,7 +1,9 @@
-// Stand-in for the Unity engine: WWW downloads (file:// read at once, http on a background task) and WWWForm.
+// Stand-in for the Unity engine: WWW downloads (file:// read at once, http to this machine on a background task, any
+// other host answers a network error) and WWWForm.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -10,7 +12,7 @@ namespace UnityEngine
 {
     public class WWWForm
     {
-        readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
+        internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
         readonly List<Tuple<string, byte[], string, string>> m_Files = new List<Tuple<string, byte[], string, string>>();
 
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
@@ -51,7 +53,13 @@ namespace UnityEngine
         public string url { get; }
 
         public WWW(string url) : this(url, (HttpContent)null, false) { }
-        public WWW(string url, WWWForm form) : this(url, form?.ToContent(), true) { }
+        public WWW(string url, WWWForm form) : this(url, form?.ToContent(), true)
+        {
+            lock (Posted) Posted.Add(url + " " + string.Join("&", (form?.m_Fields ?? new List<KeyValuePair<string, string>>()).Select(f => f.Key + "=" + f.Value)));
+        }
+
+        // Every form posted, as "url field=value&...", for tests.
+        public static readonly List<string> Posted = new List<string>();
 
         WWW(string url, HttpContent body, bool post)
         {
@@ -60,6 +68,13 @@ namespace UnityEngine
             {
                 try { m_Bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
                 catch (Exception e) { m_Error = "Couldn't open file " + url.Substring(7) + ": " + e.Message; }
+                m_Done = true;
+                return;
+            }
+            Uri target;
+            if (url == null || !Uri.TryCreate(url, UriKind.Absolute, out target) || !target.IsLoopback)
+            {
+                m_Error = "Cannot resolve destination host";
                 m_Done = true;
                 return;
             }

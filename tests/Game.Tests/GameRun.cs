@@ -20,6 +20,7 @@ static class GameRun
 
     public static void Boot()
     {
+        EngineLoop.Quit();
         EngineLoop.Reset();
         UIManager.PopAll();
         PlayerPrefs.DeleteAll();

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public class NetworkTests
+{
+    static JsonObject Json(string key, string value)
+    {
+        JsonObject json = new JsonObject();
+        json.encode(key, value);
+        return json;
+    }
+
+    [Fact]
+    public void CallReachesTheServerAndItsReplyReachesTheHandler()
+    {
+        AccountRun.Boot();
+        NetData reply = null;
+        NetManager.Instance.call(NetConfig.HttpTaskType.HttpTaskType_REGISTER, Json("hardid", DeviceHelper.getDeviceId()), string.Empty, d => reply = d);
+        AccountRun.Until(() => reply != null);
+        Assert.True(reply._isSuccess);
+        Assert.Equal(UserDataManager.Instance.UserId, (int)JsonMapper.ToObject(reply._data)["data"]);
+        Assert.Contains("/arrow/operation key=" + (int)NetConfig.HttpTaskType.HttpTaskType_REGISTER, GameServer.Server.Received);
+    }
+
+    // Calls made while the HTTP loop is down wait and go out with the next call; each keeps its own URL.
+    [Fact]
+    public void PendingCallsAreFlushedWithTheirOwnUrl()
+    {
+        AccountRun.Boot();
+        NetManager net = NetManager.Instance;
+        net.quitTaskLoop(NetConfig.HttpName);
+        System.Threading.Thread.Sleep(100);
+        string first = null, second = null;
+        net.call(NetConfig.HttpTaskType.HttpTaskType_REGISTER, Json("hardid", DeviceHelper.getDeviceId()), string.Empty, d => first = net.m_dicHttpUrls[d._key]);
+        net.startConnectNet();
+        net.call(NetConfig.HttpTaskType.HttpTaskType_Marquee, Json("lan", "en"), string.Empty, d => second = net.m_dicHttpUrls[d._key]);
+        AccountRun.Until(() => first != null && second != null);
+        Assert.Contains("/arrow/operation?content=", first);
+        Assert.Contains("&key=" + (int)NetConfig.HttpTaskType.HttpTaskType_REGISTER + "&", first);
+        Assert.Contains("/gamep?content=", second);
+    }
+
+    [Fact]
+    public void LosingTheSocketIn5v5OffersTheReturnAndReportsWhy()
+    {
+        AccountRun.Boot();
+        UIManager.PopAll();
+        GameValues.Instance.Team5V5Battle = true;
+        lock (Umeng.Analytics.Sent) Umeng.Analytics.Sent.Clear();
+        ((SocketListener)NetManager.Instance).onSocketClosedByTimeout(NetConfig.SocketName);
+        GameRun.Frames(2);
+        Assert.Equal(UIType.UI_Team5V5Return, UIManager.GetStackTopUIType());
+        Assert.Contains(new KeyValuePair<string, string>(GAEventType.ERROENET, "Error_Socket_SocketClosedByTimeout"), Umeng.Analytics.Sent);
+
+        // The panel's prefab is not in the project: the least its script looks up is built on the placeholder.
+        GameObject panel = UIManager.GetUI(UIType.UI_Team5V5Return);
+        ReturnGamePanelManager returnPanel = panel.AddComponent<ReturnGamePanelManager>();
+        returnPanel.labelInfo = new GameObject("info").AddComponent<UILabel>();
+        returnPanel.labelBtn = new GameObject("btn").AddComponent<UILabel>();
+        GameRun.Frames(1);
+        Assert.Equal(LanguageManager.Instance.getLanguageByTID("exit_relink"), returnPanel.labelInfo.text);
+        Assert.Contains(Umeng.Analytics.Sent, e => e.Key == GAEventType.BACK_IN_GAME_5v5);
+        returnPanel.onReturnBtnClick();
+        Assert.Equal(UIType.UI_Null, UIManager.GetStackTopUIType());
+    }
+
+    [Fact]
+    public void AnalyticsEventsReachUmengAndTheReportPlugin()
+    {
+        lock (Umeng.Analytics.Sent) Umeng.Analytics.Sent.Clear();
+        lock (AndroidJavaObject.Calls) AndroidJavaObject.Calls.Clear();
+        AccountRun.Boot();
+        AccountRun.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish);
+        Assert.Contains(Umeng.Analytics.Sent, e => e.Key == "StartWithAppKeyAndChannelId");
+        Assert.Contains(Umeng.Analytics.Sent, e => e.Key == GAEventType.ChHECKPROCESS);
+        Assert.Contains(AndroidJavaObject.Calls, c => c.method == "reportData" && (string)c.args[0] == LorvelixTable.ARROWIO_QUALIFYING_SCORE
+            && ((string)c.args[1]).Contains("&uuid=" + UserDataManager.Instance.UserId + "&"));
+    }
+
+    [Theory]
+    [InlineData(7, "level-07")]
+    [InlineData(12, "level-12")]
+    public void LevelEventsArePaddedToTwoDigits(int level, string sent)
+    {
+        AccountRun.Boot();
+        UmengUtils.m_builder.SendStartLevel(level);
+        UmengUtils.m_builder.SendEndLevel(level);
+        Assert.Contains(new KeyValuePair<string, string>("StartLevel", sent), Umeng.Analytics.Sent);
+        Assert.Contains(new KeyValuePair<string, string>("FinishLevel", sent), Umeng.Analytics.Sent);
+    }
+}

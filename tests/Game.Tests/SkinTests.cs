@@ -1,0 +1,215 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Builds the least of a prefab the project doesn't hold: children by path ("a/b:UILabel"), and scripts whose null
+// public widget fields are pointed at children named after the field.
+static class Ui
+{
+    public static GameObject Build(GameObject root, params string[] specs)
+    {
+        foreach (string spec in specs)
+        {
+            string[] pc = spec.Split(':');
+            Transform t = root.transform;
+            foreach (string name in pc[0].Split('/', StringSplitOptions.RemoveEmptyEntries))
+            {
+                Transform c = t.Find(name);
+                if (c == null) { GameObject go = new GameObject(name); go.transform.SetParent(t, false); c = go.transform; }
+                t = c;
+            }
+            for (int i = 1; i < pc.Length; i++) Add(t.gameObject, Type.GetType(pc[i] + ", Stubs") ?? Type.GetType(pc[i] + ", Game"));
+        }
+        return root;
+    }
+
+    public static GameObject Prefab(string path, params string[] specs) => Build((GameObject)Resources.Load(path), specs);
+
+    public static T Script<T>(GameObject root) where T : Component
+    {
+        T s = (T)Add(root, typeof(T));
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(s) == null)
+                f.SetValue(s, Add(Build(root, f.Name).transform.Find(f.Name).gameObject, f.FieldType));
+            else if (f.FieldType == typeof(GameObject) && f.GetValue(s) == null)
+                f.SetValue(s, Build(root, f.Name).transform.Find(f.Name).gameObject);
+        return s;
+    }
+
+    static Component Add(GameObject go, Type t) => go.GetComponent(t) ?? go.AddComponent(t);
+
+    // The pop-up a panel opens for a yes/no answer (UI_TeamSelectTips); Confirm clicks its yes button.
+    public static void TipsPrefab() { Script<TeamTipsSelected>(Prefab("UIPanels/TeamTips2")); }
+    public static void Confirm() { GameRun.Frames(1); UICamera.Click(UIManager.GetUI(UIType.UI_TeamSelectTips).GetComponent<TeamTipsSelected>().Button_Confirm.gameObject); }
+
+    // The plug-in stand-in answers "offline" to the network query unless a test answers it; Online answers Wi-Fi (1).
+    public static void Online(bool on = true)
+    {
+        AndroidJavaObject.Answer = on ? (c, m, a) => m == "getNetworkState" ? (object)1 : null : null;
+    }
+
+    // Gives the player just these coins and diamonds, on the client and on the server stand-in (read, then add or spend).
+    public static void Fund(int coins, int diamonds)
+    {
+        Reply(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
+        UserDataManager.Instance.CoinNum = coins;
+        UserDataManager.Instance.DiamondNum = diamonds;
+        foreach (var (key, name, num) in new[] { (41, "coin", coins), (23, "diamond", diamonds) })
+        {
+            int have = Balance(key, 2, 0).GetProperty("data").GetProperty(name).GetInt32();
+            if (have != num) Balance(key, have < num ? 1 : 0, Math.Abs(num - have));
+        }
+    }
+
+    static System.Text.Json.JsonElement Balance(int key, int type, int num)
+    {
+        using (var http = new System.Net.Http.HttpClient())
+            return System.Text.Json.JsonDocument.Parse(http.GetStringAsync(GameServer.Server.BaseUrl + "/arrow/operation?content=" + Uri.EscapeDataString(
+                "{\"userId\":" + UserDataManager.Instance.UserId + ",\"type\":" + type + ",\"num\":" + num + "}") + "&key=" + key).Result).RootElement;
+    }
+
+    // Waits until the server stand-in has answered and the reply has been handed on.
+    public static void Reply(Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++) GameRun.Frames(1);
+    }
+}
+
+public class SkinTests : IDisposable
+{
+    public SkinTests() { Ui.Online(); }
+    public void Dispose() { Ui.Online(false); }
+
+    static readonly string[] ItemParts =
+    {
+        "front/herosprite:UISprite", "front/hps:UILabel", "front/choose_gold/coinIcon/coinNum:UILabel", "front/choose_diamond/coinIcon/coinNum:UILabel",
+        "front/choose_ok", "front/choose_select/button_select:UILabel", "front/choose_firstpay/button_pay:UILabel", "front/des:UILabel",
+        "front/redot/lebel:UILabel", "front/herosprite_bg", "front/herosprite_bg2", "front/herosprite_bg_SpringFestival", "front/herosprite_bg_Valentine",
+        "front/info", "front/info_christmas", "front/choose_christmas/button_pay:UILabel", "front/skills/skillicon1:UISprite:UIButton",
+        "front/skills/skillicon2:UISprite:UIButton", "front/skills/skillicon3:UISprite:UIButton", "name:UILabel", "back/info1/name:UILabel",
+        "back/info1:UILabel", "back/info2/name:UILabel", "back/info2:UILabel", "back/info3/name:UILabel", "back/info3:UILabel",
+        "bg11", "bg12", "bg13", "bg14", "bg21", "bg22", "bg23", "bg24", "bg_SpringFestival", "bg_SpringFestival_f", "bg_Valentine",
+        "bg_Valentine_f", "bg_christmas", "bg_christmas_f", ":skinItemAni",
+    };
+
+    // Opens the hero panel as the home screen's hero button does (UIManager.CreateUI) and lets it build its grids.
+    internal static ChooseSkinPanelManager OpenPanel()
+    {
+        Ui.Prefab("prefab/Skins/item_skin", ItemParts);
+        Ui.TipsPrefab();
+        GameObject panel = Ui.Prefab("UIPanels/ChooseSkinPanel", "ScaleContainer/title:UILabel", "ScaleContainer/titlebg_bg:UISprite",
+            "ScaleContainer/titlebg_bg2:UISprite", "ScaleContainer/Return", "ScaleContainer/NormalScroll:UIPanel:UIScrollView",
+            "ScaleContainer/NormalScroll/NormalGrid:UIGrid", "ScaleContainer/SuperScroll:UIPanel:UIScrollView", "ScaleContainer/SuperScroll/SuperGrid:UIGrid",
+            "ScaleContainer/titlebar/titlebg_off", "ScaleContainer/titlebar/titlebg_on", "ScaleContainer/titlebar2/titlebg_off",
+            "ScaleContainer/titlebar2/titlebg_on", "ScaleContainer/titlebar2/redot/lebel:UILabel", "ScaleContainer/Num_gold/gold_label:UILabel",
+            "ScaleContainer/Num_diamond/diamond_label:UILabel", ":ChooseSkinPanelManager");
+        GameObject ui = UIManager.CreateUI(UIType.UI_ChooseSkinPanel).obj;
+        GameRun.Frames(2);
+        return ui.GetComponent<ChooseSkinPanelManager>();
+    }
+
+    internal static Transform Item(ChooseSkinPanelManager panel, int skinId)
+    {
+        return panel.GetComponentsInChildren<Transform>(true).First(t => t.parent != null && t.parent.name.EndsWith("Grid") && int.Parse(t.name) % 1000000 == skinId);
+    }
+
+    static void Buy(ChooseSkinPanelManager panel, int skinId, string button)
+    {
+        Transform item = Item(panel, skinId);
+        if (!item.gameObject.activeInHierarchy) UICamera.Click(panel.transform.Find("ScaleContainer/titlebar2/titlebg_off").gameObject);
+        UICamera.Click(item.Find("front/" + button).gameObject);
+        Ui.Confirm();
+    }
+
+    [Fact]
+    public void BuyingAHeroWithGoldUnlocksAndSelectsIt()
+    {
+        GameRun.Boot();
+        Ui.Fund(1500, 0);
+        ChooseSkinPanelManager panel = OpenPanel();
+
+        Buy(panel, 3, "choose_gold");
+        Ui.Reply(() => UserDataManager.Instance.getIsUnlockSkinId(3));
+
+        Assert.True(UserDataManager.Instance.getIsUnlockSkinId(3));
+        Assert.Equal(500, UserDataManager.Instance.CoinNum);
+        Assert.Equal(3, UserDataManager.Instance.getSkinId());
+        Assert.Contains(GameServer.Server.Received, r => r.EndsWith("key=41"));
+    }
+
+    // Too few coins or diamonds: the server answers op_code -1, the hero stays locked and the panel offers the store.
+    [Theory]
+    [InlineData(3, "choose_gold")]
+    [InlineData(4, "choose_diamond")]
+    public void TooFewCoinsOrDiamondsKeepsTheHeroLocked(int skinId, string button)
+    {
+        GameRun.Boot();
+        Ui.Fund(10, 10);
+        ChooseSkinPanelManager panel = OpenPanel();
+        int before = GameServer.Server.Received.Count;
+
+        Buy(panel, skinId, button);
+        Ui.Reply(() => UIManager.GetUI(UIType.UI_TeamSelectTips) != null);
+
+        Assert.False(UserDataManager.Instance.getIsUnlockSkinId(skinId));
+        Assert.NotNull(UIManager.GetUI(UIType.UI_TeamSelectTips));
+        Assert.True(GameServer.Server.Received.Count > before);
+    }
+
+    // A failed reply (the server unreachable) leaves the hero locked and the coins as they were.
+    [Fact]
+    public void AFailedReplyKeepsTheHeroLocked()
+    {
+        GameRun.Boot();
+        Ui.Fund(5000, 0);
+        ChooseSkinPanelManager panel = OpenPanel();
+        string url = NetConfig.HttpUrl;
+        NetConfig.HttpUrl = "http://127.0.0.1:1";
+        try
+        {
+            Buy(panel, 3, "choose_gold");
+            Ui.Reply(() => !UIManager.IsLoading());
+            GameRun.Frames(20);
+        }
+        finally { NetConfig.HttpUrl = url; }
+
+        Assert.False(UserDataManager.Instance.getIsUnlockSkinId(3));
+        Assert.Equal(5000, UserDataManager.Instance.CoinNum);
+    }
+
+    // Skin 2 of CSV/skin unlocks at an online best score of 1000 ("1:0:1000"); the result screens run the check.
+    [Theory]
+    [InlineData(999, false)]
+    [InlineData(1000, true)]
+    public void AConditionHeroUnlocksAtItsThreshold(int bestScore, bool unlocked)
+    {
+        GameRun.Boot();
+        UserDataManager.Instance.setBattleBestScore(bestScore);
+
+        ConditionManager.Instance.checkSkinIsUnlock();
+
+        Assert.Equal(unlocked, UserDataManager.Instance.getIsUnlockSkinId(2));
+    }
+
+    // While the event offers are open, their heroes lead the legendary list, the new one (153) first.
+    [Fact]
+    public void TheNewEventHeroLeadsTheList()
+    {
+        GameRun.Boot();
+        BuyHeroActivitiesDataManager.Instance.IsOpen = true;
+        UserDataManager.Instance.mSaleActiveOpen = true;
+        try
+        {
+            ChooseSkinPanelManager panel = OpenPanel();
+            Transform first = panel.transform.Find("ScaleContainer/SuperScroll/SuperGrid").Cast<Transform>().OrderBy(t => t.name).First();
+            Assert.Equal(153, int.Parse(first.name) % 1000000);
+        }
+        finally
+        {
+            BuyHeroActivitiesDataManager.Instance.IsOpen = false;
+            UserDataManager.Instance.mSaleActiveOpen = false;
+        }
+    }
+}

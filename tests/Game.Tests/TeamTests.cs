@@ -1,0 +1,138 @@
+using System;
+using System.Net.Http;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Helpers for the team tests: the least of a panel prefab that its script looks up, and a second
+// player talking to the server stand-in.
+static class TeamUi
+{
+    static readonly HttpClient http = new HttpClient();
+
+    // Adds the script to the placeholder prefab the game loads, each unset public widget field a
+    // child (under its own holder, as a prefab nests them) with that component.
+    public static T Prefab<T>(string path) where T : MonoBehaviour
+    {
+        GameObject prefab = Resources.Load(path) as GameObject;
+        T script = prefab.GetComponent<T>();
+        if (script != null) return script;
+        script = prefab.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            if (f.GetValue(script) != null) continue;
+            GameObject holder = new GameObject(f.Name + "Holder");
+            holder.transform.parent = prefab.transform;
+            GameObject child = new GameObject(f.Name);
+            child.transform.parent = holder.transform;
+            if (f.FieldType == typeof(GameObject)) f.SetValue(script, child);
+            else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(script, child.AddComponent(f.FieldType));
+        }
+        return script;
+    }
+
+    public static void Button(MonoBehaviour script, UIButton button, string method)
+    {
+        if (button.onClick.Count == 0) button.onClick.Add(new EventDelegate(script, method));
+    }
+
+    // A task sent straight to the server stand-in, as another player's client would.
+    public static JsonNode Call(int key, string content)
+    {
+        string url = GameServer.Server.BaseUrl + "/arrow/operation?content=" + Uri.EscapeDataString(content) + "&key=" + key;
+        return JsonNode.Parse(http.GetStringAsync(url).Result);
+    }
+
+    public static int Player(string device)
+    {
+        return (int)Call(10, "{\"hardid\":\"" + device + "\",\"nickName\":\"" + device + "\",\"icon\":1}")["data"];
+    }
+
+    public static GameObject Label(TeamTipsEasy tips, string label)
+    {
+        return ((UILabel)typeof(TeamTipsEasy).GetField(label).GetValue(tips)).gameObject;
+    }
+
+    public static TeamTipsEasy ShownTip()
+    {
+        return UnityEngine.Object.FindObjectOfType<TeamTipsEasy>();
+    }
+}
+
+public class TeamTests
+{
+    static CreateTeamPanelManager OpenCreatePanel()
+    {
+        CreateTeamPanelManager p = TeamUi.Prefab<CreateTeamPanelManager>("UIPanels/TeamCreatePanel");
+        TeamUi.Button(p, p.createBtn, "OnCreateTeamButton");
+        TeamUi.Button(p, p.joinBtn, "OnjoinButton");
+        TeamTipsEasy tips = TeamUi.Prefab<TeamTipsEasy>("UIPanels/TeamTips");
+        foreach (UILabel l in tips.GetComponentsInChildren<UILabel>(true)) l.gameObject.SetActive(false);
+        TeamPanelManager team = TeamUi.Prefab<TeamPanelManager>("UIPanels/TeamPanel");
+        TeamUi.Button(team, team.m_btnStart, "onClickStartGrayBtn");
+        CreateTeamPanelManager panel = UIManager.CreateUI(UIType.UI_CreateTeam).obj.GetComponent<CreateTeamPanelManager>();
+        GameRun.Frames(1);
+        panel.startAnimationCallBack();
+        return panel;
+    }
+
+    [Fact]
+    public void CreatedTeamShowsAJoiningMateAndTheLeaderKicksHim()
+    {
+        GameRun.Boot();
+        CreateTeamPanelManager panel = OpenCreatePanel();
+        UICamera.Click(panel.createBtn.gameObject);
+        GameRun.Frames(30);
+
+        Assert.Equal(UIType.UI_Team, UIManager.GetStackTopUIType());
+        TeamPanelManager team = UIManager.GetUI(UIType.UI_Team).GetComponent<TeamPanelManager>();
+        Assert.True(TeamManager.Instance.IsCaptain);
+        Assert.Equal(TeamManager.Instance.TeamId, team.m_labelTeamId.text);
+
+        int mate = TeamUi.Player("mate-device");
+        JsonNode join = TeamUi.Call(16, "{\"userId\":" + mate + ",\"groupId\":\"" + TeamManager.Instance.TeamId + "\",\"opType\":1,\"skinId\":1}");
+        Assert.Equal(0, (int)join["code"]);
+        EngineLoop.Step(0.6f);
+        GameRun.Frames(10);
+        EngineLoop.Step(0.6f);
+        Assert.Equal("mate-device", team.m_labelMemberName_1.text);
+        Assert.True(team.m_btnKickOff_1.gameObject.activeInHierarchy);
+
+        UICamera.Click(team.m_btnKickOff_1.gameObject);
+        GameRun.Frames(10);
+        EngineLoop.Step(0.6f);
+        GameRun.Frames(10);
+        EngineLoop.Step(0.6f);
+        Assert.False(team.m_labelMemberName_1.gameObject.activeSelf);
+        Assert.Contains(GameServer.Server.Received, r => r.EndsWith("key=16"));
+    }
+
+    // The join errors the panel checks: an empty code (no request), a team that doesn't exist, a
+    // full team; each shows its own TeamTipsEasy label.
+    [Theory]
+    [InlineData("", "Label_Null")]
+    [InlineData("zz 99", "Label_Erro")]
+    [InlineData("full", "Label_Full")]
+    public void JoinErrorsShowTheirTip(string code, string label)
+    {
+        GameRun.Boot();
+        if (code == "full")
+        {
+            int leader = TeamUi.Player("full-leader");
+            code = (string)TeamUi.Call(15, "{\"userId\":" + leader + ",\"groupId\":\"\",\"roomType\":1}")["data"]["groupId"];
+            for (int i = 0; i < 2; i++)
+                TeamUi.Call(16, "{\"userId\":" + TeamUi.Player("full-mate" + i) + ",\"groupId\":\"" + code + "\",\"opType\":1}");
+        }
+        CreateTeamPanelManager panel = OpenCreatePanel();
+        panel.teamIDInput.value = code;
+        UICamera.Click(panel.joinBtn.gameObject);
+        GameRun.Frames(30);
+
+        Assert.Equal(UIType.UI_CreateTeam, UIManager.GetStackTopUIType());
+        TeamTipsEasy tip = TeamUi.ShownTip();
+        Assert.NotNull(tip);
+        Assert.True(TeamUi.Label(tip, label).activeSelf);
+        Assert.False(TeamUi.Label(tip, "Label_NetException").activeSelf);
+    }
+}
