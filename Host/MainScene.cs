@@ -29,6 +29,8 @@ public static class MainScene
         Wire(uiRoot.AddComponent<UIRootController>());
         Child(uiRoot.GetComponent<UIRootController>().havePeople, "Label_info").AddComponent<UILabel>();
         Child(uiRoot, "label3").AddComponent<UILabel>();
+        Child(uiRoot, "HpSliderPanel");
+        Child(uiRoot, "Camera").AddComponent<Camera>().orthographic = true;
         Wire(uiRoot.AddComponent<UITimeController>());
 
         GameObject rig = new GameObject("cameraobj");
@@ -39,8 +41,8 @@ public static class MainScene
         rig.AddComponent<CameraManager>().m_camera = cameraObj.AddComponent<Camera>();
 
         GameObject joyParent = new GameObject("joyparent");
-        GameObject moveJoy = Joystick(joyParent, "MoveJoy");
-        GameObject arrowJoy = Joystick(joyParent, "ArrowJoy");
+        GameObject moveJoy = Joystick("MoveJoy");
+        GameObject arrowJoy = Joystick("ArrowJoy");
 
         GameObject gameManager = new GameObject("GameManager");
         gameManager.AddComponent<ModeManager>();
@@ -75,9 +77,9 @@ public static class MainScene
         return go;
     }
 
-    static GameObject Joystick(GameObject parent, string name)
+    static GameObject Joystick(string name)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = new GameObject(name);
         go.AddComponent<EasyJoystick>();
         go.AddComponent<MovingJoystick>().joystickName = name;
         return go;

@@ -221,6 +221,23 @@ namespace GameServer
                 ["advance"] = Int(u["advance"]), ["advanceRemain"] = Int(u["advanceRemain"], -1),
             });
             handlers[65] = WeekCardReward;
+            // gift box after a match: the day's coin limit (Settings battleDayLimit), and a box of boxCoins coins (twice that for a video)
+            handlers[61] = r => WithUser(r, u => new JsonObject { ["coinLimit"] = Int(Settings["battleDayLimit"], 500), ["coinDayNum"] = Int(u["battleCoins"]), ["upperLimit"] = Int(u["battleCoins"]) >= Int(Settings["battleDayLimit"], 500) });
+            handlers[60] = r => WithUser(r, u =>
+            {
+                int add = Int(Settings["boxCoins"], 50) * (Int(r["video"]) == 1 ? 2 : 1);
+                u["coin"] = Int(u["coin"]) + add;
+                u["battleCoins"] = Int(u["battleCoins"]) + add;
+                return new JsonObject { ["reward"] = 1, ["coinRewardNum"] = add, ["coin"] = Int(u["battleCoins"]), ["coinLimit"] = Int(Settings["battleDayLimit"], 500) };
+            });
+            // the old player's award: oldUserDiamond diamonds (default 200), once
+            handlers[38] = r => WithUser(r, u =>
+            {
+                if (u["awardTaken"] != null) return Error(-1, "award already taken");
+                u["awardTaken"] = true;
+                u["diamond"] = Int(u["diamond"]) + Int(Settings["oldUserDiamond"], 200);
+                return new JsonObject { ["diamond"] = Int(u["diamond"]) };
+            });
             handlers[35] = r => new JsonObject { ["value"] = Str((Settings["marquee"] as JsonObject)?[Str(r["lan"])]) };
             handlers[82] = r => new JsonObject { ["version"] = Str(Settings["noticeVersion"]), ["tabs"] = Copy(Settings["noticeTabs"]) };
             handlers[83] = NoticeReward;

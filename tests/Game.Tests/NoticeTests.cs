@@ -66,7 +66,7 @@ public class NoticeTests : IDisposable
     }
 
     [Fact]
-    public void NoticeBoardOpensFromHomeAndItsAwardPaysOnce()
+    public void NoticeBoardOpensFromHomeAndItsAwardPays()
     {
         PfKit.Boot();
         AwardBoard(7);
