@@ -66,6 +66,7 @@ public class ChristmasPanel : MonoBehaviour {
         int diffDays = data.saleActiveUser.diffDays;
         int loginCount = data.saleActiveUser.loginCount;
         foreach (ChristmasActivityData.EveryDayLoginLog log in data.everyDayLoginLog) {
+            log.diffDays = GetDays4ActivityTimeStamp(data.saleActiveResource.startTime, log.created, 0);
             if (log.receive == 1) {
                 log.clientGetState = (int)RewardGetTypeEnum.Geted;
             } else if (log.diffDays < diffDays) {
@@ -253,7 +254,7 @@ public class ChristmasPanel : MonoBehaviour {
     }
 
     static int GetDays4ActivityTimeStamp(long startTime, long timeStamp, int updateTime) {
-        int startDays = TimeStamp2Date(startTime).DayOfYear;
+        int startDays = TimeStamp2Date(timeStamp).DayOfYear - (TimeStamp2Date(timeStamp).Date - TimeStamp2Date(startTime).Date).Days;
         int days = 0;
         DateTime endDate = TimeStamp2Date(timeStamp);
         if (endDate.Hour > updateTime) {

@@ -2034,7 +2034,7 @@ public partial class LoginPanelManager : MonoBehaviour
 			}
 			startOnlineGame ();
 		} else if (enterNetType == IntoNetEntranceType.Team5v5) {
-			Singleton<NativeDataManager>.Instance.SetTempNickName(this.name);
+			Singleton<NativeDataManager>.Instance.SetTempNickName(inputItem.value);
 			Singleton<Team5v5Manager>.Instance.createTeam(createTeamCallback);
 			UmengUtils.m_builder.SendMessageByID(GAEventType.CLICK_5V5_ENTRANCE);
 		} else if (enterNetType == IntoNetEntranceType.diamond) {

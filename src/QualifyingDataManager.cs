@@ -59,11 +59,11 @@ public class QualifyingDataManager : Singleton<QualifyingDataManager>
 
     public void SaveData(string json)
     {
-        // A write is skipped only when json equals _cacheData; SaveData never updates _cacheData
-        // itself.
+        // A write is skipped only when json equals the data last saved or loaded.
         if (this._cacheData != json)
         {
             PlayerPrefs.SetString("QUALIFYING_SAVE_DATA_KEY", json);
+            this._cacheData = json;
         }
     }
 

@@ -334,6 +334,7 @@ public class UIRoomOverController : MonoBehaviour
 					if(maxeid < list[i].eid)
 					{
 						highestData = list[i];	
+						maxeid = (int)list[i].eid;
 					}
 				}
 			}

@@ -25,9 +25,15 @@ namespace GameServer
         //   updateTips: the update notice's data ({clientVersion, title, content, quantum, channelDownload}); unset = none
         //   coinPacks: {pid: coins}; coinsPerDiamond; videosPerDay; weekCardDiamonds; newUserCoin; newUserDiamond;
         //   qualifyingDan (tier table as JSON text); qualifyingOpenTime; qualifyingMatchTimeOut; pollsToMatch; mapId
+        //   qualifyingScoreChange (default 20) and qualifyingCoin: what a ranked match adds at its settlement
+        //   seasonReward: {season, coin, diamond, skin} that each user may take once a season; unset = none
+        //   signIn: the sign-in event {start, end (ms), days: [{type, num, heroId}] (day 1, 2, ...), totals: [{total, type, num, heroId}]};
+        //     reward type 1 coins, 2 diamonds, 3 a hero; unset = no event
+        //   limitHero: the limited hero offer {heroId, productCode, start, end (ms)}; unset = none
+        //   firstChargeSkin (default 137) and firstChargeDiamond (default 120): the first-charge offer
         public static JsonObject Settings = DefaultSettings();
         // Every request taken, as "path key=<task>", for tests.
-        public static readonly List<string> Received = new List<string>();
+        public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
         static HttpListener listener;
         static readonly object gate = new object();
@@ -108,7 +114,7 @@ namespace GameServer
                 args.TryGetValue("key", out key);
                 lock (gate)
                 {
-                    Received.Add(path + " key=" + key);
+                    Received.Enqueue(path + " key=" + key);
                     reply = Dispatch(path, key, args, ref status);
                 }
             }
@@ -271,20 +277,51 @@ namespace GameServer
             });
             handlers[80] = Royale;
             handlers[37] = BattleResult;
-            // battle royale gift: no gift box (isHave 2); the gold falls with the rank, 80 for the first
-            handlers[84] = r => new JsonObject { ["code"] = 0, ["data"] = new JsonObject { ["isHave"] = 2, ["session"] = "s" + Int(r["roomId"]), ["gold"] = Math.Max(10, 90 - 10 * Int(r["rank"], 12)) } };
+            // battle royale gift: no gift box (isHave 2); the gold falls with the rank, 80 for the first, and is paid
+            // here (the result upload of the royale carries no coins)
+            handlers[84] = r => WithUser(r, u =>
+            {
+                int gold = Math.Max(10, 90 - 10 * Int(r["rank"], 12));
+                u["coin"] = Int(u["coin"]) + gold;
+                return new JsonObject { ["code"] = 0, ["data"] = new JsonObject { ["isHave"] = 2, ["session"] = "s" + Int(r["roomId"]), ["gold"] = gold } };
+            });
             handlers[81] = r => { royaleQueue.Remove(Int(r["userId"])); return true; };
             handlers[90] = SeasonReward;
+            handlers[50] = r => WithUser(r, u => SignIn(u, r, false));
+            handlers[51] = r => WithUser(r, u => SignIn(u, r, true));
+            // the first-charge offer, for a user who has not charged (who holds no first-charge skin)
+            handlers[62] = r => WithUser(r, u => FirstCharged(u) ? Error(-1, "first charge already made")
+                : new JsonObject { ["skinId"] = Int(Settings["firstChargeSkin"], 137), ["diamond"] = Int(Settings["firstChargeDiamond"], 120) });
             handlers[91] = r => WithUser(r, u => QualifyingTeamJson(FindTeam(u, "ranked") ?? NewTeam(u, r, "ranked"), u));
             handlers[92] = r => WithTeam(r, t => { t["state"] = 1; t["polls"] = 0; return new JsonObject { ["code"] = 0 }; });
             handlers[93] = RankedPoll;
             handlers[94] = r => WithTeam(r, t =>
             {
                 if (Int(r["operatorType"]) == 2) Leave(t, Int(r["userId"]));
-                else t["state"] = 0;
+                else { t["state"] = 0; t.Remove("room"); }
                 return new JsonObject { ["operatorType"] = Int(r["operatorType"]) };
             });
-            handlers[95] = r => WithUser(r, u => new JsonObject { ["coin"] = 0, ["score"] = Int(u["qualifyingScore"]) });
+            // ranked settlement: a match room not yet settled adds its score change (a score is at least 1, as the client keeps it) and
+            // coins; the totals come back
+            handlers[95] = r => WithUser(r, u =>
+            {
+                if (u["rankedRoom"] != null && Int(u["rankedRoom"]) != Int(u["settledRoom"], -1))
+                {
+                    u["settledRoom"] = Int(u["rankedRoom"]);
+                    u["qualifyingScore"] = Math.Max(1, Int(u["qualifyingScore"]) + Int(Settings["qualifyingScoreChange"], 20));
+                    u["coin"] = Int(u["coin"]) + Int(Settings["qualifyingCoin"]);
+                }
+                return new JsonObject { ["coin"] = Int(u["coin"]), ["score"] = Int(u["qualifyingScore"]) };
+            });
+            // recent 5v5 mates (r_teams is JSON text); state 1 in a match, 2 in a team, 0 otherwise
+            handlers[29] = r => WithUser(r, u => new JsonObject
+            {
+                ["r_teams"] = new JsonArray(((u["mates"] as JsonArray) ?? new JsonArray()).Select(n => users[Int(n)]).Select(m => (JsonNode)new JsonObject
+                {
+                    ["icon"] = Int(m["skinId"]), ["uid"] = Int(m["userId"]), ["uname"] = Str(m["nickName"]),
+                    ["state"] = teams.Values.Any(t => Int(t["state"]) == 5 && ((JsonArray)t["members"]).Any(x => Int(x["userId"]) == Int(m["userId"]))) ? 1 : FindTeam(m, "5v5") != null ? 2 : 0,
+                }).ToArray()).ToJsonString(json),
+            });
         }
 
         // battle result: the coins of the match are added up to the day's limit (Settings battleDayLimit, default 500 coins)
@@ -332,7 +369,7 @@ namespace GameServer
                 u = new JsonObject
                 {
                     ["userId"] = id, ["hardid"] = hardid, ["coin"] = Int(Settings["newUserCoin"]), ["diamond"] = Int(Settings["newUserDiamond"]),
-                    ["skins"] = new JsonArray(), ["firstCharge"] = 1, ["qualifyingScore"] = 0,
+                    ["skins"] = new JsonArray(), ["qualifyingScore"] = 1,
                 };
                 users[id] = u;
             }
@@ -347,7 +384,7 @@ namespace GameServer
             int id = Int(r["userId"], -1);
             if (id > 0 && !users.ContainsKey(id))
             {
-                users[id] = new JsonObject { ["userId"] = id, ["hardid"] = Str(r["deviceId"]), ["skins"] = new JsonArray(), ["firstCharge"] = 1, ["qualifyingScore"] = 0 };
+                users[id] = new JsonObject { ["userId"] = id, ["hardid"] = Str(r["deviceId"]), ["skins"] = new JsonArray(), ["qualifyingScore"] = 1 };
                 nextUserId = Math.Max(nextUserId, id);
             }
             return WithUser(r, u =>
@@ -379,13 +416,102 @@ namespace GameServer
                     ["qualifyingGameSeasonReward"] = Settings["seasonRewards"] == null ? "[]" : Settings["seasonRewards"].ToJsonString(),
                     ["qualifyingGameMatchTimeOut"] = Int(Settings["qualifyingMatchTimeOut"]),
                     ["qualifyingScore"] = Int(u["qualifyingScore"]),
-                    ["canReceiveSeasonReward"] = u["seasonReward"] == null ? 0 : 1,
-                    ["limitHeroStatus"] = -1,
-                    ["saleActive"] = new JsonObject { ["saleActiveOpen"] = 0 },
-                    ["firstCharge"] = Int(u["firstCharge"], 1),
+                    ["canReceiveSeasonReward"] = Settings["seasonReward"] is JsonObject season && Str(u["seasonTaken"]) != Str(season["season"]) ? 1 : 0,
+                    ["saleActive"] = SaleActive(),
+                    ["firstCharge"] = FirstCharged(u) ? 1 : 0,
                 };
+                LimitHero(u, data);
                 return new JsonObject { ["code"] = 0, ["data"] = data };
             });
+        }
+
+        static bool FirstCharged(JsonObject u) { return ((JsonArray)u["skins"]).Any(x => Int(x) == Int(Settings["firstChargeSkin"], 137)); }
+        static long Ms(JsonNode n) { return n is JsonValue v && v.TryGetValue(out long l) ? l : n is JsonValue w && w.TryGetValue(out int i) ? i : 0; }
+
+        // the limited hero offer: 3 bought (the user holds the hero), 1 open between its dates, 0 out of them, -1 no offer;
+        // limitHeroToday is 1 once the open offer has been sent that day
+        static void LimitHero(JsonObject u, JsonObject data)
+        {
+            JsonObject hero = Settings["limitHero"] as JsonObject;
+            long now = Now();
+            int status = hero == null ? -1 : ((JsonArray)u["skins"]).Any(x => Int(x) == Int(hero["heroId"], 153)) ? 3 : now >= Ms(hero["start"]) && now < Ms(hero["end"]) ? 1 : 0;
+            data["limitHeroStatus"] = status;
+            if (status != 1) return;
+            data["limitHeroProductCode"] = Str(hero["productCode"]);
+            data["limitHeroRemainSecond"] = (int)((Ms(hero["end"]) - now) / 1000);
+            data["limitHeroToday"] = Ms(u["limitHeroDay"]) == now / 86400000 ? 1 : 0;
+            u["limitHeroDay"] = now / 86400000;
+        }
+
+        static DateTime Day(long ms) { return DateTimeOffset.FromUnixTimeMilliseconds(ms).UtcDateTime.Date; }
+        static bool SignInOpen(JsonObject ev) { long now = Now(); return ev != null && now >= Ms(ev["start"]) && now < Ms(ev["end"]); }
+
+        static JsonObject SaleActive()
+        {
+            JsonObject ev = Settings["signIn"] as JsonObject;
+            if (!SignInOpen(ev)) return new JsonObject { ["saleActiveOpen"] = 0 };
+            DateTime first = Day(Ms(ev["start"]));
+            JsonArray days = new JsonArray(((JsonArray)ev["days"]).Select((d, i) => (JsonNode)new JsonObject
+            {
+                ["day"] = first.AddDays(i).ToString("yyyy-MM-dd"), ["diffDays"] = i + 1, ["type"] = Int(d["type"]), ["num"] = Int(d["num"]), ["heroId"] = Int(d["heroId"]),
+            }).ToArray());
+            return new JsonObject
+            {
+                ["saleActiveOpen"] = 1, ["everyDayLoginAwardConfig"] = days.ToJsonString(json), ["totalLoginAwardConfig"] = ev["totals"]?.ToJsonString(json) ?? "[]",
+                ["activeResourceStartTime"] = DateTimeOffset.FromUnixTimeMilliseconds(Ms(ev["start"])).UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss"),
+                ["activeResourceEndTime"] = DateTimeOffset.FromUnixTimeMilliseconds(Ms(ev["end"])).UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss"),
+            };
+        }
+
+        // the sign-in event: each fetch (50) logs the user in on today's event day (day 1 = the UTC day of the start); a claim
+        // (51) of type 0 takes a logged-in day's reward (opType = the day), of type 1 a total reward (opType = the logged-in days
+        // it needs), each once. Day logs carry no day number, their created time (noon of the day) tells it. -101 outside the dates.
+        static JsonNode SignIn(JsonObject u, JsonObject r, bool claim)
+        {
+            JsonObject ev = Settings["signIn"] as JsonObject;
+            if (!SignInOpen(ev)) return Error(-101, "the sign-in event is not running");
+            DateTime first = Day(Ms(ev["start"]));
+            int today = (int)(Day(Now()) - first).TotalDays + 1, op = Int(r["opType"]), type = Int(r["type"]);
+            JsonArray logins = u["signIns"] as JsonArray ?? (JsonArray)(u["signIns"] = new JsonArray());
+            JsonArray totalsTaken = u["signInTotals"] as JsonArray ?? (JsonArray)(u["signInTotals"] = new JsonArray());
+            if (!claim && !logins.Any(d => Int(d["day"]) == today)) logins.Add(new JsonObject { ["day"] = today, ["receive"] = 0 });
+            JsonObject reward = null;
+            if (claim && type == 0)
+            {
+                JsonNode login = logins.FirstOrDefault(d => Int(d["day"]) == op);
+                JsonArray days = (JsonArray)ev["days"];
+                if (login == null || Int(login["receive"]) == 1 || op > days.Count) return Error(-1, "no reward to take for day " + op);
+                login["receive"] = 1;
+                reward = (JsonObject)days[op - 1];
+            }
+            else if (claim)
+            {
+                reward = ((JsonArray)ev["totals"]).FirstOrDefault(t => Int(t["total"]) == op) as JsonObject;
+                if (reward == null || logins.Count < op || totalsTaken.Any(t => Int(t) == op)) return Error(-1, "no total reward to take for " + op);
+                totalsTaken.Add(op);
+            }
+            JsonArray dayLogs = new JsonArray(logins.Select(d => (JsonNode)new JsonObject
+            {
+                ["created"] = new DateTimeOffset(first.AddDays(Int(d["day"]) - 1).AddHours(12)).ToUnixTimeMilliseconds(), ["receive"] = Int(d["receive"]),
+                ["totalDays"] = Int(d["day"]), ["activeType"] = 1, ["userId"] = Int(u["userId"]),
+            }).ToArray());
+            JsonArray totalLogs = new JsonArray(totalsTaken.Select(t => (JsonNode)new JsonObject { ["totalDays"] = Int(t), ["receive"] = 1, ["activeType"] = 0 }).ToArray());
+            if (!claim)
+                return new JsonObject
+                {
+                    ["saleActiveUser"] = new JsonObject { ["userId"] = Int(u["userId"]), ["diffDays"] = today, ["loginCount"] = logins.Count },
+                    ["saleActiveResource"] = new JsonObject { ["startTime"] = Ms(ev["start"]), ["endTime"] = Ms(ev["end"]), ["flushTime"] = 300, ["saleType"] = 1 },
+                    ["everyDayLoginLog"] = dayLogs, ["totalLoginLog"] = totalLogs,
+                };
+            int kind = Int(reward["type"]), num = Int(reward["num"]);
+            if (kind == 1) u["coin"] = Int(u["coin"]) + num;
+            else if (kind == 2) u["diamond"] = Int(u["diamond"]) + num;
+            else if (!((JsonArray)u["skins"]).Any(x => Int(x) == Int(reward["heroId"]))) ((JsonArray)u["skins"]).Add(Int(reward["heroId"]));
+            return new JsonObject
+            {
+                ["type"] = kind, ["count"] = num, ["heroId"] = Int(reward["heroId"]), ["reward_type"] = type, ["optype"] = op,
+                ["everyDayLoginLog"] = dayLogs, ["totalLoginLog"] = totalLogs,
+            };
         }
 
         // coin and diamond operations: type 0 spends num (op_code -1 when short, -2 when the skin is already owned; a plain
@@ -473,15 +599,16 @@ namespace GameServer
         {
             JsonObject u = User(r);
             if (u == null) return Error(-101, "unknown user");
-            JsonObject reward = u["seasonReward"] as JsonObject;
-            if (reward == null) return Error(-1, "no season reward to take");
-            u.Remove("seasonReward");
+            JsonObject reward = Settings["seasonReward"] as JsonObject;
+            if (reward == null || Str(u["seasonTaken"]) == Str(reward["season"])) return Error(-1, "no season reward to take");
+            u["seasonTaken"] = Str(reward["season"]);
             u["coin"] = Int(u["coin"]) + Int(reward["coin"]);
             u["diamond"] = Int(u["diamond"]) + Int(reward["diamond"]);
+            // the client reads the coin and diamond totals
             return new JsonObject
             {
                 ["code"] = 0,
-                ["data"] = new JsonObject { ["coin"] = Int(reward["coin"]), ["diamond"] = Int(reward["diamond"]), ["skin"] = Str(reward["skin"]), ["score"] = Int(u["qualifyingScore"]) },
+                ["data"] = new JsonObject { ["coin"] = Int(u["coin"]), ["diamond"] = Int(u["diamond"]), ["skin"] = Str(reward["skin"]), ["score"] = Int(u["qualifyingScore"]) },
             };
         }
 
@@ -597,6 +724,21 @@ namespace GameServer
             }));
         }
 
+        // a 5v5 join makes the two players recent mates: each keeps the other first in its list (at most 10)
+        static void Mates(JsonObject u, int other)
+        {
+            JsonObject o;
+            if (!users.TryGetValue(other, out o) || o == u) return;
+            foreach (JsonObject x in new[] { u, o })
+            {
+                int id = Int((x == u ? o : u)["userId"]);
+                JsonArray list = x["mates"] as JsonArray ?? (JsonArray)(x["mates"] = new JsonArray());
+                foreach (JsonNode n in list.Where(n => Int(n) == id).ToList()) list.Remove(n);
+                list.Insert(0, id);
+                while (list.Count > 10) list.RemoveAt(10);
+            }
+        }
+
         // the 5v5 team: opType 1 join, 2 kick (kickUid), 3 quit
         static JsonNode TeamOp(JsonObject r)
         {
@@ -608,7 +750,7 @@ namespace GameServer
                 {
                     if (Int(t["state"]) == 5 || Int(t["state"]) == 6) return TeamJson(t);
                     if (members.Count >= 5 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-24, "team full");
-                    if (!members.Any(m => Int(m["userId"]) == uid)) members.Add(Member(u, r));
+                    if (!members.Any(m => Int(m["userId"]) == uid)) { foreach (JsonNode m in members) Mates(u, Int(m["userId"])); members.Add(Member(u, r)); }
                     return TeamJson(t);
                 }
                 if (op == 2)
@@ -690,12 +832,13 @@ namespace GameServer
                 ["userId"] = Int(m["userId"]), ["nickName"] = Str(m["nick"]), ["skinId"] = Int(m["skinId"]), ["status"] = state, ["inviteId"] = 0,
             }).ToArray());
             JsonObject data;
-            if (state == 5)
+            // the match room is made when the countdown begins; its players then have a match to settle
+            if ((state == 3 || state == 5) && t["room"] == null)
             {
-                if (t["room"] == null) t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
-                data = (JsonObject)Copy(t["room"]["data"]);
+                t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
+                foreach (JsonNode m in (JsonArray)t["members"]) if (users.TryGetValue(Int(m["userId"]), out JsonObject mu)) mu["rankedRoom"] = Int(t["room"]["data"]["room"]["roomId"]);
             }
-            else data = new JsonObject();
+            data = state == 5 ? (JsonObject)Copy(t["room"]["data"]) : new JsonObject();
             data["status"] = state;
             data["playerCount"] = members.Count;
             data["waitDiffTime"] = Math.Max(0, 2 * need - polls);

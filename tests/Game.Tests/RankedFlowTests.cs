@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Prefabs.UI;
+using Qualifying;
+using QualifyingNetConfig;
+using UnityEngine;
+using Xunit;
+
+public class RankedFlowTests : IDisposable
+{
+    public RankedFlowTests()
+    {
+        GameRun.Boot();
+        Online.Prefabs();
+        Flow.Prefab<QualifyingReadyPanelComponent>("UIPanels/TeamQualifyingPanel");
+        QualifyingSelectPanelComponent select = Flow.Prefab<QualifyingSelectPanelComponent>("UIPanels/TeamQualifyingSelectPanel");
+        GameObject cell = Flow.Get<GameObject>(select, "_heroCellPrefab");
+        if (cell.GetComponent<QualifyingHeroCellComponent>() == null) Flow.Fill(cell.AddComponent<QualifyingHeroCellComponent>());
+        TeamUi.Prefab<TeamTipsSelected>("UIPanels/TeamTips2");
+        // The poll replies go to one status proxy: earlier boots' proxies are gone.
+        QualifyingNetManager.Instance.PollingStatusHandle = null;
+        UnityEngine.Object.DestroyImmediate(QualifyingPollingStatusProxy.Instance.gameObject);
+        Assert.NotNull(QualifyingPollingStatusProxy.Instance);
+    }
+
+    public void Dispose()
+    {
+        foreach (string k in new[] { "qualifyingScoreChange", "qualifyingCoin", "seasonReward" }) GameServer.Server.Settings.Remove(k);
+        GameServer.Server.Settings["pollsToMatch"] = 2;
+        AndroidJavaObject.Answer = null;
+    }
+
+    static int Sent(int key) { return GameServer.Server.Received.Count(r => r == "/arrow/operation key=" + key); }
+
+    static T Top<T>() where T : Component
+    {
+        return UIManager.m_stack.Peek().obj.GetComponent<T>();
+    }
+
+    // The home screen's ranked entry (its create-team reply opens the ready panel), then the ready panel's start.
+    static QualifyingReadyPanelComponent ReadyAndStart()
+    {
+        // The home screen's name field holds a name (its script stays off: its Start needs the whole home prefab).
+        GameObject home = UIManager.GetUI(UIType.UI_Start);
+        LoginPanelManager login = home.AddComponent<LoginPanelManager>();
+        login.enabled = false;
+        login.inputItem = Flow.Child(home, "input", typeof(UIInput)).GetComponent<UIInput>();
+        login.inputItem.value = "Ranker";
+        GameObject entry = new GameObject("QualifyingEntry");
+        Flow.Fill(entry.AddComponent<QualifyingEnterComponent>());
+        GameRun.Frames(1);
+        entry.GetComponent<QualifyingEnterComponent>().OnClickQualifying();
+        GameRun.Frames(15);
+        QualifyingReadyPanelComponent ready = Top<QualifyingReadyPanelComponent>();
+        ready.OnClickStart();
+        GameRun.Frames(15);
+        return ready;
+    }
+
+    // Ready -> matching members (the ready panel shows the search) -> countdown (the hero select replaces it and
+    // keeps the room) -> in game: the poll reply is the match's pair data and polling stops.
+    [Fact]
+    public void TeamMatchesThroughReadyAndSelectIntoTheGame()
+    {
+        GameServer.Server.Settings["pollsToMatch"] = 3;
+        QualifyingReadyPanelComponent ready = ReadyAndStart();
+        Assert.Equal(QualifyingClientStatus.MATCHING, QualifyingDataManager.Instance.CurClientStatus);
+        Assert.True(Flow.Get<GameObject>(ready, "_cancelButton").activeSelf);
+        Assert.False(Flow.Get<GameObject>(ready, "_startButton").activeSelf);
+        Assert.Equal(UserDataManager.Instance.NickName, Flow.Get<UILabel>(Flow.Get<List<QualifyingReadyPlayerIconComponent>>(ready, "_playerIcoList")[0], "_name").text);
+
+        Flow.Seconds(1);
+        Assert.Null(UIManager.GetUI(UIType.UI_QualifyingReady));
+        Assert.NotNull(UIManager.GetUI(UIType.UI_QualifyingSelect));
+        Assert.NotEqual(0, QualifyingDataManager.Instance.RoomId);
+
+        Flow.Seconds(3);
+        Assert.Equal(EModeType.eQualifying, GameLogic.ModeManager.getModeType());
+        Assert.Equal(GameServer.Server.SocketUrl, (string)TempNetData.Instance.pairJsonData["data"]["websocketUrl"]);
+        Assert.Equal(5, (int)TempNetData.Instance.pairJsonData["data"]["status"]);
+        Assert.Null(UIManager.GetUI(UIType.UI_QualifyingSelect));
+        int polls = Sent(93);
+        Flow.Seconds(2);
+        Assert.Equal(polls, Sent(93));
+    }
+
+    // Stopping a search: cancel keeps the team on the ready panel, ready to start again; leaving (confirmed in
+    // the dialog) closes the panel. Either way the polling stops.
+    [Theory]
+    [InlineData(QualifyingOperatorType.CANCEL)]
+    [InlineData(QualifyingOperatorType.EXIST)]
+    public void StoppingTheSearch(QualifyingOperatorType how)
+    {
+        GameServer.Server.Settings["pollsToMatch"] = 100;
+        QualifyingReadyPanelComponent ready = ReadyAndStart();
+        if (how == QualifyingOperatorType.CANCEL) ready.OnClickCancel();
+        else
+        {
+            ready.OnClickClose();
+            GameRun.Frames(2);
+            UICamera.Click(Top<TeamTipsSelected>().Button_Confirm.gameObject);
+        }
+        GameRun.Frames(15);
+        int polls = Sent(93);
+        Flow.Seconds(2);
+
+        Assert.Equal(polls, Sent(93));
+        Assert.Equal(how == QualifyingOperatorType.CANCEL, UIManager.GetUI(UIType.UI_QualifyingReady) != null);
+        if (how == QualifyingOperatorType.CANCEL) Assert.True(Flow.Get<GameObject>(ready, "_startButton").activeSelf);
+        else Assert.Equal(UIType.UI_Start, UIManager.GetStackTopUIType());
+    }
+
+    // The settlement after a ranked match: a changed score is taken from the first reply; an unchanged one only
+    // from the last of the three. The panel shows the change, the new score's tier, the coins won, and the new
+    // score and coins become the player's.
+    [Theory]
+    [InlineData(30, 1)]
+    [InlineData(0, 3)]
+    public void SettlementShowsTheScoreChange(int change, int requests)
+    {
+        QualifyingOverPanelComponent prefab = Flow.Prefab<QualifyingOverPanelComponent>("UIPanels/TeamQualifyingOverPanel");
+        if (Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent") != null)
+        {
+            UnityEngine.Object.DestroyImmediate(Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent").transform.parent.gameObject);
+            Flow.Get<GameObject>(prefab, "_segmentParticle").SetActive(false);
+        }
+        int me = UserDataManager.Instance.UserId, s0 = UserDataManager.Instance.QualifyingScore, coins = UserDataManager.Instance.CoinNum;
+        if (change != 0)
+        {
+            // A ranked match on the server: the team's polls run it to its room and into the game.
+            string team = (string)TeamUi.Call(91, "{\"userId\":" + me + "}")["data"]["teamId"];
+            TeamUi.Call(92, "{\"userId\":" + me + ",\"teamId\":\"" + team + "\"}");
+            for (int i = 0; i < 4; i++) TeamUi.Call(93, "{\"userId\":" + me + ",\"teamId\":\"" + team + "\"}");
+        }
+        GameServer.Server.Settings["qualifyingScoreChange"] = change;
+        GameServer.Server.Settings["qualifyingCoin"] = 40;
+        QualifyingDataManager.Instance.ParseQualifyingRankData("[[0],[" + (s0 + 1) + "]]");
+        // The match ends: the socket's end flag in a ranked match, 5 team kills to 3.
+        GameValues.Instance.OnNet = true;
+        GameLogic.ModeManager.setModeType(EModeType.eQualifying);
+        TempNetData.Instance.isInGame = true;
+        TempNetData.Instance.myAllKills = 5;
+        TempNetData.Instance.enemyAllKills = 3;
+        TempNetData.Instance.myScoreData = new List<ScoreData>();
+        UIManager.PopAll();
+        NetDataCache.Instance.setTimeTriaEnd(1);
+        GameServer.Server.Received.Clear();
+        BattleManager.Instance.checkLimitedNetOver();
+        for (int i = 0; i < 4 && UIManager.GetUI(UIType.UI_QualifyingSettlement) == null; i++) Flow.Seconds(1);
+        TempNetData.Instance.isInGame = false;
+
+        Assert.Equal(requests, Sent(95));
+        QualifyingOverPanelComponent over = UIManager.GetUI(UIType.UI_QualifyingSettlement).GetComponent<QualifyingOverPanelComponent>();
+        Assert.Equal("WIN", Flow.Get<UILabel>(over, "_title").text);
+        Assert.Equal(change.ToString(), Flow.Get<UILabel>(over, "_sorceChange").text);
+        Assert.Equal((change == 0 ? 0 : 40).ToString(), Flow.Get<UILabel>(over, "_money").text);
+        Segment tier = change == 0 ? Segment.BRONZE : Segment.SILVER;
+        Assert.Equal(LanguageManager.Instance.getLanguageByTID(QualifyingConfig.GetSegmentTid(tier)) + "1", Flow.Get<UILabel>(over, "_segment").text);
+        Assert.Equal(change > 0, Flow.Get<GameObject>(over, "_segmentParticle").activeSelf);
+        Assert.Equal(s0 + change, UserDataManager.Instance.QualifyingScore);
+        Assert.Equal(coins + (change == 0 ? 0 : 40), UserDataManager.Instance.CoinNum);
+    }
+
+    // The season settlement's chest: opening it takes the season's coins and diamonds once (the cards show the
+    // gain, the balances become the server's totals); a second try is refused and only offers the close button.
+    [Fact]
+    public void SeasonRewardIsTakenOnce()
+    {
+        GameServer.Server.Settings["seasonReward"] = new System.Text.Json.Nodes.JsonObject { ["season"] = Guid.NewGuid().ToString(), ["coin"] = 100, ["diamond"] = 5, ["skin"] = "" };
+        Flow.Prefab<QualifyingInfoPanelComponent>("UIPanels/QualifyingInfoPanel");
+        UserDataManager.Instance.setIsFirstGame();
+        int coins = UserDataManager.Instance.CoinNum, diamonds = UserDataManager.Instance.DiamondNum;
+        UIManager.CreateUI(UIType.UI_QualifyingSeasonSettlement);
+        GameRun.Frames(3);
+        QualifyingInfoPanelComponent info = Top<QualifyingInfoPanelComponent>();
+        info.OnClickNext();
+        QualifyingSeasonRewardPanelComponent chest = Flow.Get<QualifyingSeasonRewardPanelComponent>(info, "_qualifyingSeasonRewardPanelComponent");
+        GameRun.Frames(2);
+        Flow.Get<GameObject>(chest, "_closeButtonNode").SetActive(false);
+        chest.OnCliclBox();
+        GameRun.Frames(15);
+
+        Assert.Equal("100", Flow.Get<UILabel>(chest, "_glod").text);
+        Assert.Equal("5", Flow.Get<UILabel>(chest, "_diamond").text);
+        Assert.True(Flow.Get<GameObject>(chest, "_goldNode").activeSelf);
+        Assert.Equal(coins + 100, UserDataManager.Instance.CoinNum);
+        Assert.Equal(diamonds + 5, UserDataManager.Instance.DiamondNum);
+        Assert.False(Flow.Get<GameObject>(chest, "_closeButtonNode").activeSelf);
+
+        chest.OnCliclBox();
+        GameRun.Frames(15);
+        Assert.True(Flow.Get<GameObject>(chest, "_closeButtonNode").activeSelf);
+        Assert.Equal(coins + 100, UserDataManager.Instance.CoinNum);
+    }
+}

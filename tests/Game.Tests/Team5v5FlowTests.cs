@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// The least of the 5v5 and ranked prefabs that their scripts look up (the project holds none).
+static class Flow
+{
+    // Adds the script to the placeholder prefab; each unset widget field (public or serialized) becomes a child
+    // under its own holder with that component, game scripts there get theirs filled alike, lists of game
+    // scripts get five such children.
+    public static T Prefab<T>(string path) where T : MonoBehaviour
+    {
+        GameObject prefab = (GameObject)Resources.Load(path);
+        T script = prefab.GetComponent<T>();
+        if (script != null) return script;
+        script = prefab.AddComponent<T>();
+        Fill(script);
+        return script;
+    }
+
+    public static void Fill(Component script)
+    {
+        foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            Type t = f.FieldType;
+            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(script) != null) continue;
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsGame(t.GetGenericArguments()[0]))
+            {
+                var list = (System.Collections.IList)Activator.CreateInstance(t);
+                for (int i = 0; i < 5; i++) list.Add(Part(script.gameObject, f.Name + i, t.GetGenericArguments()[0]));
+                f.SetValue(script, list);
+            }
+            else if (t == typeof(GameObject)) f.SetValue(script, Child(script.gameObject, f.Name + "Holder/" + f.Name));
+            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(script, Above(script, t) ?? Part(script.gameObject, f.Name, t));
+        }
+    }
+
+    // A game script that a part's field names and that holds the part (a panel its sub-panel points back at).
+    static Component Above(Component script, Type t)
+    {
+        if (!IsGame(t)) return null;
+        for (Transform a = script.transform.parent; a != null; a = a.parent)
+            if (a.GetComponent(t) != null) return a.GetComponent(t);
+        return null;
+    }
+
+    static bool IsGame(Type t) { return t.Assembly == typeof(UIManager).Assembly && typeof(Component).IsAssignableFrom(t); }
+
+    static Component Part(GameObject parent, string name, Type t)
+    {
+        Component c = Child(parent, name + "Holder/" + name).AddComponent(t);
+        if (IsGame(t)) Fill(c);
+        return c;
+    }
+
+    // Finds or makes the children along the path; the last one gets the components it lacks.
+    public static GameObject Child(GameObject root, string path, params Type[] components)
+    {
+        Transform t = root.transform;
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = t.Find(part);
+            if (next == null)
+            {
+                next = new GameObject(part).transform;
+                next.SetParent(t, false);
+            }
+            t = next;
+        }
+        foreach (Type c in components) if (t.gameObject.GetComponent(c) == null) t.gameObject.AddComponent(c);
+        return t.gameObject;
+    }
+
+    public static T Get<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+    }
+
+    // Whole seconds of game time, each a few frames so network replies come in.
+    public static void Seconds(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            EngineLoop.Step(1f);
+            GameRun.Frames(8);
+        }
+    }
+}
+
+public class Team5v5FlowTests : IDisposable
+{
+    public Team5v5FlowTests()
+    {
+        GameRun.Boot();
+        Online.Prefabs();
+        // The player leaves a 5v5 team an earlier test left him in (the server hands that one back on create).
+        string me = UserDataManager.Instance.UserId.ToString();
+        string old = (string)TeamUi.Call(30, "{\"userId\":" + me + ",\"roomType\":1}")["data"]["teamId"];
+        TeamUi.Call(32, "{\"userId\":" + me + ",\"teamId\":\"" + old + "\",\"opType\":3}");
+        TeamUi.Prefab<TeamTipsEasy>("UIPanels/TeamTips");
+        UITeam5v5PKPanel p = Flow.Prefab<UITeam5v5PKPanel>("UIPanels/Team5V5Panel");
+        if (p.transform.Find("scaleContainer") == null)
+        {
+            foreach (string n in new[] { "weixin", "qq", "qqtop", "share" }) Flow.Child(p.gameObject, "scaleContainer/" + n + "/info", typeof(UILabel));
+            Flow.Child(p.gameObject, "scaleContainer/facebook/info", typeof(UILabel));
+            Flow.Child(p.gameObject, "scaleContainer/facebook", typeof(UIButton), typeof(BoxCollider));
+            TeamUi.Button(p, p.m_btnStart, "onClickStartBtn");
+            TeamUi.Button(p, p.m_btnCancle, "onClickCancelBtn");
+            GameObject mate = (GameObject)Resources.Load("prefab/UI/mate");
+            mate.AddComponent<MateItemUI>();
+            Flow.Child(mate, "Label_name", typeof(UILabel));
+            Flow.Child(mate, "head", typeof(UISprite));
+            Flow.Child(mate, "plus_bg", typeof(UISprite));
+            Flow.Child(mate, "fight_bg/duizhan", typeof(UILabel));
+            Flow.Child(mate, "offline_bg/duizhan", typeof(UILabel));
+            Flow.Child(mate, "fight_bg", typeof(UISprite));
+            Flow.Child(mate, "offline_bg", typeof(UISprite));
+            Flow.Child(mate, "select");
+        }
+        GameObject board = (GameObject)Resources.Load("UIPanels/BattleRankingList/rank5v5");
+        if (board.transform.Find("rank5v5") == null) Flow.Fill(Flow.Child(board, "rank5v5").AddComponent<Rank5V5Manager>());
+        Team5V5PreManager pre = Flow.Prefab<Team5V5PreManager>("UIPanels/Team5V5PlanPanel");
+        if (pre.transform.Find("scaleContainer") == null)
+        {
+            pre.gridRoot = null;
+            foreach (string n in new[] { "Label_Wait", "Label_Title", "Label_Time/time/time_bg", "Label_Time/time", "Label_Time" })
+                Flow.Child(pre.gameObject, "scaleContainer/bg/" + n, typeof(UILabel));
+            Flow.Child(pre.gameObject, "scaleContainer/Return");
+            foreach (GameObject player in new[] { pre.Player1, pre.Player2, pre.Player3, pre.Player4, pre.Player5 })
+            {
+                Flow.Child(player, "avator_me", typeof(UISprite));
+                Flow.Child(player, "avator", typeof(UISprite));
+                Flow.Child(player, "char_bg");
+                Flow.Child(player, "Label_Name", typeof(UILabel));
+            }
+        }
+    }
+
+    public void Dispose()
+    {
+        GameServer.Server.Settings["pollsToMatch"] = 2;
+        AndroidJavaObject.Answer = null;
+    }
+
+    static UITeam5v5PKPanel Panel()
+    {
+        GameObject go = UIManager.GetUI(UIType.UI_Team5V5Panel);
+        return go == null ? null : go.GetComponent<UITeam5v5PKPanel>();
+    }
+
+    static JsonNode ServerTeam(string id)
+    {
+        return TeamUi.Call(31, "{\"teamId\":\"" + id + "\"}")["data"];
+    }
+
+    // The captain's team as the home screen's 5v5 button makes it: created, then its panel opened.
+    static UITeam5v5PKPanel CaptainsTeam(int mates)
+    {
+        Team5v5Manager.Instance.createTeam((ok, code) => { if (ok) UIManager.CreateUI(UIType.UI_Team5V5Panel); });
+        GameRun.Frames(20);
+        for (int i = 0; i < mates; i++)
+            TeamUi.Call(32, "{\"userId\":" + TeamUi.Player("mate" + i) + ",\"teamId\":\"" + Team5v5Manager.Instance.TeamId + "\",\"opType\":1,\"kickUid\":0,\"nickname\":\"mate" + i + "\"}");
+        Flow.Seconds(1);
+        return Panel();
+    }
+
+    // Pairing: start -> pairing mates (start hidden, cancel shown) -> countdown (the pre-match screen replaces the
+    // panel) -> in game: the match room is kept for the socket and the team is let go.
+    [Fact]
+    public void CaptainsPairingRunsToTheMatch()
+    {
+        UITeam5v5PKPanel panel = CaptainsTeam(2);
+        Assert.True(Team5v5Manager.Instance.IsCaptain);
+        Assert.Equal("mate0", panel.m_labelMemberName_1.text);
+        string teamId = Team5v5Manager.Instance.TeamId;
+
+        UICamera.Click(panel.m_btnStart.gameObject);
+        GameRun.Frames(10);
+        Assert.Equal(Team5v5Manager.TEAM_STATE.TEAM_STATE_Pairing_Mate, Team5v5Manager.Instance.Team_State);
+        Assert.True(Team5v5Manager.Instance.StartPair);
+        Assert.False(panel.m_btnStart.gameObject.activeSelf);
+        Assert.True(panel.m_btnCancle.gameObject.activeSelf);
+
+        Flow.Seconds(2);
+        Assert.Equal(Team5v5Manager.TEAM_STATE.TEAM_STATE_CountDown, Team5v5Manager.Instance.Team_State);
+        Assert.Equal(UIType.UI_Team5V5Pre, UIManager.GetStackTopUIType());
+        Assert.Null(Panel());
+
+        Flow.Seconds(2);
+        Assert.True(GameValues.Instance.Team5V5Battle);
+        Assert.Equal(GameServer.Server.SocketUrl, (string)TempNetData.Instance.pairJsonData["data"]["websocketUrl"]);
+        Assert.Equal(string.Empty, Team5v5Manager.Instance.TeamId);
+        Assert.Equal(Team5v5Manager.TEAM_STATE.TEAM_STATE_None, Team5v5Manager.Instance.Team_State);
+        Assert.Equal(5, (int)ServerTeam(teamId)["state"]);
+    }
+
+    // The captain's ten-second search runs out with no match: the panel cancels the pairing itself, the team is
+    // gathering again and may start anew.
+    [Fact]
+    public void UnansweredPairingCancelsItselfAfterTenSeconds()
+    {
+        GameServer.Server.Settings["pollsToMatch"] = 100;
+        UITeam5v5PKPanel panel = CaptainsTeam(1);
+        UICamera.Click(panel.m_btnStart.gameObject);
+        Flow.Seconds(7);
+        Assert.Equal(Team5v5Manager.TEAM_STATE.TEAM_STATE_Pairing_Mate, Team5v5Manager.Instance.Team_State);
+        Assert.InRange(int.Parse(panel.m_labelTime_2.text), 1, 3);
+
+        Flow.Seconds(4);
+        Assert.False(Team5v5Manager.Instance.StartPair);
+        Assert.Contains(Team5v5Manager.Instance.Team_State, new[] { Team5v5Manager.TEAM_STATE.TEAM_STATE_Concentrate, Team5v5Manager.TEAM_STATE.TEAM_STARE_CancelPair });
+        Assert.True(panel.m_btnStart.gameObject.activeSelf);
+        Assert.False(panel.m_btnCancle.gameObject.activeSelf);
+        Assert.Equal(8, (int)ServerTeam(Team5v5Manager.Instance.TeamId)["state"]);
+        Assert.Contains(Umeng.Analytics.Sent, s => s.Key == GAEventType.AUTO_CANCEL_MATCH_IN_5v5.ToString());
+    }
+
+    // The captain's kick button drops the mate from the server's team, and the next poll empties his slot.
+    [Fact]
+    public void CaptainKicksAMateOutOfHisSlot()
+    {
+        UITeam5v5PKPanel panel = CaptainsTeam(1);
+        Assert.True(panel.m_btnKickOff_1.transform.parent.gameObject.activeSelf);
+        UICamera.Click(panel.m_btnKickOff_1.gameObject);
+        Flow.Seconds(2);
+        Assert.Equal(1, (int)ServerTeam(Team5v5Manager.Instance.TeamId)["number"]);
+        Assert.Equal(0, Team5v5Manager.Instance.getTeamMembers()[1].userId);
+        Assert.False(panel.m_labelMemberName_1.gameObject.activeSelf);
+    }
+
+    // A member whom the leader kicks learns it from the next poll: the team and its saved resume data are dropped
+    // and he is back on the home screen.
+    [Fact]
+    public void KickedMemberIsSentHome()
+    {
+        int leader = TeamUi.Player("kicking-leader");
+        string id = (string)TeamUi.Call(30, "{\"userId\":" + leader + ",\"roomType\":1}")["data"]["teamId"];
+        Team5v5Manager.Instance.joinTeam(id, "1", null);
+        GameRun.Frames(20);
+        Assert.NotNull(Panel());
+        Assert.NotEqual(string.Empty, NativeDataManager.Instance.get5V5PairData());
+
+        TeamUi.Call(32, "{\"userId\":" + leader + ",\"teamId\":\"" + id + "\",\"opType\":2,\"kickUid\":" + UserDataManager.Instance.UserId + "}");
+        Flow.Seconds(2);
+        Assert.Null(Panel());
+        Assert.Equal(UIType.UI_Start, UIManager.GetStackTopUIType());
+        Assert.Equal(string.Empty, Team5v5Manager.Instance.TeamId);
+        Assert.Equal(string.Empty, NativeDataManager.Instance.get5V5PairData());
+    }
+
+    // Resume at the next start (the home screen checks the saved pair request): a gathering team reopens its
+    // panel, a team in a match offers the return, a team that is gone is forgotten.
+    [Theory]
+    [InlineData("gathering", UIType.UI_Team5V5Panel)]
+    [InlineData("match", UIType.UI_Team5V5Return)]
+    [InlineData("gone", UIType.UI_Start)]
+    public void ResumeAtTheNextStart(string team, UIType shown)
+    {
+        int leader = TeamUi.Player("resume-leader");
+        string id = (string)TeamUi.Call(30, "{\"userId\":" + leader + ",\"roomType\":1}")["data"]["teamId"];
+        Team5v5Manager.Instance.joinTeam(id, "1", null);
+        GameRun.Frames(20);
+        if (team == "match")
+        {
+            TeamUi.Call(36, "{\"userId\":" + leader + ",\"teamId\":\"" + id + "\"}");
+            for (int i = 0; i < 4; i++) TeamUi.Call(33, "{\"userId\":" + leader + ",\"teamId\":\"" + id + "\"}");
+        }
+        if (team == "gone")
+        {
+            TeamUi.Call(32, "{\"userId\":" + leader + ",\"teamId\":\"" + id + "\",\"opType\":3}");
+            TeamUi.Call(32, "{\"userId\":" + UserDataManager.Instance.UserId + ",\"teamId\":\"" + id + "\",\"opType\":3}");
+        }
+        // The app starts again: no team in memory; the home screen's Start checks the saved request.
+        Team5v5Manager.Instance.reset();
+        UIManager.PopAll();
+        UIManager.CreateUI(UIType.UI_Start);
+        Team5v5Manager.Instance.check5V5Game();
+        GameRun.Frames(20);
+
+        Assert.Equal(shown, UIManager.GetStackTopUIType());
+        Assert.Equal(team == "gathering" ? id : string.Empty, Team5v5Manager.Instance.TeamId);
+        Assert.Equal(team == "gone", NativeDataManager.Instance.get5V5PairData() == string.Empty);
+    }
+
+    // A player met on an earlier team lists as a recent mate (free to join: he is in no team); tapping him sends
+    // him an invitation to the new team, which his next message poll brings.
+    [Fact]
+    public void RecentMateIsInvitedToTheTeam()
+    {
+        int mate = TeamUi.Player("recent-mate"), me = UserDataManager.Instance.UserId;
+        string earlier = (string)TeamUi.Call(30, "{\"userId\":" + mate + ",\"roomType\":1}")["data"]["teamId"];
+        TeamUi.Call(32, "{\"userId\":" + me + ",\"teamId\":\"" + earlier + "\",\"opType\":1,\"kickUid\":0}");
+        foreach (int who in new[] { me, mate }) TeamUi.Call(32, "{\"userId\":" + who + ",\"teamId\":\"" + earlier + "\",\"opType\":3}");
+        UITeam5v5PKPanel panel = CaptainsTeam(0);
+        string teamId = Team5v5Manager.Instance.TeamId;
+        Flow.Seconds(1);
+
+        Assert.Contains("/arrow/operation key=29", GameServer.Server.Received);
+        Transform item = panel.m_uigridRecentList.transform.Find(mate.ToString());
+        Assert.NotNull(item);
+        Assert.Equal("recent-mate", item.Find("Label_name").GetComponent<UILabel>().text);
+        Assert.True(item.Find("plus_bg").gameObject.activeSelf);
+
+        UICamera.Click(item.gameObject);
+        GameRun.Frames(10);
+        JsonNode messages = JsonNode.Parse((string)TeamUi.Call(22, "{\"userId\":" + mate + "}")["data"]["msessage"]);
+        Assert.Equal(teamId, (string)messages[0]["fromTeamId"]);
+        Assert.Equal(UserDataManager.Instance.UserId, (int)messages[0]["fromUser"]);
+    }
+
+    // The 5v5 result reads the local player's team from the score frame: the title follows the team kills (a tie
+    // counts as a win), the player's own kills show, the top killers get the MVP mark.
+    [Theory]
+    [InlineData(3, 2, "WIN")]
+    [InlineData(2, 2, "WIN")]
+    [InlineData(1, 4, "LOSE")]
+    public void ResultFollowsTheTeamKills(int ourKills, int theirKills, string title)
+    {
+        UITeam5V5OverController over = Flow.Prefab<UITeam5V5OverController>("UIPanels/Team5V5OverPanel");
+        if (over.iconList.Count == 0)
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject icon = Flow.Child(over.gameObject, "icon" + i, typeof(UISprite));
+                foreach (string n in new[] { "Label_kill", "Label_name" }) Flow.Child(icon, n, typeof(UILabel));
+                Flow.Child(icon, "mvp_bg");
+                Flow.Child(icon, "me");
+                over.iconList.Add(icon.GetComponent<UISprite>());
+            }
+        GameLogic.ModeManager.setModeType(EModeType.e5V5Limited);
+        TempNetData.Instance.entityId = 1;
+        TempNetData.Instance.blueAllKills = ourKills;
+        TempNetData.Instance.redAllKills = theirKills;
+        // The score frame's entries: eid, NUL-ended name, icon (skin config id), kills; 1-5 our team, 6 theirs.
+        var frame = new List<byte>();
+        int[] kills = { ourKills - 1, 1, 0, theirKills };
+        int[] eids = { 1, 2, 3, 6 };
+        for (int i = 0; i < eids.Length; i++)
+        {
+            frame.AddRange(BitConverter.GetBytes(eids[i]));
+            frame.AddRange(System.Text.Encoding.UTF8.GetBytes("p" + eids[i] + "\0"));
+            frame.AddRange(BitConverter.GetBytes(1));
+            frame.AddRange(BitConverter.GetBytes(kills[i]));
+        }
+        int at = 0;
+        NetDataCache.Instance.update5V5RankData(frame.ToArray(), ref at, eids.Length);
+        UIManager.CreateUI(UIType.UI_Team5V5Over);
+        GameRun.Frames(5);
+
+        UITeam5V5OverController shown = UIManager.GetUI(UIType.UI_Team5V5Over).GetComponent<UITeam5V5OverController>();
+        Assert.Equal(title, shown.title.text);
+        Assert.Equal(ourKills.ToString(), shown.Label_allkills_number.text);
+        Assert.Equal((ourKills - 1).ToString(), shown.Label_kill_number.text);
+        Assert.False(shown.iconList[3].gameObject.activeSelf);
+        bool mvpIsMe = ourKills - 1 >= 1;
+        Assert.Equal(mvpIsMe, shown.iconList[0].transform.Find("mvp_bg").gameObject.activeSelf);
+        Assert.Equal(ourKills - 1 <= 1, shown.iconList[1].transform.Find("mvp_bg").gameObject.activeSelf);
+        Assert.Equal(string.Empty, NativeDataManager.Instance.get5V5PairData());
+    }
+}
