@@ -17,9 +17,6 @@ static class PfKit
         Dictionary<string, object> map = Answers = answers.ToDictionary(a => a.method, a => a.value);
         if (!map.ContainsKey("getNetworkState")) map["getNetworkState"] = 1;
         AndroidJavaObject.Answer = (c, m, a) => map.TryGetValue(m, out object v) ? v : null;
-        // Each boot's DeviceListener adds its handlers to the SDK's static events; drop the last boot's.
-        foreach (FieldInfo f in typeof(IronSourceEvents).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
         NetForNotice.Instance.isStart = true;
         GameRun.Boot();
         Until(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);

@@ -25,6 +25,11 @@ static class GameRun
         UIManager.PopAll();
         PlayerPrefs.DeleteAll();
         GameServer.Server.Received.Clear();
+        // A boot is a new process on the device: the plug-in and SDK logs and handlers start empty.
+        lock (AndroidJavaObject.Calls) AndroidJavaObject.Calls.Clear();
+        lock (Umeng.Analytics.Sent) Umeng.Analytics.Sent.Clear();
+        foreach (System.Reflection.FieldInfo f in typeof(IronSourceEvents).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
         MainScene.Register();
         SceneManager.LoadScene("EmptyScene");
         Frames(30);
