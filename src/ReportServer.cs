@@ -74,6 +74,7 @@ public class ReportServer : Singleton<ReportServer>
             //send date
             ReportHttpContent httpContent = new ReportHttpContent();
             httpContent.list = m_listHttpDelayDatas.ToArray();
+            m_listHttpDelayDatas.Clear();
             string json = Singleton<NetManager>.Instance.reportNetworkDelay(NetConfig.HttpTaskType.HttpTaskType_Report_Http, (int)(reportType), httpContent.encode());
         }
         

@@ -342,6 +342,7 @@ public class TeamPanelManager : MonoBehaviour
         {
           Singleton<UserDataManager>.Instance.setIsFirstGame ();
         }
+        UIManager.PopAll ();
         Singleton<NetManager>.Instance.onConnectSocket ();
         break;
     }

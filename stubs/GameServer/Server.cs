@@ -30,10 +30,13 @@ namespace GameServer
         //   signIn: the sign-in event {start, end (ms), days: [{type, num, heroId}] (day 1, 2, ...), totals: [{total, type, num, heroId}]};
         //     reward type 1 coins, 2 diamonds, 3 a hero; unset = no event
         //   limitHero: the limited hero offer {heroId, productCode, start, end (ms)}; unset = none
+        //   roomNet: fields added to each room's data (the socket diagnosis settings: diagnoseOpen, delayTolerate, ...)
         //   firstChargeSkin (default 137) and firstChargeDiamond (default 120): the first-charge offer
         public static JsonObject Settings = DefaultSettings();
         // Every request taken, as "path key=<task>", for tests.
         public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        // The content of every delay report taken (its JSON batch), for tests.
+        public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Reports = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
         static HttpListener listener;
         static readonly object gate = new object();
@@ -139,6 +142,7 @@ namespace GameServer
         {
             if (path.EndsWith("/report"))
             {
+                Reports.Enqueue(args.TryGetValue("content", out string report) ? report : "");
                 return new JsonObject { ["code"] = 0, ["message"] = "reported" }.ToJsonString(json);
             }
             if (!path.EndsWith("/operation") && path != "/gamep")
@@ -912,6 +916,7 @@ namespace GameServer
                 },
                 ["entities"] = entities,
             };
+            if (Settings["roomNet"] is JsonObject net) foreach (KeyValuePair<string, JsonNode> kv in net) data[kv.Key] = Copy(kv.Value);
             return new JsonObject { ["code"] = 0, ["data"] = data };
         }
     }
