@@ -20,7 +20,6 @@ public class EasyJoystick : MonoBehaviour
     public EasyJoystick() { lock (s_Sticks) s_Sticks.Add(this); }
 
     public MovingJoystick Stick => GetComponent<MovingJoystick>() ?? gameObject.AddComponent<MovingJoystick>();
-    public bool IsHeld => m_Held;
 
     // Stand-in API for the start and tests: move the stick named `name` (MovingJoystick.joystickName) to `axis`.
     public static bool Move(string name, Vector2 axis)

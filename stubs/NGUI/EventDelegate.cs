@@ -14,11 +14,9 @@ public class EventDelegate
     public bool oneShot;
     [NonSerialized] Callback mCallback;
 
-    public EventDelegate() { }
+    public EventDelegate() { } // Instantiate's field copy makes the clone's own delegate through it.
     public EventDelegate(Callback call) { mCallback = call; }
     public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
-
-    public bool isValid => mCallback != null || (target != null && !string.IsNullOrEmpty(methodName));
 
     public bool Execute()
     {
@@ -47,12 +45,6 @@ public class EventDelegate
         }
     }
 
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list != null) foreach (EventDelegate d in list) if (d != null && d.isValid) return true;
-        return false;
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) => Add(list, callback, false);
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
     {
@@ -62,13 +54,6 @@ public class EventDelegate
         list.Add(ed);
         return ed;
     }
-    public static void Add(List<EventDelegate> list, EventDelegate ev) => Add(list, ev, ev != null && ev.oneShot);
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-    {
-        if (list == null || ev == null || list.Contains(ev)) return;
-        ev.oneShot = oneShot;
-        list.Add(ev);
-    }
 
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
@@ -76,17 +61,4 @@ public class EventDelegate
         list.Clear();
         return Add(list, callback);
     }
-    public static void Set(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null) return;
-        list.Clear();
-        if (ev != null) list.Add(ev);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        return list.RemoveAll(d => d != null && d.Same(callback)) > 0;
-    }
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev) => list != null && list.Remove(ev);
 }

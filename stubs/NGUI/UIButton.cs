@@ -12,11 +12,6 @@ public class UIButtonColor : MonoBehaviour
     public virtual State state { get { return mState; } set { SetState(value); } }
 
     protected virtual void SetState(State s) { mState = s; }
-
-    protected virtual void OnPress(bool isPressed)
-    {
-        if (enabled && mState != State.Disabled) SetState(isPressed ? State.Pressed : State.Normal);
-    }
 }
 
 public class UIButton : UIButtonColor
@@ -80,18 +75,6 @@ public class UIButton : UIButtonColor
 
 public class UIButtonScale : MonoBehaviour
 {
-    public Transform tweenTarget;
     public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
     public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
-    public float duration = 0.2f;
-    Vector3 mScale;
-    bool mStarted;
-
-    void OnPress(bool isPressed)
-    {
-        if (!enabled) return;
-        Transform t = tweenTarget != null ? tweenTarget : transform;
-        if (!mStarted) { mStarted = true; mScale = t.localScale; }
-        t.localScale = isPressed ? Vector3.Scale(mScale, pressed) : mScale;
-    }
 }

@@ -6,7 +6,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
 
-    public object parameter;
     public VoidDelegate onClick;
     public VoidDelegate onDragOver;
     public VoidDelegate onDragOut;
@@ -19,16 +18,11 @@ public class UIEventListener : MonoBehaviour
     }
 
     void OnClick() { onClick?.Invoke(gameObject); }
-    void OnPress(bool isPressed) { onPress?.Invoke(gameObject, isPressed); }
-    void OnDragOver(GameObject draggedObject) { onDragOver?.Invoke(gameObject); }
-    void OnDragOut(GameObject draggedObject) { onDragOut?.Invoke(gameObject); }
 }
 
-// The kit's input camera. Here it draws and raycasts nothing: Click/Press/DragOver/DragOut (stand-in only)
-// deliver a touch to an object the way a tap on it would.
+// The kit's input camera. Here it draws and raycasts nothing: Click (stand-in only) delivers a tap to an object.
 public class UICamera : MonoBehaviour
 {
-    public static GameObject hoveredObject;
     public static GameObject currentTouchObject;
 
     // A disabled button (its collider off) or an inactive object receives no touch.
@@ -39,26 +33,13 @@ public class UICamera : MonoBehaviour
         return true;
     }
 
-    static bool Send(GameObject go, string message, object arg)
+    public static bool Click(GameObject go)
     {
         if (!Touchable(go)) return false;
         GameObject prev = currentTouchObject;
         currentTouchObject = go;
-        try { go.SendMessage(message, arg); }
+        try { go.SendMessage("OnClick", null); }
         finally { currentTouchObject = prev; }
         return true;
-    }
-
-    public static bool Click(GameObject go) => Send(go, "OnClick", null);
-    public static bool Press(GameObject go, bool pressed) => Send(go, "OnPress", pressed);
-    public static bool DragOver(GameObject go, GameObject dragged = null) => Send(go, "OnDragOver", dragged);
-    public static bool DragOut(GameObject go, GameObject dragged = null) => Send(go, "OnDragOut", dragged);
-
-    // Press, release and click, as a full tap does.
-    public static bool Tap(GameObject go)
-    {
-        if (!Press(go, true)) return false;
-        Press(go, false);
-        return Click(go);
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
+    public enum Arrangement { Horizontal }
 
     public Arrangement arrangement = Arrangement.Horizontal;
     public int maxPerLine;
@@ -54,12 +54,9 @@ public class UIGrid : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-    Vector2 mDragAmount;
     bool mStarted;
     Vector3 mStartPos;
     Vector2 mStartClip;
-
-    public Vector2 dragAmount => mDragAmount;
 
     void Remember()
     {
@@ -76,17 +73,13 @@ public class UIScrollView : MonoBehaviour
     public void ResetPosition()
     {
         Remember();
-        mDragAmount = Vector2.zero;
         transform.localPosition = mStartPos;
         UIPanel p = GetComponent<UIPanel>();
         if (p != null) p.clipOffset = mStartClip;
     }
 
-    // No content bounds without drawing: the amount is kept for those who read it.
-    public void SetDragAmount(float x, float y, bool updateScrollbars)
-    {
-        mDragAmount = new Vector2(Mathf.Clamp01(x), Mathf.Clamp01(y));
-    }
+    // No content bounds without drawing: nothing to move.
+    public void SetDragAmount(float x, float y, bool updateScrollbars) { }
 }
 
 public class UIDragScrollView : MonoBehaviour
@@ -100,12 +93,8 @@ public class UISpriteAnimation : MonoBehaviour
     public string namePrefix = "";
     public bool loop = true;
     public bool snap = true;
-    bool mActive = true;
 
-    public bool isPlaying => enabled && mActive;
-
-    public void Play() { mActive = true; enabled = true; }
-    public void Pause() { mActive = false; }
+    public void Play() { enabled = true; }
 }
 
 public class UIPlayTween : MonoBehaviour

@@ -72,7 +72,6 @@ public class UIInput : MonoBehaviour
 {
     public static UIInput current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public string defaultText = "";
     public int characterLimit;
     [SerializeField] string mValue = "";
@@ -91,12 +90,6 @@ public class UIInput : MonoBehaviour
             mValue = v;
             Run(onChange);
         }
-    }
-
-    // Stand-in for the keyboard's return key.
-    public void Submit()
-    {
-        Run(onSubmit);
     }
 
     void Run(List<EventDelegate> list)

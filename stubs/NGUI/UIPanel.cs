@@ -16,7 +16,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
-    public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
+    public enum Scaling { Flexible }
 
     public Scaling scalingStyle = Scaling.Flexible;
     public int manualHeight = 720;

@@ -10,9 +10,7 @@ public static class IronSourceEvents
     public static event Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
 
     // Stand-in API for tests: raise the events as the SDK would.
-    public static void InvokeRewardedVideoAvailabilityChanged(bool available) { onRewardedVideoAvailabilityChangedEvent?.Invoke(available); }
     public static void InvokeRewardedVideoAdRewarded(IronSourcePlacement placement) { onRewardedVideoAdRewardedEvent?.Invoke(placement); }
-    public static void InvokeRewardedVideoAdShowFailed(IronSourceError error) { onRewardedVideoAdShowFailedEvent?.Invoke(error); }
 }
 
 public class IronSourcePlacement
@@ -30,7 +28,6 @@ public class IronSourceError
     readonly int m_Code;
     readonly string m_Description;
 
-    public IronSourceError(int code, string description) { m_Code = code; m_Description = description; }
     public int getCode() => m_Code;
     public string getDescription() => m_Description;
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
         }
         public bool Play() { if (clip == null) return false; m_Playing = clip.name; return true; }
         public bool Play(string animation) { m_Playing = animation; return true; }
-        public void CrossFade(string animation) { m_Playing = animation; }
         public void CrossFade(string animation, float fadeLength) { m_Playing = animation; }
         public void Stop() { m_Playing = null; }
         public bool IsPlaying(string name) => m_Playing != null && m_Playing == name;
@@ -100,7 +99,6 @@ namespace UnityEngine
         {
             public float constant { get; set; }
             public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 
         // Modules are views onto their system, as in the engine: setting a copy changes the system.

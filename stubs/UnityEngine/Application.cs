@@ -5,13 +5,13 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
     public enum SystemLanguage
     {
         Afrikaans, Chinese, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish,
-        ChineseSimplified, ChineseTraditional, Unknown
+        ChineseSimplified, ChineseTraditional
     }
 
     public static class Application
@@ -24,8 +24,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string version { get; set; } = "1.0.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         // URLs passed to OpenURL, in order.
         public static readonly List<string> openedUrls = new List<string>();
 
@@ -46,8 +44,6 @@ namespace UnityEngine
                 return s_DataPath = p;
             }
         }
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
         public static void OpenURL(string url)
         {
@@ -83,14 +79,11 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 
     public static class SystemInfo
@@ -113,8 +106,5 @@ namespace UnityEngine
             }
             set { s_Id = value; }
         }
-        public static string deviceModel { get; set; } = "Generic Android";
-        public static string deviceName { get; set; } = Environment.MachineName;
-        public static string operatingSystem { get; set; } = "Android OS 9 / API-28";
     }
 }

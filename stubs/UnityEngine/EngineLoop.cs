@@ -31,7 +31,6 @@ namespace UnityEngine
             s_Scenes.Add(new KeyValuePair<string, Action>(name, build));
         }
 
-        public static void Run(int frames) { for (int i = 0; i < frames; i++) Step(); }
         public static void Step() { Step(DefaultDeltaTime); }
         public static void Step(float deltaTime)
         {
@@ -70,17 +69,6 @@ namespace UnityEngine
         {
             IsQuitting = true;
             foreach (MonoBehaviour mb in s_Behaviours.ToArray()) if (mb.m_Awoken && !mb.m_Destroyed) CallMessage(mb, "OnApplicationQuit", null);
-        }
-
-        // The app goes to (or comes back from) the background: OnApplicationFocus and OnApplicationPause.
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (!mb.m_Awoken || mb.m_Destroyed) continue;
-                if (paused) { CallMessage(mb, "OnApplicationFocus", false); CallMessage(mb, "OnApplicationPause", true); }
-                else { CallMessage(mb, "OnApplicationPause", false); CallMessage(mb, "OnApplicationFocus", true); }
-            }
         }
 
         // Turns a tree into a prefab asset: outside the scene (its scripts don't run, Find doesn't see it,

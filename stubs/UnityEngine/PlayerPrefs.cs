@@ -76,8 +76,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) => TryGet(key, 'f', out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => TryGet(key, 's', out string v) ? v : defaultValue;
-        public static bool HasKey(string key) { lock (s_Lock) return key != null && Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (s_Lock) { if (key != null && Data.Remove(key)) Save(); } }
         public static void DeleteAll() { lock (s_Lock) { Data.Clear(); Save(); } }
 
         public static void Save()

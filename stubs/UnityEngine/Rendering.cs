@@ -143,11 +143,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-        internal Texture GetTexture(string name) => m_Textures.TryGetValue(name, out Texture t) ? t : null;
+        public void SetTexture(string name, Texture value) { }
     }
 
     public sealed class Mesh : Object
@@ -196,13 +193,11 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class Canvas : Behaviour { }

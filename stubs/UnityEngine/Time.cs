@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public static float time => s_Time;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_Delta;
-        public static float timeScale { get { return s_Scale; } set { s_Scale = value < 0f ? 0f : value; } }
         public static float unscaledTime => s_Unscaled;
         public static float unscaledDeltaTime => s_UnscaledDelta;
         public static float realtimeSinceStartup => s_Unscaled;

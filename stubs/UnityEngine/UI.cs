@@ -5,8 +5,6 @@ namespace UnityEngine.EventSystems
 {
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
-        public float distance { get; set; }
     }
 
     public class PointerEventData

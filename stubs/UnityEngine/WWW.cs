@@ -35,11 +35,6 @@ namespace UnityEngine
             }
             return mp;
         }
-
-        public byte[] data
-        {
-            get { using (HttpContent c = ToContent()) return c.ReadAsByteArrayAsync().GetAwaiter().GetResult(); }
-        }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -94,8 +89,6 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !m_Done;
-        public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : 0f;
         public string error => m_Done ? m_Error : null;
         public byte[] bytes => m_Done ? m_Bytes ?? new byte[0] : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);

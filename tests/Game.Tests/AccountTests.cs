@@ -4,26 +4,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Shared by the account, settings and network tests.
-static class AccountRun
+public class AccountTests
 {
-    // Runs frames until the condition holds (network replies come on other threads).
-    public static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 400 && !done(); i++) GameRun.Frames(1);
-        Assert.True(done());
-    }
-
-    // GameRun.Boot after quitting the run before, so that its network thread stops polling the shared
-    // network library.
-    public static void Boot()
-    {
-        EngineLoop.Quit();
-        GameRun.Boot();
-    }
-
     // A later start of the same install: the saved settings stay.
-    public static void Restart()
+    static void Restart()
     {
         EngineLoop.Quit();
         EngineLoop.Reset();
@@ -33,10 +17,7 @@ static class AccountRun
         SceneManager.LoadScene("EmptyScene");
         GameRun.Frames(30);
     }
-}
 
-public class AccountTests
-{
     static bool Sent(NetConfig.HttpTaskType type)
     {
         lock (GameServer.Server.Received) return GameServer.Server.Received.Contains("/arrow/operation key=" + (int)type);
@@ -49,8 +30,8 @@ public class AccountTests
             "{\"version\":3,\"skillDatas\":[],\"homeModeRun\":1,\"reliveLevel\":4,\"relivePrice\":\"6,12\",\"battleRoyaleCDTime\":30}");
         try
         {
-            AccountRun.Boot();
-            AccountRun.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish
+            GameRun.Boot();
+            PfKit.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish
                 && NativeDataManager.Instance.getGameConfigVersion() == 3);
         }
         finally { GameServer.Server.Settings.Remove("config"); }
@@ -64,12 +45,12 @@ public class AccountTests
     [Fact]
     public void ASecondStartKeepsTheSavedAccountAndScores()
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         int id = UserDataManager.Instance.UserId;
         NativeDataManager.Instance.saveOfflineBestScore(120);
         NativeDataManager.Instance.saveOnlineBestScore(80);
-        AccountRun.Restart();
-        AccountRun.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish);
+        Restart();
+        PfKit.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish);
         Assert.Equal(id, UserDataManager.Instance.UserId);
         Assert.False(Sent(NetConfig.HttpTaskType.HttpTaskType_REGISTER));
         Assert.Equal(120, UserDataManager.Instance.OfflineBestScore);
@@ -84,8 +65,8 @@ public class AccountTests
         NetConfig.HttpUrl = "http://127.0.0.1:1";
         try
         {
-            AccountRun.Boot();
-            AccountRun.Until(() => !UserDataManager.Instance.localSyncDataIng);
+            GameRun.Boot();
+            PfKit.Until(() => !UserDataManager.Instance.localSyncDataIng);
         }
         finally { NetConfig.HttpUrl = url; }
         Assert.Equal(UserSynchroizedType.NoSynchronized, UserDataManager.Instance.UserSynchroizedType);

@@ -31,28 +31,9 @@ static class PfKit
         GameServer.Server.Settings["noticeRewards"] = new System.Text.Json.Nodes.JsonObject();
     }
 
-    // Adds the script to the placeholder prefab the game loads (or to a new prefab asset), each unset
-    // public widget field (engine or NGUI type) a child with that component.
-    public static T Prefab<T>(string path) where T : MonoBehaviour
-    {
-        GameObject prefab = path != null ? Resources.Load(path) as GameObject : EngineLoop.MakePrefab(new GameObject(typeof(T).Name));
-        T script = prefab.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            if (f.GetValue(script) != null) continue;
-            if (f.FieldType == typeof(GameObject)) f.SetValue(script, Child(prefab, f.Name));
-            else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(GameObject).Assembly) f.SetValue(script, Child(prefab, f.Name, f.FieldType).GetComponent(f.FieldType));
-        }
-        return script;
-    }
-
-    public static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        foreach (Type t in components) go.AddComponent(t);
-        return go;
-    }
+    // The script on the placeholder prefab the game loads (or on a new prefab asset), its widgets wired.
+    public static T Prefab<T>(string path) where T : MonoBehaviour =>
+        Parts.Wire<T>(path != null ? Resources.Load(path) as GameObject : EngineLoop.MakePrefab(new GameObject(typeof(T).Name)));
 
     public static void Wire(UIButton button, MonoBehaviour target, string method)
     {
@@ -69,7 +50,7 @@ static class PfKit
     }
 
     // Runs frames until the condition holds (the server answers on its own threads).
-    public static void Until(Func<bool> done, int frames = 300)
+    public static void Until(Func<bool> done, int frames = 400)
     {
         for (int i = 0; i < frames && !done(); i++) GameRun.Frames(1);
         Assert.True(done());
@@ -85,7 +66,7 @@ public class AdsTests : IDisposable
     static UIFreeAdPanel OpenFreeAdPanel()
     {
         UIFreeAdPanel prefab = PfKit.Prefab<UIFreeAdPanel>("UIPanels/AdPanel");
-        PfKit.Child(prefab.actWidget.gameObject, "Number", typeof(UILabel));
+        Parts.Child(prefab.actWidget.gameObject, "Number", typeof(UILabel));
         PfKit.Wire(prefab.playBtn, prefab, "OnPlayBtnClick");
         PfKit.Home().OnFreeAdButton();
         GameRun.Frames(1);

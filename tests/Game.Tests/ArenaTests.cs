@@ -9,7 +9,7 @@ public class ArenaTests
     // unlock marks and the name label; its own Start needs the whole home prefab, so it stays disabled.
     static LoginPanelManager Home()
     {
-        GameObject home = Ui.Build(new GameObject("home"), "buttonLeft:UIButton", "buttonRight:UIButton", "label_arenaname:UILabel", "unlockobj",
+        GameObject home = Parts.Build(new GameObject("home"), "buttonLeft:UIButton", "buttonRight:UIButton", "label_arenaname:UILabel", "unlockobj",
             "lockobj/lock_con:UILabel", "nextArenaUnlockSkillLabel:UILabel", "rightAction");
         LoginPanelManager panel = home.AddComponent<LoginPanelManager>();
         panel.enabled = false;

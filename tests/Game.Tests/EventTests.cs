@@ -27,32 +27,18 @@ public class EventTests : IDisposable
         GameServer.Server.Settings.Remove("limitHero");
     }
 
-    // Gives a script's public and [SerializeField] widget fields children named after them (the prefab's wiring).
-    static T Wire<T>(GameObject root) where T : Component
-    {
-        T s = root.GetComponent<T>() ?? root.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(s) != null) continue;
-            if (!typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(GameObject)) continue;
-            GameObject c = Ui.Build(root, f.Name).transform.Find(f.Name).gameObject;
-            f.SetValue(s, f.FieldType == typeof(GameObject) ? c : c.GetComponent(f.FieldType) ?? c.AddComponent(f.FieldType));
-        }
-        return s;
-    }
-
     static void Set(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
 
     static List<T> Items<T>(GameObject root, string name, int n) where T : Component =>
-        Enumerable.Range(1, n).Select(i => Wire<T>(Ui.Build(root, name + i).transform.Find(name + i).gameObject)).ToList();
+        Enumerable.Range(1, n).Select(i => Parts.Wire<T>(Parts.Child(root, name + i), true)).ToList();
 
     // The home screen's top buttons (the least of its prefab): first charge, the hero offer and the sign-in, each with the
     // handler the prefab gives it; the home script gets the widgets a later sync refreshes.
     static GameObject[] TopBar()
     {
         GameObject home = UIManager.GetUI(UIType.UI_Start);
-        LoginPanelManager login = Wire<LoginPanelManager>(home);
-        GameObject bar = Ui.Build(home, "top").transform.Find("top").gameObject;
+        LoginPanelManager login = Parts.Wire<LoginPanelManager>(home, true);
+        GameObject bar = Parts.Child(home, "top");
         var items = new (string name, Type item, string click)[]
         {
             ("firstCharge", typeof(LayerOutItemFirstCharge), "onClickFirstChargeBtn"), ("limitHero", typeof(LayerOutItemLimitBuyHero), "OnClickLimitBuyHero"),
@@ -61,7 +47,7 @@ public class EventTests : IDisposable
         List<GameObject> buttons = new List<GameObject>();
         foreach (var (name, item, click) in items)
         {
-            GameObject b = Ui.Build(bar, name + "/sprite", name + "/_time:UILabel").transform.Find(name).gameObject;
+            GameObject b = Parts.Build(bar, name + "/sprite", name + "/_time:UILabel").transform.Find(name).gameObject;
             Component c = b.AddComponent(item);
             if (c is LayerOutItemLimitBuyHero) Set(c, "_time", b.transform.Find("_time").GetComponent<UILabel>());
             b.AddComponent<UIButton>().onClick.Add(new EventDelegate(login, click));
@@ -106,7 +92,7 @@ public class EventTests : IDisposable
                 "hero/herosprite:UISprite", "hero/hps:UILabel", "hero/skills/skillicon1:UISprite", "hero/skills/skillicon2:UISprite", "hero/skills/skillicon3:UISprite",
                 "count:UILabel", "tips" }.Select(s => "scaleContainer/item_" + i + "/" + s));
         specs.Add(":ChristmasPanel");
-        Ui.Prefab("UIPanels/ChristmasPanel", specs.ToArray());
+        Parts.Load("UIPanels/ChristmasPanel", specs.ToArray());
     }
 
     // The event began today: the boot's fetch logs day 1 in. Then two days pass, and the player taps the sign-in button on day 3.
@@ -115,13 +101,13 @@ public class EventTests : IDisposable
         SignInEvent(0, 5);
         Shop.Boot();
         Ui.Fund(0, 0);
-        Ui.Reply(() => UserDataManager.Instance.ChristmasRecvData != null);
+        Online.FramesUntil(() => UserDataManager.Instance.ChristmasRecvData != null);
         SignInPrefab();
         signIn = TopBar()[2];
         SignInEvent(-2, 3);
         int before = GameServer.Server.Received.Count;
         UICamera.Click(signIn);
-        Ui.Reply(() => GameServer.Server.Received.Skip(before).Any(r => r.EndsWith("key=51")) && UserDataManager.Instance.CoinNum > 0);
+        Online.FramesUntil(() => GameServer.Server.Received.Skip(before).Any(r => r.EndsWith("key=51")) && UserDataManager.Instance.CoinNum > 0);
         return UIManager.GetUI(UIType.UI_ChristmasPanel).transform;
     }
 
@@ -140,7 +126,7 @@ public class EventTests : IDisposable
         Assert.True(Shown(panel, "scaleContainer/listScroll/reward/reward_box3/reward_box3_open"));
 
         UICamera.Click(panel.Find("scaleContainer/item_1/button_ok").gameObject);
-        Ui.Reply(() => UserDataManager.Instance.DiamondNum == 40);
+        Online.FramesUntil(() => UserDataManager.Instance.DiamondNum == 40);
 
         Assert.Equal(40, UserDataManager.Instance.DiamondNum);
         Assert.True(Shown(panel, "scaleContainer/item_1/button_complete"));
@@ -155,7 +141,7 @@ public class EventTests : IDisposable
         UICamera.Click(panel.Find("scaleContainer/Return").gameObject);
 
         UICamera.Click(signIn);
-        Ui.Reply(() => UIManager.GetUI(UIType.UI_ChristmasPanel) != null);
+        Online.FramesUntil(() => UIManager.GetUI(UIType.UI_ChristmasPanel) != null);
         GameRun.Frames(10);
 
         Assert.Single(GameServer.Server.Received, r => r.EndsWith("key=51"));
@@ -173,7 +159,7 @@ public class EventTests : IDisposable
         SignInPrefab();
         GameObject signIn = TopBar()[2];
         UICamera.Click(signIn);
-        Ui.Reply(() => UIManager.GetUI(UIType.UI_ChristmasPanel) != null);
+        Online.FramesUntil(() => UIManager.GetUI(UIType.UI_ChristmasPanel) != null);
         string url = NetConfig.HttpUrl;
         NetConfig.HttpUrl = "http://127.0.0.1:1";
         try { GameRun.Frames(30); }
@@ -195,7 +181,7 @@ public class EventTests : IDisposable
         SignInEvent(-3, 0);
 
         UICamera.Click(signIn);
-        Ui.Reply(() => !UserDataManager.Instance.mSaleActiveOpen);
+        Online.FramesUntil(() => !UserDataManager.Instance.mSaleActiveOpen);
 
         Assert.True(Shop.Tipped("xmas_login_finish_tips"));
         Assert.False(signIn.activeSelf);
@@ -216,15 +202,15 @@ public class EventTests : IDisposable
     static void Resync()
     {
         UserDataManager.Instance.checkAccountSync(null);
-        Ui.Reply(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
+        Online.FramesUntil(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
     }
 
     static void HeroPanelPrefab()
     {
-        GameObject p = Ui.Prefab("UIPanels/ChristmasHeroPanel");
-        BuyHeroActivitiesPanelComponent panel = Wire<BuyHeroActivitiesPanelComponent>(p);
+        GameObject p = Parts.Load("UIPanels/ChristmasHeroPanel");
+        BuyHeroActivitiesPanelComponent panel = Parts.Wire<BuyHeroActivitiesPanelComponent>(p, true);
         Set(panel, "_skillComponentList", Items<BuyHeroActivitiesSkillItemComponent>(p, "skill", 2));
-        Ui.Build(p, "_buyButtonNode:UIButton").transform.Find("_buyButtonNode").GetComponent<UIButton>().onClick.Add(new EventDelegate(panel, "OnClickBuy"));
+        Parts.Child(p, "_buyButtonNode", typeof(UIButton)).GetComponent<UIButton>().onClick.Add(new EventDelegate(panel, "OnClickBuy"));
     }
 
     // The home button opens the offer; the purchase goes to billing, stays unpaid until the plug-in answers paid, and then
@@ -303,8 +289,8 @@ public class EventTests : IDisposable
 
     static void FirstChargePrefab()
     {
-        GameObject p = Ui.Prefab("UIPanels/FirstPayPanel");
-        UIFirstChargePanel panel = Wire<UIFirstChargePanel>(p);
+        GameObject p = Parts.Load("UIPanels/FirstPayPanel");
+        UIFirstChargePanel panel = Parts.Wire<UIFirstChargePanel>(p, true);
         panel.m_skillIconList = Items<UIFirstChargePanelSkillIcon>(p, "skill", 2);
         panel.m_btnCharge.onClick.Add(new EventDelegate(panel, "onButtonCharge"));
     }
@@ -320,7 +306,7 @@ public class EventTests : IDisposable
         Assert.True(button.activeSelf);
 
         UICamera.Click(button);
-        Ui.Reply(() => UIManager.GetUI(UIType.UI_FirstCharge) != null);
+        Online.FramesUntil(() => UIManager.GetUI(UIType.UI_FirstCharge) != null);
         UIFirstChargePanel offer = UIManager.GetUI(UIType.UI_FirstCharge).GetComponent<UIFirstChargePanel>();
         Assert.Equal("120", offer.m_labelDiamondNum.text);
         Assert.Equal("char_137", offer.m_sprHero.spriteName);
@@ -356,7 +342,7 @@ public class EventTests : IDisposable
         try
         {
             UICamera.Click(button);
-            Ui.Reply(() => !UIManager.IsLoading());
+            Online.FramesUntil(() => !UIManager.IsLoading());
         }
         finally { NetConfig.HttpUrl = url; }
 

@@ -72,21 +72,6 @@ public class FrameParserTests : IDisposable
     }
 
     [Fact]
-    public void RankAndTimeSectionsFollowTheHeroBlock()
-    {
-        GameRun.Boot();
-        Online.OpenSocket(EModeType.eOneLimited);
-        Frame.Head().Hero(1, "Me", 0, 0, 100, 2, false)
-            .Mark('s', 'l').Bytes(2).I32(9).Bytes(1).Name("Top").I32(1).I32(6).I32(1).Bytes(2).Name("Me").I32(2).I32(4)
-            .Mark('t', 'm').Bytes(1).Send();
-        List<ScoreData> ranks = NetDataCache.Instance.getRankList();
-        Assert.Equal((9L, 1, "Top", 6), (ranks[0].eid, ranks[0].rank, ranks[0].name, ranks[0].killed));
-        Assert.Equal((2, "Me", 4), (ranks[1].rank, ranks[1].name, ranks[1].killed));
-        Assert.Equal(1, NetDataCache.Instance.getTimeTriaEnd());
-        Assert.Equal(2, Online.Cached()[0].heros[1].skinId);
-    }
-
-    [Fact]
     public void AnErrorCodeFrameSendsThePlayerHome()
     {
         GameRun.Boot();

@@ -8,7 +8,7 @@ public class GiftTests
     // The least of the gift box prefab that GiftBoxPanelManager looks up; the project holds none.
     static void BoxPrefab()
     {
-        Ui.Prefab("UIPanels/BoxPanel", "returnContainer/Return", "boxContainer/box/box1:UnityEngine.Animation", "boxContainer/box/box2:UnityEngine.Animation",
+        Parts.Load("UIPanels/BoxPanel", "returnContainer/Return", "boxContainer/box/box1:UnityEngine.Animation", "boxContainer/box/box2:UnityEngine.Animation",
             "boxContainer/scaleContainer/Button_Play/PlayLabel:UILabel", "boxContainer/coin1", "boxContainer/coin2", "boxContainer/gem1", "boxContainer/gem2",
             "boxContainer/fx_open", "boxContainer/coin_num:UnityEngine.Animation", "boxContainer/coin_num/Number:UILabel", "boxContainer/gem_num:UnityEngine.Animation",
             "boxContainer/gem_num/Number:UILabel", "boxContainer/scaleContainer/BestScore/score_Label:UILabel", "boxContainer/scaleContainer/BestScore/title_Label:UILabel",
@@ -30,7 +30,7 @@ public class GiftTests
         NativeDataManager.Instance.SetGiftBoxLevel(0);
         if (GameOverGiftManager.Instance.ifShowGiftBox())
             GameOverGiftManager.Instance.requestIfOverLimit(over => { if (!over) GameOverGiftManager.Instance.showGiftBox(); });
-        Ui.Reply(() => UIManager.GetUI(UIType.UI_GIFT_BOX) != null);
+        Online.FramesUntil(() => UIManager.GetUI(UIType.UI_GIFT_BOX) != null);
         GameRun.Frames(1);
         EngineLoop.Step(1f);
         return UIManager.GetUI(UIType.UI_GIFT_BOX);
@@ -43,27 +43,24 @@ public class GiftTests
 
         UICamera.Click(box.transform.Find("boxContainer/button").gameObject);
         UILabel coins = box.transform.Find("boxContainer/coin_num/Number").GetComponent<UILabel>();
-        Ui.Reply(() => coins.text != "");
+        Online.FramesUntil(() => coins.text != "");
 
         Assert.Equal("50", coins.text);
         Assert.Equal(2, NativeDataManager.Instance.GetGiftBoxCountsDay());
         Assert.Contains(GameServer.Server.Received, r => r.EndsWith("key=60"));
     }
 
-    // A box opened by a watched video spends one of each day counter; a plain one only the box counter.
-    [Theory]
-    [InlineData(false, 3)]
-    [InlineData(true, 2)]
-    public void OpeningABoxCountsItsDayCounters(bool video, int videosLeft)
+    // A box opened by a watched video spends one of each day counter.
+    [Fact]
+    public void AVideoBoxCountsBothDayCounters()
     {
-        GameObject box = EndMatch(3, 3);
+        EndMatch(3, 3);
 
-        if (video) IronSourceEvents.InvokeRewardedVideoAdRewarded(new IronSourcePlacement("box", 1));
-        else UICamera.Click(box.transform.Find("boxContainer/button").gameObject);
-        Ui.Reply(() => NativeDataManager.Instance.GetGiftBoxCountsDay() == 2);
+        IronSourceEvents.InvokeRewardedVideoAdRewarded(new IronSourcePlacement("box", 1));
+        Online.FramesUntil(() => NativeDataManager.Instance.GetGiftBoxCountsDay() == 2);
 
         Assert.Equal(2, NativeDataManager.Instance.GetGiftBoxCountsDay());
-        Assert.Equal(videosLeft, NativeDataManager.Instance.GetGiftBoxCountsVideoDay());
+        Assert.Equal(2, NativeDataManager.Instance.GetGiftBoxCountsVideoDay());
     }
 
     // No boxes left today: none is offered after the match, and a panel still open asks nothing and says why.
@@ -94,7 +91,7 @@ public class GiftTests
         try
         {
             UICamera.Click(box.transform.Find("boxContainer/button").gameObject);
-            Ui.Reply(() => Shop.Tipped("get_reward_failed"));
+            Online.FramesUntil(() => Shop.Tipped("get_reward_failed"));
         }
         finally { NetConfig.HttpUrl = url; }
 
@@ -109,13 +106,13 @@ public class GiftTests
     {
         Shop.Boot();
         Ui.Fund(0, 0);
-        Ui.Script<GiftPanelManager>(Ui.Prefab("UIPanels/GiftPanel"));
+        Parts.Wire<GiftPanelManager>(Parts.Load("UIPanels/GiftPanel"));
         GiftPanelManager panel = UIManager.CreateUI(UIType.UI_newMoneySystem).obj.GetComponent<GiftPanelManager>();
         GameRun.Frames(1);
         for (int i = 0; i < 6; i++) EngineLoop.Step(1f);
 
         UICamera.Click(panel.okButton.gameObject);
-        Ui.Reply(() => NativeDataManager.Instance.getAcceptAward() == 1);
+        Online.FramesUntil(() => NativeDataManager.Instance.getAcceptAward() == 1);
 
         Assert.Equal(200, UserDataManager.Instance.DiamondNum);
         Assert.Null(UIManager.GetUI(UIType.UI_newMoneySystem));

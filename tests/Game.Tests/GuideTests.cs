@@ -9,7 +9,7 @@ public class GuideTests
     {
         MatchKit.Home(firstGame: true);
         foreach (string path in new[] { "prefab/Guide/label1", "prefab/Guide/label2", "prefab/Guide/guide1", "prefab/Guide/guide2" })
-            MatchKit.Prefab(path, "gou").AddComponent<TextMesh>();
+            Parts.Load(path, "gou").AddComponent<TextMesh>();
         GameValues v = GameValues.Instance;
         v.guideTransfer.AddComponent<GuideTransfer>();
         MatchKit.StartOffline("Newbie");

@@ -22,9 +22,9 @@ static class ResultKit
         {
             GameObject p = (GameObject)Resources.Load(path);
             if (p.GetComponent<UIRoomOverController>() != null) continue;
-            MatchKit.Wire(p.AddComponent<UIRoomOverController>());
-            MatchKit.Child(p, "gold_node/sprite");
-            MatchKit.Child(p, "gold_node/sprite_up");
+            Parts.Wire<UIRoomOverController>(p);
+            Parts.Child(p, "gold_node/sprite");
+            Parts.Child(p, "gold_node/sprite_up");
         }
     }
 

@@ -15,38 +15,18 @@ public class MarqueeTests : IDisposable
         AndroidJavaObject.Answer = null;
     }
 
-    public static GameObject Child(GameObject parent, string path, params Type[] components)
-    {
-        GameObject go = Ui.Build(parent, path).transform.Find(path).gameObject;
-        foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
-        return go;
-    }
-
-    // Fills a script's public and [SerializeField] widget fields with children named after them (the prefab's wiring).
-    public static T Wire<T>(GameObject root) where T : Component
-    {
-        T s = root.GetComponent<T>() ?? root.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(s) != null) continue;
-            if (f.FieldType == typeof(GameObject)) f.SetValue(s, Child(root, f.Name));
-            else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(s, Child(root, f.Name, f.FieldType).GetComponent(f.FieldType));
-        }
-        return s;
-    }
-
     // The home screen's script on its placeholder prefab, with the marquee bar (nexttipbgObj and its scrolling label).
     static UILabel HomeMarquee()
     {
         GameObject home = UIManager.GetUI(UIType.UI_Start);
         LoginPanelManager login = home.AddComponent<LoginPanelManager>();
-        login.nexttipbgObj = Child(home, "nexttipbg");
-        Child(login.nexttipbgObj, "nexttip", typeof(UILabel), typeof(TweenPosition));
-        Ui.Build(home, "startButton/StartLabel:UILabel", "offlineButton/StartLabel:UILabel", "lockobj/lock_con:UILabel",
+        login.nexttipbgObj = Parts.Child(home, "nexttipbg");
+        Parts.Child(login.nexttipbgObj, "nexttip", typeof(UILabel), typeof(TweenPosition));
+        Parts.Build(home, "startButton/StartLabel:UILabel", "offlineButton/StartLabel:UILabel", "lockobj/lock_con:UILabel",
             "activityButton/TeamBtnLabel:UILabel", "home_diamond/times", "home_diamond/diamondButton", "home_gold/goldButton",
             "testButton/SkillLabel:UILabel", "testButton/SkillLabel_shadow:UILabel");
-        foreach (int i in new[] { 1, 2, 3, 4 }) Ui.Build(home, "Container/arena/arena_icon" + i, "titleBG/title_bg" + i);
-        Wire<LoginPanelManager>(home);
+        foreach (int i in new[] { 1, 2, 3, 4 }) Parts.Build(home, "Container/arena/arena_icon" + i, "titleBG/title_bg" + i);
+        Parts.Wire<LoginPanelManager>(home, true);
         GameRun.Frames(1);
         return login.nexttipbgObj.transform.Find("nexttip").GetComponent<UILabel>();
     }
@@ -105,9 +85,9 @@ public class MarqueeTests : IDisposable
     // the project, so the least the script looks up is built on the placeholders).
     static MoreGamePanelManager OpenMoreGames(LoginPanelManager home)
     {
-        MoreGamePanelManager panel = Wire<MoreGamePanelManager>((GameObject)Resources.Load("UIPanels/MoreGamePanel"));
+        MoreGamePanelManager panel = Parts.Wire<MoreGamePanelManager>((GameObject)Resources.Load("UIPanels/MoreGamePanel"), true);
         if (panel.closeBtn.onClick.Count == 0) panel.closeBtn.onClick.Add(new EventDelegate(panel, "closeWindow"));
-        Ui.Prefab("prefab/UI/game", "download:UIButton", "download/Label:UILabel", "open:UIButton", "open/Label:UILabel",
+        Parts.Load("prefab/UI/game", "download:UIButton", "download/Label:UILabel", "open:UIButton", "open/Label:UILabel",
             "Label:UILabel", "Label2:UILabel", "icon:UITexture", "redot");
         home.OnMoreButton();
         GameRun.Frames(2);
@@ -124,8 +104,8 @@ public class MarqueeTests : IDisposable
             "{\"title\":\"Beta\",\"subtitle\":\"b\",\"pkg_name\":\"pb\",\"show_card_red_dot\":\"0\",\"icon_image_path\":\"/none.png\"}]", "pb");
         UmengUtils.m_channel = ChannelType.GP; // the store build that promotes other games (the next boot sets it again)
         LoginPanelManager home = PfKit.Home();
-        home.moreButton = Child(home.gameObject, "more", typeof(UIButton)).GetComponent<UIButton>();
-        Child(home.moreButton.gameObject, "redot", typeof(UISprite));
+        home.moreButton = Parts.Child(home.gameObject, "more", typeof(UIButton)).GetComponent<UIButton>();
+        Parts.Child(home.moreButton.gameObject, "redot", typeof(UISprite));
         home.moreButton.gameObject.SetActive(false);
         MoreGamePanelManager panel = OpenMoreGames(home);
         Transform[] rows = Enumerable.Range(0, panel.grid.transform.childCount).Select(i => panel.grid.transform.GetChild(i)).ToArray();
@@ -161,7 +141,7 @@ public class MarqueeTests : IDisposable
         GameRun.Boot();
         PlugIn("{\"title\":\"Gamma\",\"subtitle\":\"g\",\"pkg_name\":\"pg\",\"show_card_red_dot\":\"0\",\"icon_image_path\":\"/none.png\"}");
         GameObject card = new GameObject("moreGame");
-        Transform a = Child(card, "info1").transform, b = Child(card, "info2").transform;
+        Transform a = Parts.Child(card, "info1").transform, b = Parts.Child(card, "info2").transform;
         b.localPosition = new Vector3(0, -40, 0);
         MoreGameComponent comp = card.AddComponent<MoreGameComponent>();
         void Set(string f, object v) => typeof(MoreGameComponent).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(comp, v);
@@ -170,7 +150,7 @@ public class MarqueeTests : IDisposable
         Set("_topLimitY", 50f);
         Set("_resetPosY", -50f);
         Set("_stayTime", 1f);
-        Wire<MoreGameComponent>(card);
+        Parts.Wire<MoreGameComponent>(card, true);
         GameRun.Frames(1);
         Assert.Equal("Gamma", ((UILabel)typeof(MoreGameComponent).GetField("_title", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(comp)).text);
 

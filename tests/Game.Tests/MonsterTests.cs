@@ -9,11 +9,11 @@ public class MonsterTests
     static GameObject MatchWithSpawnPoints(int count = 8)
     {
         MatchKit.Home();
-        GameObject drop = MatchKit.Prefab("prefab/monsterSkill");
+        GameObject drop = Parts.Load("prefab/monsterSkill");
         drop.AddComponent<MonsterSkillController>();
-        MatchKit.Child(drop, "skillplane").AddComponent<MeshRenderer>();
+        Parts.Child(drop, "skillplane").AddComponent<MeshRenderer>();
         GameObject points = new GameObject("monsters") { tag = "Monster" };
-        for (int i = 1; i <= count; i++) MatchKit.Child(points, i.ToString());
+        for (int i = 1; i <= count; i++) Parts.Child(points, i.ToString());
         MatchKit.StartOffline();
         return points;
     }

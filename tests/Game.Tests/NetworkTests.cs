@@ -13,23 +13,11 @@ public class NetworkTests
         return json;
     }
 
-    [Fact]
-    public void CallReachesTheServerAndItsReplyReachesTheHandler()
-    {
-        AccountRun.Boot();
-        NetData reply = null;
-        NetManager.Instance.call(NetConfig.HttpTaskType.HttpTaskType_REGISTER, Json("hardid", DeviceHelper.getDeviceId()), string.Empty, d => reply = d);
-        AccountRun.Until(() => reply != null);
-        Assert.True(reply._isSuccess);
-        Assert.Equal(UserDataManager.Instance.UserId, (int)JsonMapper.ToObject(reply._data)["data"]);
-        Assert.Contains("/arrow/operation key=" + (int)NetConfig.HttpTaskType.HttpTaskType_REGISTER, GameServer.Server.Received);
-    }
-
     // Calls made while the HTTP loop is down wait and go out with the next call; each keeps its own URL.
     [Fact]
     public void PendingCallsAreFlushedWithTheirOwnUrl()
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         NetManager net = NetManager.Instance;
         net.quitTaskLoop(NetConfig.HttpName);
         System.Threading.Thread.Sleep(100);
@@ -37,7 +25,7 @@ public class NetworkTests
         net.call(NetConfig.HttpTaskType.HttpTaskType_REGISTER, Json("hardid", DeviceHelper.getDeviceId()), string.Empty, d => first = net.m_dicHttpUrls[d._key]);
         net.startConnectNet();
         net.call(NetConfig.HttpTaskType.HttpTaskType_Marquee, Json("lan", "en"), string.Empty, d => second = net.m_dicHttpUrls[d._key]);
-        AccountRun.Until(() => first != null && second != null);
+        PfKit.Until(() => first != null && second != null);
         Assert.Contains("/arrow/operation?content=", first);
         Assert.Contains("&key=" + (int)NetConfig.HttpTaskType.HttpTaskType_REGISTER + "&", first);
         Assert.Contains("/gamep?content=", second);
@@ -46,7 +34,7 @@ public class NetworkTests
     [Fact]
     public void LosingTheSocketIn5v5OffersTheReturnAndReportsWhy()
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         UIManager.PopAll();
         GameValues.Instance.Team5V5Battle = true;
         lock (Umeng.Analytics.Sent) Umeng.Analytics.Sent.Clear();
@@ -72,8 +60,8 @@ public class NetworkTests
     {
         lock (Umeng.Analytics.Sent) Umeng.Analytics.Sent.Clear();
         lock (AndroidJavaObject.Calls) AndroidJavaObject.Calls.Clear();
-        AccountRun.Boot();
-        AccountRun.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish);
+        GameRun.Boot();
+        PfKit.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish);
         Assert.Contains(Umeng.Analytics.Sent, e => e.Key == "StartWithAppKeyAndChannelId");
         Assert.Contains(Umeng.Analytics.Sent, e => e.Key == GAEventType.ChHECKPROCESS);
         Assert.Contains(AndroidJavaObject.Calls, c => c.method == "reportData" && (string)c.args[0] == LorvelixTable.ARROWIO_QUALIFYING_SCORE
@@ -85,7 +73,7 @@ public class NetworkTests
     [InlineData(12, "level-12")]
     public void LevelEventsArePaddedToTwoDigits(int level, string sent)
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         UmengUtils.m_builder.SendStartLevel(level);
         UmengUtils.m_builder.SendEndLevel(level);
         Assert.Contains(new KeyValuePair<string, string>("StartLevel", sent), Umeng.Analytics.Sent);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json.Nodes;
 using JObj = System.Text.Json.Nodes.JsonObject;
 using UnityEngine;
@@ -9,15 +8,6 @@ using Xunit;
 public class NoticeTests : IDisposable
 {
     public void Dispose() { PfKit.Reset(); }
-
-    static readonly HttpClient http = new HttpClient();
-
-    // A task sent straight to the server stand-in, as another client would.
-    static void ServerCall(int key, JObj content)
-    {
-        string url = GameServer.Server.BaseUrl + "/arrow/operation?content=" + Uri.EscapeDataString(content.ToJsonString()) + "&key=" + key;
-        http.GetStringAsync(url).Wait();
-    }
 
     static bool Sent(int key) { lock (GameServer.Server.Received) return GameServer.Server.Received.Any(r => r.EndsWith("key=" + key)); }
 
@@ -35,19 +25,19 @@ public class NoticeTests : IDisposable
     {
         UINoticePanel p = PfKit.Prefab<UINoticePanel>("UIPanels/NoticePanel");
         p.tabsPrefab = EngineLoop.MakePrefab(new GameObject("Tab"));
-        PfKit.Child(p.tabsPrefab, "Label_Confirm", typeof(UILabel), typeof(TweenPosition));
-        PfKit.Child(p.tabsPrefab, "sel1");
+        Parts.Child(p.tabsPrefab, "Label_Confirm", typeof(UILabel), typeof(TweenPosition));
+        Parts.Child(p.tabsPrefab, "sel1");
         UINoticeActivePanel act = PfKit.Prefab<UINoticeActivePanel>(null);
-        act.textList = new[] { PfKit.Child(act.gameObject, "text", typeof(UILabel)).GetComponent<UILabel>() };
+        act.textList = new[] { Parts.Child(act.gameObject, "text", typeof(UILabel)).GetComponent<UILabel>() };
         p.awardPrefab = act.gameObject;
         UINoticeAwardItem item = PfKit.Prefab<UINoticeAwardItem>(null);
-        item.itemSpriteList = new[] { PfKit.Child(item.gameObject, "sprite", typeof(UISprite)).GetComponent<UISprite>() };
-        item.itemNumList = new[] { PfKit.Child(item.gameObject, "num", typeof(UILabel)).GetComponent<UILabel>() };
+        item.itemSpriteList = new[] { Parts.Child(item.gameObject, "sprite", typeof(UISprite)).GetComponent<UISprite>() };
+        item.itemNumList = new[] { Parts.Child(item.gameObject, "num", typeof(UILabel)).GetComponent<UILabel>() };
         item.receiveBtnObj.AddComponent<UIButton>();
-        PfKit.Child(item.receiveBtnObj, "label", typeof(UILabel));
+        Parts.Child(item.receiveBtnObj, "label", typeof(UILabel));
         p.awardItemPrefab = item.gameObject;
-        PfKit.Child(p.goldNum, "gold_label", typeof(UILabel));
-        PfKit.Child(PfKit.Child(p.goldNum, "gold"), "Number", typeof(UILabel));
+        Parts.Child(p.goldNum, "gold_label", typeof(UILabel));
+        Parts.Child(Parts.Child(p.goldNum, "gold"), "Number", typeof(UILabel));
         return p;
     }
 
@@ -86,7 +76,7 @@ public class NoticeTests : IDisposable
     {
         PfKit.Boot();
         AwardBoard(8);
-        ServerCall(83, new JObj { ["userId"] = UserDataManager.Instance.UserId, ["actBussId"] = 8, ["type"] = 1 });
+        TeamUi.Call(83, (new JObj { ["userId"] = UserDataManager.Instance.UserId, ["actBussId"] = 8, ["type"] = 1 }).ToJsonString());
         int coins = UserDataManager.Instance.CoinNum;
         UINoticeAwardItem item = OpenBoardFromHome();
         PfKit.Until(() => item.haveReceiveBtnObj.activeSelf && !item.receiveBtnObj.activeSelf);
@@ -148,11 +138,11 @@ public class NoticeTests : IDisposable
     {
         PfKit.Boot();
         MessageTipsUIManager prefab = PfKit.Prefab<MessageTipsUIManager>("UIPanels/MessageTips");
-        PfKit.Child(prefab.gameObject, "moveContainer1");
-        PfKit.Child(prefab.gameObject, "moveContainer2", typeof(TweenPosition));
-        PfKit.Child(prefab.btnCancle.gameObject, "Label_Cancel", typeof(UILabel));
-        PfKit.Child(prefab.btnAgree.gameObject, "Label_Confirm", typeof(UILabel));
-        ServerCall(21, new JObj { ["toUser"] = UserDataManager.Instance.UserId, ["fromUser"] = 4242, ["fromUserName"] = "Robin", ["fromTeamId"] = "77" });
+        Parts.Child(prefab.gameObject, "moveContainer1");
+        Parts.Child(prefab.gameObject, "moveContainer2", typeof(TweenPosition));
+        Parts.Child(prefab.btnCancle.gameObject, "Label_Cancel", typeof(UILabel));
+        Parts.Child(prefab.btnAgree.gameObject, "Label_Confirm", typeof(UILabel));
+        TeamUi.Call(21, (new JObj { ["toUser"] = UserDataManager.Instance.UserId, ["fromUser"] = 4242, ["fromUserName"] = "Robin", ["fromTeamId"] = "77" }).ToJsonString());
 
         EngineLoop.Step(10f);
         PfKit.Until(() => UIManager.GetMessageUI(UIType.UI_MessageTips) != null);

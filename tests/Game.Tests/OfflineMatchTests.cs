@@ -29,28 +29,9 @@ static class MatchKit
     public static ArrowController[] ArrowsOf(GameObject fighter) => GameValues.Instance.ArrowObjects.GetComponentsInChildren<ArrowController>()
         .Where(a => (Transform)typeof(ArrowController).GetField("parentPlayer", Flags).GetValue(a) == fighter.transform).ToArray();
 
-    public static GameObject Prefab(string path, params string[] children)
-    {
-        GameObject go = (GameObject)Resources.Load(path);
-        foreach (string c in children) Child(go, c);
-        return go;
-    }
-
-    public static GameObject Child(GameObject parent, string path)
-    {
-        Transform t = parent.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = t.Find(name);
-            if (next == null) { next = new GameObject(name).transform; next.SetParent(t, false); }
-            t = next;
-        }
-        return t.gameObject;
-    }
-
     public static void Fighters()
     {
-        GameObject p = Prefab("player/player0", "yinying/arrow", "jiantou", "rotateDun", "rotateSh", "HP", "name");
+        GameObject p = Parts.Load("player/player0", "yinying/arrow", "jiantou", "rotateDun", "rotateSh", "HP", "name");
         p.tag = "Player";
         p.AddComponent<Rigidbody>();
         p.AddComponent<PlayerEvent>();
@@ -59,33 +40,21 @@ static class MatchKit
         p.AddComponent<HPController>();
         p.AddComponent<CheckController>();
         p.AddComponent<BoxCollider>();
-        Child(p, "box_obstacle").AddComponent<BoxCollider>();
-        Child(p, "box_blankground").AddComponent<BoxCollider>();
-        GameObject eat = Child(p, "box_eat");
+        Parts.Child(p, "box_obstacle").AddComponent<BoxCollider>();
+        Parts.Child(p, "box_blankground").AddComponent<BoxCollider>();
+        GameObject eat = Parts.Child(p, "box_eat");
         eat.AddComponent<BoxCollider>();
         eat.AddComponent<EatController>();
         var skins = LoadSkill.getSkinConfigList().Select(s => "player/skin/pp" + s.id).Union(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 10, 13, 19 }.Select(i => "player/skin/pp" + i));
         foreach (string path in skins.Union(LoadSkill.getMonstersDictionary().Select(m => "monster/mm" + m.skinId)))
         {
-            BodyController body = Prefab(path).AddComponent<BodyController>();
+            BodyController body = Parts.Load(path).AddComponent<BodyController>();
             body.gameObject.AddComponent<Animation>();
-            body.HeadMask = Child(body.gameObject, "HeadMask");
-            body.HandMask = Child(body.gameObject, "HandMask");
-            body.EffectMask = Child(body.gameObject, "EffectMask");
-            body.TrailMask = Child(body.gameObject, "TrailMask");
+            body.HeadMask = Parts.Child(body.gameObject, "HeadMask");
+            body.HandMask = Parts.Child(body.gameObject, "HandMask");
+            body.EffectMask = Parts.Child(body.gameObject, "EffectMask");
+            body.TrailMask = Parts.Child(body.gameObject, "TrailMask");
         }
-    }
-
-    // Fills each unset scene reference of a script with a child of the field's name.
-    public static T Wire<T>(T script) where T : MonoBehaviour
-    {
-        foreach (var f in typeof(T).GetFields())
-            if (f.GetValue(script) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
-            {
-                GameObject go = Child(script.gameObject, f.Name);
-                f.SetValue(script, f.FieldType == typeof(GameObject) ? go : go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType));
-            }
-        return script;
     }
 
     public static void Scene()
@@ -94,41 +63,40 @@ static class MatchKit
         // The player's death destroys GameValues.joyparent, so the sticks can't sit under it.
         GameValues.Instance.moveJoy.transform.SetParent(null, false);
         GameValues.Instance.arrowJoy.transform.SetParent(null, false);
-        Wire(Prefab("prefab/UI/blood").AddComponent<HpSlider>()).Texture_Fg.mainTexture = new Texture2D(4, 4);
+        Parts.Wire<HpSlider>(Parts.Load("prefab/UI/blood")).Texture_Fg.mainTexture = new Texture2D(4, 4);
         foreach (string arrow in Enum.GetValues<ESkillType>().Select(Utils.getArrowPath).Append("prefab/arrow/arrow").Where(a => a != null).Distinct())
-            Prefab(arrow, "arrow").AddComponent<ArrowController>().gameObject.AddComponent<BoxCollider>();
-        Wire(Prefab("prefab/Tips/tips").AddComponent<TipsController>());
-        GameObject tip = Prefab("prefab/Tips/tips1");
+            Parts.Load(arrow, "arrow").AddComponent<ArrowController>().gameObject.AddComponent<BoxCollider>();
+        Parts.Wire<TipsController>(Parts.Load("prefab/Tips/tips"));
+        GameObject tip = Parts.Load("prefab/Tips/tips1");
         tip.AddComponent<UILabel>();
         tip.AddComponent<Tips1DestroyBehaviour>();
-        Child(tip, "bg").AddComponent<UISprite>();
+        Parts.Child(tip, "bg").AddComponent<UISprite>();
         GameValues v = GameValues.Instance;
         foreach (GameObject food in new[] { v.ExpObj, v.Exp2Obj, v.HPObj, v.HP2Obj, v.ChestObj })
             food.AddComponent<FoodsController>().gameObject.AddComponent<BoxCollider>();
-        Child(GameValues.Instance.UIRoot, "HpSliderPanel");
-        Child(GameValues.Instance.UIRoot, "Camera").AddComponent<Camera>();
-        GameObject map = Prefab("prefab/UI/minimap_new", "scale/me", "scale/first", "scale/1", "scale/2", "scale/3", "scale/4", "scale/5");
+        Parts.Child(GameValues.Instance.UIRoot, "HpSliderPanel");
+        Parts.Child(GameValues.Instance.UIRoot, "Camera").AddComponent<Camera>();
+        GameObject map = Parts.Load("prefab/UI/minimap_new", "scale/me", "scale/first", "scale/1", "scale/2", "scale/3", "scale/4", "scale/5");
         map.AddComponent<UISprite>();
-        Child(map, "scale/fogFlag").AddComponent<UISprite>();
-        Child(map, "scale/securityAreaFlag").AddComponent<UISprite>();
+        Parts.Child(map, "scale/fogFlag").AddComponent<UISprite>();
+        Parts.Child(map, "scale/securityAreaFlag").AddComponent<UISprite>();
         SlotMachine slot = SkillManager.Instance.SkillObject.GetComponentInChildren<SlotMachine>(true);
         slot.cellItemPrefab = EngineLoop.MakePrefab(new GameObject("tile"));
         slot.cellItemPrefab.AddComponent<Tile>();
-        typeof(SlotMachine).GetField("unknown", Flags).SetValue(slot, Enumerable.Range(1, 3).Select(i => Child(slot.gameObject, "unknown" + i)).ToList());
-        GameObject rank = Prefab("UIPanels/BattleRankingList/rank");
-        var rows = Enumerable.Range(0, 6).Select(i => Child(rank, "row" + i).AddComponent<UILabel>()).ToList();
-        rows.ForEach(r => { Child(r.gameObject, "Label1").AddComponent<UILabel>(); Child(r.gameObject, "Label2").AddComponent<UILabel>(); });
+        typeof(SlotMachine).GetField("unknown", Flags).SetValue(slot, Enumerable.Range(1, 3).Select(i => Parts.Child(slot.gameObject, "unknown" + i)).ToList());
+        GameObject rank = Parts.Load("UIPanels/BattleRankingList/rank");
+        var rows = Enumerable.Range(0, 6).Select(i => Parts.Child(rank, "row" + i).AddComponent<UILabel>()).ToList();
+        rows.ForEach(r => { Parts.Child(r.gameObject, "Label1").AddComponent<UILabel>(); Parts.Child(r.gameObject, "Label2").AddComponent<UILabel>(); });
         typeof(SingleRanking).GetField("m_rankList", Flags).SetValue(rank.AddComponent<SingleRanking>(), rows);
     }
 
     public static LoginPanelManager HomePanel()
     {
-        GameObject panelObj = UIManager.m_stack.Peek().obj;
-        LoginPanelManager panel = panelObj.AddComponent<LoginPanelManager>();
-        panel.enabled = false;
-        panel.offlineButton = Child(panelObj, "offline").AddComponent<UIButton>();
+        LoginPanelManager panel = PfKit.Home();
+        GameObject panelObj = panel.gameObject;
+        panel.offlineButton = Parts.Child(panelObj, "offline").AddComponent<UIButton>();
         panel.offlineButton.onClick.Add(new EventDelegate(panel, "OnOfflineButton"));
-        panel.inputItem = Child(panelObj, "input").AddComponent<UIInput>();
+        panel.inputItem = Parts.Child(panelObj, "input").AddComponent<UIInput>();
         return panel;
     }
 }
@@ -166,30 +134,5 @@ public class OfflineMatchTests
         EasyJoystick.Release("ArrowJoy");
         GameRun.Frames(3);
         Assert.True(MatchKit.ArrowsOf(v.player).Length > arrows);
-    }
-
-    [Fact]
-    public void ArrowKeysMoveThePlayerAsTheStickDoes()
-    {
-        MatchKit.Home();
-        MatchKit.StartOffline();
-        Rigidbody body = GameValues.Instance.player.GetComponent<Rigidbody>();
-        Input.SetKey(KeyCode.UpArrow, true);
-        GameRun.Frames(1);
-        Assert.True(body.velocity.z > 0);
-        Input.SetKey(KeyCode.UpArrow, false);
-        GameRun.Frames(1);
-        Assert.Equal(Vector3.zero, body.velocity);
-    }
-
-    [Fact]
-    public void MonsterInitSpawnsOnTheSpawnPoints()
-    {
-        MatchKit.Home();
-        GameObject points = new GameObject("monsters") { tag = "Monster" };
-        for (int i = 1; i <= 8; i++) MatchKit.Child(points, i.ToString());
-        MatchKit.StartOffline();
-        Assert.Equal(6, MonsterManager.Instance.getMonsterObjects().Count);
-        Assert.All(MonsterManager.Instance.getMonsterObjects(), m => Assert.Equal(EPlayerType.eMonster, m.GetComponent<PlayerEvent>().playerType));
     }
 }

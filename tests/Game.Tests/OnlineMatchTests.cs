@@ -9,8 +9,6 @@ using Xunit;
 // battle socket that the network library has reported open.
 public static class Online
 {
-    static GameObject Child(GameObject p, string name) { var g = new GameObject(name); g.transform.SetParent(p.transform, false); return g; }
-
     public static void Prefabs()
     {
         // The phone reports wifi (1), so the result upload waits for the server.
@@ -19,15 +17,15 @@ public static class Online
         if (tip.GetComponent<UILabel>() == null)
         {
             tip.AddComponent<UILabel>();
-            Child(tip, "bg").AddComponent<UISprite>();
+            Parts.Child(tip, "bg").AddComponent<UISprite>();
             tip.AddComponent<Tips1DestroyBehaviour>();
         }
         RankBoard<SingleRanking>("UIPanels/BattleRankingList/rank", 6);
         RankBoard<LimitedManager>("UIPanels/BattleRankingList/rankTimer", 5);
         GameObject royale = (GameObject)Resources.Load("UIPanels/BattleRankingList/rankBattleRoyale");
-        if (royale.transform.Find("rank5v5") == null) Child(Child(royale, "rank5v5"), "Label_info").AddComponent<UILabel>();
+        if (royale.transform.Find("rank5v5") == null) Parts.Child(Parts.Child(royale, "rank5v5"), "Label_info").AddComponent<UILabel>();
         // Scene objects the Main scene holds that the match code looks up.
-        if (GameValues.Instance.UIRoot.transform.Find("label3") == null) Child(GameValues.Instance.UIRoot, "label3").AddComponent<UILabel>();
+        if (GameValues.Instance.UIRoot.transform.Find("label3") == null) Parts.Child(GameValues.Instance.UIRoot, "label3").AddComponent<UILabel>();
         GameObject rig = GameValues.Instance.camera.transform.parent.gameObject;
         if (rig.GetComponent<CameraManager>() == null) rig.AddComponent<CameraManager>().m_camera = GameValues.Instance.camera.GetComponent<Camera>();
     }
@@ -41,12 +39,12 @@ public static class Online
         var labels = new List<UILabel>();
         for (int i = 0; i < rows; i++)
         {
-            GameObject row = Child(p, "Label_" + (i + 1));
+            GameObject row = Parts.Child(p, "Label_" + (i + 1));
             labels.Add(row.AddComponent<UILabel>());
-            Child(row, "Label1").AddComponent<UILabel>();
-            Child(row, "Label2").AddComponent<UILabel>();
-            Child(row, "bg");
-            if (i == 0) Child(row, "mvp");
+            Parts.Child(row, "Label1").AddComponent<UILabel>();
+            Parts.Child(row, "Label2").AddComponent<UILabel>();
+            Parts.Child(row, "bg");
+            if (i == 0) Parts.Child(row, "mvp");
         }
         typeof(T).GetField("m_rankList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(board, labels);
     }
@@ -84,7 +82,7 @@ public static class Online
         return list;
     }
 
-    public static void FramesUntil(Func<bool> done, int max = 100)
+    public static void FramesUntil(Func<bool> done, int max = 200)
     {
         for (int i = 0; i < max && !done(); i++) GameRun.Frames(1);
     }

@@ -13,11 +13,11 @@ public class RankedFlowTests : IDisposable
     {
         GameRun.Boot();
         Online.Prefabs();
-        Flow.Prefab<QualifyingReadyPanelComponent>("UIPanels/TeamQualifyingPanel");
-        QualifyingSelectPanelComponent select = Flow.Prefab<QualifyingSelectPanelComponent>("UIPanels/TeamQualifyingSelectPanel");
+        Parts.Panel<QualifyingReadyPanelComponent>("UIPanels/TeamQualifyingPanel");
+        QualifyingSelectPanelComponent select = Parts.Panel<QualifyingSelectPanelComponent>("UIPanels/TeamQualifyingSelectPanel");
         GameObject cell = Flow.Get<GameObject>(select, "_heroCellPrefab");
-        if (cell.GetComponent<QualifyingHeroCellComponent>() == null) Flow.Fill(cell.AddComponent<QualifyingHeroCellComponent>());
-        TeamUi.Prefab<TeamTipsSelected>("UIPanels/TeamTips2");
+        if (cell.GetComponent<QualifyingHeroCellComponent>() == null) Parts.Fill(cell.AddComponent<QualifyingHeroCellComponent>());
+        Parts.Panel<TeamTipsSelected>("UIPanels/TeamTips2");
         // The poll replies go to one status proxy: earlier boots' proxies are gone.
         QualifyingNetManager.Instance.PollingStatusHandle = null;
         UnityEngine.Object.DestroyImmediate(QualifyingPollingStatusProxy.Instance.gameObject);
@@ -43,12 +43,11 @@ public class RankedFlowTests : IDisposable
     {
         // The home screen's name field holds a name (its script stays off: its Start needs the whole home prefab).
         GameObject home = UIManager.GetUI(UIType.UI_Start);
-        LoginPanelManager login = home.AddComponent<LoginPanelManager>();
-        login.enabled = false;
-        login.inputItem = Flow.Child(home, "input", typeof(UIInput)).GetComponent<UIInput>();
+        LoginPanelManager login = PfKit.Home();
+        login.inputItem = Parts.Child(home, "input", typeof(UIInput)).GetComponent<UIInput>();
         login.inputItem.value = "Ranker";
         GameObject entry = new GameObject("QualifyingEntry");
-        Flow.Fill(entry.AddComponent<QualifyingEnterComponent>());
+        Parts.Fill(entry.AddComponent<QualifyingEnterComponent>());
         GameRun.Frames(1);
         entry.GetComponent<QualifyingEnterComponent>().OnClickQualifying();
         GameRun.Frames(15);
@@ -119,7 +118,7 @@ public class RankedFlowTests : IDisposable
     [InlineData(0, 3)]
     public void SettlementShowsTheScoreChange(int change, int requests)
     {
-        QualifyingOverPanelComponent prefab = Flow.Prefab<QualifyingOverPanelComponent>("UIPanels/TeamQualifyingOverPanel");
+        QualifyingOverPanelComponent prefab = Parts.Panel<QualifyingOverPanelComponent>("UIPanels/TeamQualifyingOverPanel");
         if (Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent") != null)
         {
             UnityEngine.Object.DestroyImmediate(Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent").transform.parent.gameObject);
@@ -168,7 +167,7 @@ public class RankedFlowTests : IDisposable
     public void SeasonRewardIsTakenOnce()
     {
         GameServer.Server.Settings["seasonReward"] = new System.Text.Json.Nodes.JsonObject { ["season"] = Guid.NewGuid().ToString(), ["coin"] = 100, ["diamond"] = 5, ["skin"] = "" };
-        Flow.Prefab<QualifyingInfoPanelComponent>("UIPanels/QualifyingInfoPanel");
+        Parts.Panel<QualifyingInfoPanelComponent>("UIPanels/QualifyingInfoPanel");
         UserDataManager.Instance.setIsFirstGame();
         int coins = UserDataManager.Instance.CoinNum, diamonds = UserDataManager.Instance.DiamondNum;
         UIManager.CreateUI(UIType.UI_QualifyingSeasonSettlement);

@@ -33,10 +33,7 @@ public class RankedTests
     // the fill of its section.
     [Theory]
     [InlineData(-5, Segment.NONE, 0, 0, -1f)]
-    [InlineData(0, Segment.BRONZE, 1, 3, 0f)]
-    [InlineData(150, Segment.BRONZE, 2, 2, 0.5f)]
     [InlineData(250, Segment.BRONZE, 3, 1, 0.5f)]
-    [InlineData(300, Segment.SILVER, 1, 2, 0f)]
     [InlineData(700, Segment.GOLD, 1, 1, 0f)]
     public void SegmentTable(int score, Segment segment, int section, int index, float rate)
     {

@@ -81,7 +81,7 @@ public class RankingTests
     public void DeathBelowTheReviveLevelOpensTheResultWithTheBestScoreSaved(int earlierBest)
     {
         MatchKit.Home();
-        TeamUi.Prefab<GameOverpanelManager>("UIPanels/GameOverPanel");
+        Parts.Panel<GameOverpanelManager>("UIPanels/GameOverPanel");
         UserDataManager.Instance.setAIBestScore(earlierBest);
         MatchKit.StartOffline();
         LevelManager.Instance.addExp(3);

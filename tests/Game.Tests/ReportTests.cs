@@ -26,20 +26,20 @@ public class ReportTests : IDisposable
     [Fact]
     public void HttpDelaysGoOutOnceAMinuteEachInOneBatch()
     {
-        AccountRun.Boot();
-        AccountRun.Until(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
+        GameRun.Boot();
+        PfKit.Until(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
         ReportServer report = ReportServer.Instance;
         FieldInfo lastSent = typeof(ReportServer).GetField("m_lLastSendHttpDelayDataTime", BindingFlags.Instance | BindingFlags.NonPublic);
         long now = NetUtil.GetTimeStamp();
         lastSent.SetValue(report, now - 61000);
         report.ReportHttp(ReportHttpTaskType.HttpTaskType_Marquee, 7, now - 300, "u1");
-        AccountRun.Until(() => Batches().Any(b => Enumerable.Range(0, b.Count).Any(i => (int)b[i]["state"] == 7)));
+        PfKit.Until(() => Batches().Any(b => Enumerable.Range(0, b.Count).Any(i => (int)b[i]["state"] == 7)));
 
         report.ReportHttp(ReportHttpTaskType.HttpTaskType_Marquee, 8, now - 100, "u2");
         Assert.DoesNotContain(Batches(), b => Enumerable.Range(0, b.Count).Any(i => (int)b[i]["state"] == 8));
         lastSent.SetValue(report, NetUtil.GetTimeStamp() - 61000);
         report.ReportHttp(ReportHttpTaskType.HttpTaskType_Marquee, 9, now - 100, "u3");
-        AccountRun.Until(() => Batches().Any(b => Enumerable.Range(0, b.Count).Any(i => (int)b[i]["state"] == 9)));
+        PfKit.Until(() => Batches().Any(b => Enumerable.Range(0, b.Count).Any(i => (int)b[i]["state"] == 9)));
         JsonData last = Batches().Last(b => Enumerable.Range(0, b.Count).Any(i => (int)b[i]["state"] == 9));
         int[] states = Enumerable.Range(0, last.Count).Select(i => (int)last[i]["state"]).ToArray();
         Assert.Contains(8, states);
@@ -53,12 +53,12 @@ public class ReportTests : IDisposable
     [Fact]
     public void SocketSamplesGoOutAsAMinuteBatchOnceTheNetworkIsBack()
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         ReportServer report = ReportServer.Instance;
         GameValues.Instance.player = new GameObject("me");
         Network(1);
         for (int i = 0; i < 400 && GameServer.Server.Reports.IsEmpty; i++) report.ReportSocket();
-        AccountRun.Until(() => !GameServer.Server.Reports.IsEmpty);
+        PfKit.Until(() => !GameServer.Server.Reports.IsEmpty);
         while (GameServer.Server.Reports.TryDequeue(out _)) { }
 
         GameValues.Instance.player = null;
@@ -71,7 +71,7 @@ public class ReportTests : IDisposable
 
         Network(1);
         report.ReportSocket();
-        AccountRun.Until(() => !GameServer.Server.Reports.IsEmpty);
+        PfKit.Until(() => !GameServer.Server.Reports.IsEmpty);
         JsonData batch = Batches().Single();
         Assert.Equal(401, batch.Count);
         Assert.Equal(200, (int)batch[0]["state"]);

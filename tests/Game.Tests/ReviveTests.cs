@@ -14,7 +14,7 @@ public class ReviveTests
         for (int i = 0; i < 4; i++) EngineLoop.Step(0.6f);
         GameRun.Frames(1);
         Assert.Equal(UIType.UI_RelivePanel, UIManager.GetStackTopUIType());
-        UIRelivePanel panel = MatchKit.Wire(UIManager.m_stack.Peek().obj.AddComponent<UIRelivePanel>());
+        UIRelivePanel panel = Parts.Wire<UIRelivePanel>(UIManager.m_stack.Peek().obj);
         panel.m_btnRelive2.onClick.Add(new EventDelegate(panel, "onClickReliveBtn"));
         panel.m_btnFreeRelive.onClick.Add(new EventDelegate(panel, "onClickAdVideBtn"));
         GameRun.Frames(1);

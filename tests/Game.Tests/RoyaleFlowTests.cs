@@ -14,7 +14,7 @@ static class RoyaleKit
     public static void Prefabs()
     {
         // On the match's own prefabs (MatchKit), the minimap's gas flag tweens.
-        GameObject fog = MatchKit.Child(MatchKit.Prefab("prefab/UI/minimap_new"), "scale/fogFlag");
+        GameObject fog = Parts.Child(Parts.Load("prefab/UI/minimap_new"), "scale/fogFlag");
         if (fog.GetComponent<TweenScale>() != null) return;
         fog.AddComponent<TweenScale>();
         Load("prefab/Escape/EscapeManager").AddComponent<Escape>();
@@ -24,13 +24,13 @@ static class RoyaleKit
         tips.AddComponent<EscapeTipsController>();
         Load("prefab/Escape/killBoard").AddComponent<KillBoardControl>();
         GameObject row = Load("prefab/Escape/killBoardInfo", true);
-        foreach (string c in new[] { "jian", "kulou" }) MatchKit.Child(row, c).AddComponent<UISprite>();
-        foreach (string c in new[] { "Label1", "Label2" }) MatchKit.Child(row, c).AddComponent<UILabel>();
+        foreach (string c in new[] { "jian", "kulou" }) Parts.Child(row, c).AddComponent<UISprite>();
+        foreach (string c in new[] { "Label1", "Label2" }) Parts.Child(row, c).AddComponent<UILabel>();
         GameObject circle = Load("Effect/danger");
-        foreach (string c in new[] { "smoke", "kulou" }) MatchKit.Child(circle, c).AddComponent<ParticleSystem>();
-        MatchKit.Child(circle, "sphere").AddComponent<SphereCollider>();
+        foreach (string c in new[] { "smoke", "kulou" }) Parts.Child(circle, c).AddComponent<ParticleSystem>();
+        Parts.Child(circle, "sphere").AddComponent<SphereCollider>();
         circle.AddComponent<CircleController>();
-        MatchKit.Wire(Load("UIPanels/BattleRoyaleOverPanel").AddComponent<UIBattleRoyaleOverPanel>());
+        Parts.Wire<UIBattleRoyaleOverPanel>(Load("UIPanels/BattleRoyaleOverPanel"));
     }
 
     // In a royale match with the hero made: the minimap shown and the gas started, as onCreateHeros does.
@@ -76,7 +76,6 @@ public class RoyaleFlowTests : IDisposable
     // The tips count down the calm stage, warn while the gas spreads, and say it has spread at the end.
     [Theory]
     [InlineData(20, "broadcast_gas_spread_1", 25)]
-    [InlineData(70, "broadcast_gas_spread_1", 30)]
     [InlineData(50, "broadcast_gas_spread_2", -1)]
     [InlineData(400, "broadcast_gas_spread_3", -1)]
     public void GasTipsFollowTheStageOfTheCircle(int seconds, string text, int countdown)

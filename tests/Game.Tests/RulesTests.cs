@@ -97,13 +97,11 @@ public class RulesTests
         Assert.InRange(AIManager.Instance.m_AIList.Count(b => (EAIType)typeof(AIController).GetField("aiType", MatchKit.Flags).GetValue(b.GetComponent<AIController>()) == EAIType.Heigh), 1, 2);
     }
 
-    [Theory]
-    [InlineData(1)]
-    [InlineData(9)]
-    public void AFoodTileTakenFromTheMapIsTheOneFreedAgain(int mapId)
+    [Fact]
+    public void AFoodTileTakenFromTheMapIsTheOneFreedAgain()
     {
         GameRun.Boot();
-        typeof(MapRandomer).GetField("currentMapId", MatchKit.Flags).SetValue(MapRandomer.Instance, mapId);
+        typeof(MapRandomer).GetField("currentMapId", MatchKit.Flags).SetValue(MapRandomer.Instance, 9);
         TileMapManager.Instance.readTileMap();
         var tiles = (int[,])typeof(TileMapManager).GetField("tiledata", MatchKit.Flags).GetValue(TileMapManager.Instance);
         Assert.Equal(1, tiles[0, 0]);

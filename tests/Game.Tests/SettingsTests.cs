@@ -4,20 +4,13 @@ using Xunit;
 // The settings panel's prefab is not in the project: this builds the least that its script looks up.
 static class SettingsPanel
 {
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static UILabel Label(GameObject parent, string name) { return Child(parent, name).AddComponent<UILabel>(); }
+    static UILabel Label(GameObject parent, string name) { return Parts.Child(parent, name).AddComponent<UILabel>(); }
 
     static GameObject Toggle(GameObject parent, string name)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = Parts.Child(parent, name);
         go.AddComponent<UISprite>();
-        Child(go, "button");
+        Parts.Child(go, "button");
         return go;
     }
 
@@ -25,31 +18,31 @@ static class SettingsPanel
     {
         GameObject root = new GameObject("SettingPanel");
         SettingPanelManager p = root.AddComponent<SettingPanelManager>();
-        p.closeButton = Child(root, "close");
+        p.closeButton = Parts.Child(root, "close");
         p.musicButton = Toggle(root, "music");
         p.soundButton = Toggle(root, "sound");
-        p.musicGroup = Child(root, "musicGroup");
-        p.soundGroup = Child(root, "soundGroup");
+        p.musicGroup = Parts.Child(root, "musicGroup");
+        p.soundGroup = Parts.Child(root, "soundGroup");
         Label(p.musicGroup, "Label");
         Label(p.soundGroup, "Label");
         p.languageTile = Label(root, "languageTile").gameObject;
-        p.languageParentNodes = Child(root, "languages");
+        p.languageParentNodes = Parts.Child(root, "languages");
         for (int i = 1; i <= 8; i++)
         {
-            GameObject tile = Child(p.languageParentNodes, "language" + i);
-            Child(tile, "bg_white");
-            Child(tile, "bg_red").SetActive(false);
+            GameObject tile = Parts.Child(p.languageParentNodes, "language" + i);
+            Parts.Child(tile, "bg_white");
+            Parts.Child(tile, "bg_red").SetActive(false);
             Label(tile, "Label");
         }
         p.versionLabel = Label(root, "version");
         p.privacyRightLabel = Label(root, "privacy");
         p.idLabel = Label(root, "id");
-        p.syncDataButton = Child(root, "sync");
-        GameObject content = Child(root, "moveContainer2");
-        Label(Child(content, "Button_fankui"), "fankuiLabel");
-        Child(content, "Button_yinsi");
-        Child(content, "Button_rate");
-        Child(root, "moveContainer1");
+        p.syncDataButton = Parts.Child(root, "sync");
+        GameObject content = Parts.Child(root, "moveContainer2");
+        Label(Parts.Child(content, "Button_fankui"), "fankuiLabel");
+        Parts.Child(content, "Button_yinsi");
+        Parts.Child(content, "Button_rate");
+        Parts.Child(root, "moveContainer1");
         GameRun.Frames(1);
         return p;
     }
@@ -63,7 +56,7 @@ public class SettingsTests
     [Fact]
     public void ALanguageTileSwitchesSavesAndRelabels()
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         SettingPanelManager panel = SettingsPanel.Open();
         Assert.True(SettingsPanel.Lit(SettingsPanel.Tile(panel, 1)));
         UICamera.Click(SettingsPanel.Tile(panel, 5));
@@ -84,7 +77,7 @@ public class SettingsTests
     public void AFreshInstallPicksTheDeviceLanguage(SystemLanguage device, SystemLanguage picked)
     {
         Application.systemLanguage = device;
-        try { AccountRun.Boot(); }
+        try { GameRun.Boot(); }
         finally { Application.systemLanguage = SystemLanguage.English; }
         Assert.Equal(picked, LanguageManager.Instance.getLanguageType());
         Assert.Equal((int)picked, NativeDataManager.Instance.GetLanguage());
@@ -94,7 +87,7 @@ public class SettingsTests
     [Fact]
     public void TheMusicAndSoundTogglesSwitchAndAreSaved()
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         SettingPanelManager panel = SettingsPanel.Open();
         UICamera.Click(panel.musicButton);
         UICamera.Click(panel.soundButton);
@@ -112,7 +105,7 @@ public class SettingsTests
     [Fact]
     public void FeedbackIsPostedToTheReportServerWithTheUserId()
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         SettingPanelManager panel = SettingsPanel.Open();
         lock (AndroidJavaObject.Calls) AndroidJavaObject.Calls.Clear();
         UICamera.Click(panel.transform.Find("moveContainer2").Find("Button_fankui").gameObject);
@@ -133,7 +126,7 @@ public class SettingsTests
     [InlineData("not json")]
     public void FeedbackThatIsEmptyOrNotJsonIsNotSent(string json)
     {
-        AccountRun.Boot();
+        GameRun.Boot();
         lock (WWW.Posted) WWW.Posted.Clear();
         GameValues.Instance.deviceListener.SendFeedbackMessage(json);
         GameRun.Frames(1);

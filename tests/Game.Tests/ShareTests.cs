@@ -35,8 +35,8 @@ public class ShareTests : IDisposable
         GameOverpanelManager over = PfKit.Prefab<GameOverpanelManager>("UIPanels/GameOverPanel");
         PfKit.Wire(over.m_btnShare, over, "onClickShare");
         UISharePanel share = PfKit.Prefab<UISharePanel>("UIPanels/SharePanel");
-        PfKit.Wire(PfKit.Child(share.gameObject, "system", typeof(UIButton)).GetComponent<UIButton>(), share, "onClickSystemBtn");
-        PfKit.Wire(PfKit.Child(share.gameObject, "qq", typeof(UIButton)).GetComponent<UIButton>(), share, "onClickQQBtn");
+        PfKit.Wire(Parts.Child(share.gameObject, "system", typeof(UIButton)).GetComponent<UIButton>(), share, "onClickSystemBtn");
+        PfKit.Wire(Parts.Child(share.gameObject, "qq", typeof(UIButton)).GetComponent<UIButton>(), share, "onClickQQBtn");
         UserDataManager.Instance.setFinalScore(12);
         GameValues.Instance.m_beatList = new List<BeatData> { new BeatData { score = 0, ratio = "37.5%" }, new BeatData { score = 100, ratio = "50%" } };
         UIManager.CreateUI(UIType.UI_GameOver);

@@ -4,44 +4,11 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Builds the least of a prefab the project doesn't hold: children by path ("a/b:UILabel"), and scripts whose null
-// public widget fields are pointed at children named after the field.
+// What the hero, store, gift and event tests share: the yes/no pop-up, the network answer, funds and waits.
 static class Ui
 {
-    public static GameObject Build(GameObject root, params string[] specs)
-    {
-        foreach (string spec in specs)
-        {
-            string[] pc = spec.Split(':');
-            Transform t = root.transform;
-            foreach (string name in pc[0].Split('/', StringSplitOptions.RemoveEmptyEntries))
-            {
-                Transform c = t.Find(name);
-                if (c == null) { GameObject go = new GameObject(name); go.transform.SetParent(t, false); c = go.transform; }
-                t = c;
-            }
-            for (int i = 1; i < pc.Length; i++) Add(t.gameObject, Type.GetType(pc[i] + ", Stubs") ?? Type.GetType(pc[i] + ", Game"));
-        }
-        return root;
-    }
-
-    public static GameObject Prefab(string path, params string[] specs) => Build((GameObject)Resources.Load(path), specs);
-
-    public static T Script<T>(GameObject root) where T : Component
-    {
-        T s = (T)Add(root, typeof(T));
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(s) == null)
-                f.SetValue(s, Add(Build(root, f.Name).transform.Find(f.Name).gameObject, f.FieldType));
-            else if (f.FieldType == typeof(GameObject) && f.GetValue(s) == null)
-                f.SetValue(s, Build(root, f.Name).transform.Find(f.Name).gameObject);
-        return s;
-    }
-
-    static Component Add(GameObject go, Type t) => go.GetComponent(t) ?? go.AddComponent(t);
-
     // The pop-up a panel opens for a yes/no answer (UI_TeamSelectTips); Confirm clicks its yes button.
-    public static void TipsPrefab() { Script<TeamTipsSelected>(Prefab("UIPanels/TeamTips2")); }
+    public static void TipsPrefab() { Parts.Wire<TeamTipsSelected>(Parts.Load("UIPanels/TeamTips2")); }
     public static void Confirm() { GameRun.Frames(1); UICamera.Click(UIManager.GetUI(UIType.UI_TeamSelectTips).GetComponent<TeamTipsSelected>().Button_Confirm.gameObject); }
 
     // The plug-in stand-in answers "offline" to the network query unless a test answers it; Online answers Wi-Fi (1).
@@ -53,28 +20,18 @@ static class Ui
     // Gives the player just these coins and diamonds, on the client and on the server stand-in (read, then add or spend).
     public static void Fund(int coins, int diamonds)
     {
-        Reply(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
+        global::Online.FramesUntil(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
         UserDataManager.Instance.CoinNum = coins;
         UserDataManager.Instance.DiamondNum = diamonds;
         foreach (var (key, name, num) in new[] { (41, "coin", coins), (23, "diamond", diamonds) })
         {
-            int have = Balance(key, 2, 0).GetProperty("data").GetProperty(name).GetInt32();
+            int have = (int)Balance(key, 2, 0)["data"][name];
             if (have != num) Balance(key, have < num ? 1 : 0, Math.Abs(num - have));
         }
     }
 
-    static System.Text.Json.JsonElement Balance(int key, int type, int num)
-    {
-        using (var http = new System.Net.Http.HttpClient())
-            return System.Text.Json.JsonDocument.Parse(http.GetStringAsync(GameServer.Server.BaseUrl + "/arrow/operation?content=" + Uri.EscapeDataString(
-                "{\"userId\":" + UserDataManager.Instance.UserId + ",\"type\":" + type + ",\"num\":" + num + "}") + "&key=" + key).Result).RootElement;
-    }
-
-    // Waits until the server stand-in has answered and the reply has been handed on.
-    public static void Reply(Func<bool> done)
-    {
-        for (int i = 0; i < 200 && !done(); i++) GameRun.Frames(1);
-    }
+    static System.Text.Json.Nodes.JsonNode Balance(int key, int type, int num) =>
+        TeamUi.Call(key, "{\"userId\":" + UserDataManager.Instance.UserId + ",\"type\":" + type + ",\"num\":" + num + "}");
 }
 
 public class SkinTests : IDisposable
@@ -97,9 +54,9 @@ public class SkinTests : IDisposable
     // Opens the hero panel as the home screen's hero button does (UIManager.CreateUI) and lets it build its grids.
     internal static ChooseSkinPanelManager OpenPanel()
     {
-        Ui.Prefab("prefab/Skins/item_skin", ItemParts);
+        Parts.Load("prefab/Skins/item_skin", ItemParts);
         Ui.TipsPrefab();
-        GameObject panel = Ui.Prefab("UIPanels/ChooseSkinPanel", "ScaleContainer/title:UILabel", "ScaleContainer/titlebg_bg:UISprite",
+        GameObject panel = Parts.Load("UIPanels/ChooseSkinPanel", "ScaleContainer/title:UILabel", "ScaleContainer/titlebg_bg:UISprite",
             "ScaleContainer/titlebg_bg2:UISprite", "ScaleContainer/Return", "ScaleContainer/NormalScroll:UIPanel:UIScrollView",
             "ScaleContainer/NormalScroll/NormalGrid:UIGrid", "ScaleContainer/SuperScroll:UIPanel:UIScrollView", "ScaleContainer/SuperScroll/SuperGrid:UIGrid",
             "ScaleContainer/titlebar/titlebg_off", "ScaleContainer/titlebar/titlebg_on", "ScaleContainer/titlebar2/titlebg_off",
@@ -131,7 +88,7 @@ public class SkinTests : IDisposable
         ChooseSkinPanelManager panel = OpenPanel();
 
         Buy(panel, 3, "choose_gold");
-        Ui.Reply(() => UserDataManager.Instance.getIsUnlockSkinId(3));
+        Online.FramesUntil(() => UserDataManager.Instance.getIsUnlockSkinId(3));
 
         Assert.True(UserDataManager.Instance.getIsUnlockSkinId(3));
         Assert.Equal(500, UserDataManager.Instance.CoinNum);
@@ -151,7 +108,7 @@ public class SkinTests : IDisposable
         int before = GameServer.Server.Received.Count;
 
         Buy(panel, skinId, button);
-        Ui.Reply(() => UIManager.GetUI(UIType.UI_TeamSelectTips) != null);
+        Online.FramesUntil(() => UIManager.GetUI(UIType.UI_TeamSelectTips) != null);
 
         Assert.False(UserDataManager.Instance.getIsUnlockSkinId(skinId));
         Assert.NotNull(UIManager.GetUI(UIType.UI_TeamSelectTips));
@@ -170,7 +127,7 @@ public class SkinTests : IDisposable
         try
         {
             Buy(panel, 3, "choose_gold");
-            Ui.Reply(() => !UIManager.IsLoading());
+            Online.FramesUntil(() => !UIManager.IsLoading());
             GameRun.Frames(20);
         }
         finally { NetConfig.HttpUrl = url; }

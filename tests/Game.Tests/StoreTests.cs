@@ -17,12 +17,12 @@ static class Shop
         foreach (FieldInfo f in typeof(IronSourceEvents).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
             if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
         GameRun.Boot();
-        Ui.Prefab("prefab/Tips/tips1", ":UILabel", "bg:UISprite", ":Tips1DestroyBehaviour");
-        Ui.Script<CommonTips>(Ui.Prefab("UIPanels/CommonTipsPanel", "rightButton/Label_Confirm:UILabel", "leftButton/Label_Cancel:UILabel", "centerButton/Label_Confirm:UILabel"));
+        Parts.Load("prefab/Tips/tips1", ":UILabel", "bg:UISprite", ":Tips1DestroyBehaviour");
+        Parts.Wire<CommonTips>(Parts.Load("UIPanels/CommonTipsPanel", "rightButton/Label_Confirm:UILabel", "leftButton/Label_Cancel:UILabel", "centerButton/Label_Confirm:UILabel"));
         foreach (string p in new[] { "prefab/Animator/diamond_ani", "prefab/Animator/gold_ani" })
-            Ui.Prefab(p, Enumerable.Range(1, 6).Select(i => "icon" + i + ":TweenTransform").ToArray());
-        foreach (string p in new[] { "prefab/item_glod", "prefab/item_diamond", "prefab/item_activity" }) Ui.Prefab(p, Item);
-        GameObject store = Ui.Prefab("UIPanels/StorePanel", "ScaleContainer/titlebar/title:UILabel", "ScaleContainer/titlebar1/title:UILabel",
+            Parts.Load(p, Enumerable.Range(1, 6).Select(i => "icon" + i + ":TweenTransform").ToArray());
+        foreach (string p in new[] { "prefab/item_glod", "prefab/item_diamond", "prefab/item_activity" }) Parts.Load(p, Item);
+        GameObject store = Parts.Load("UIPanels/StorePanel", "ScaleContainer/titlebar/title:UILabel", "ScaleContainer/titlebar1/title:UILabel",
             "MoveContainer/Num_diamond/diamond_label:UILabel", "MoveContainer/Num_diamond/diamond_sprite", "MoveContainer/Num_diamond/diamond/Number:UILabel",
             "MoveContainer/Num_gold/gold_label:UILabel", "MoveContainer/Num_gold/gold_sprite", "MoveContainer/Num_gold/gold/Number:UILabel", "AnimPanel",
             "noticeLabel:UILabel", "Scroll:UIScrollView", "Scroll/Grid:UIGrid", "Scroll1:UIScrollView", "Scroll1/Grid1:UIGrid", "Close", "Tab:UIToggle", "Tab1:UIToggle");
@@ -36,9 +36,9 @@ static class Shop
             s.toggle1 = store.transform.Find("Tab1").GetComponent<UIToggle>();
             s.toggle.onChange.Add(new EventDelegate(s, "OnBarValueChange"));
         }
-        Ui.Reply(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
+        Online.FramesUntil(() => UserDataManager.Instance.getUserSynchroizedType() == UserSynchroizedType.SynchronizedFinish);
         // The home screen's script, which the store tells its video count; its own Start needs the whole home prefab.
-        UIManager.GetUI(UIType.UI_Start).AddComponent<LoginPanelManager>().enabled = false;
+        PfKit.Home();
     }
 
     // Opens a store as the home screen's coin and diamond buttons do.
@@ -74,7 +74,7 @@ public class StoreTests
         StorePanelManager store = Shop.Open(UIType.UI_GlodCoinStore);
 
         UICamera.Click(Shop.Card(store, "coin1").Find("Buy_button").gameObject);
-        Ui.Reply(() => UserDataManager.Instance.CoinNum == 1000);
+        Online.FramesUntil(() => UserDataManager.Instance.CoinNum == 1000);
 
         Assert.Equal(1000, UserDataManager.Instance.CoinNum);
         Assert.Equal(40, UserDataManager.Instance.DiamondNum);
@@ -95,7 +95,7 @@ public class StoreTests
         int before = GameServer.Server.Received.Count;
 
         UICamera.Click(Shop.Card(store, "coin1").Find("Buy_button").gameObject);
-        Ui.Reply(() => !UIManager.IsLoading());
+        Online.FramesUntil(() => !UIManager.IsLoading());
         GameRun.Frames(3);
 
         Assert.Equal(0, UserDataManager.Instance.CoinNum);
@@ -127,7 +127,7 @@ public class StoreTests
         Assert.Equal(0, UserDataManager.Instance.DiamondNum);
 
         GameValues.Instance.deviceListener.payCallBack("{\"status\":100,\"count\":60,\"productId\":\"diamond1\",\"orderId\":\"o1\"}");
-        Ui.Reply(() => UserDataManager.Instance.DiamondNum == 60);
+        Online.FramesUntil(() => UserDataManager.Instance.DiamondNum == 60);
         Assert.Equal(60, UserDataManager.Instance.DiamondNum);
     }
 
@@ -140,10 +140,10 @@ public class StoreTests
         StorePanelManager store = Shop.Open(UIType.UI_DiamondStore);
         GameValues.Instance.deviceListener.sendPurchaseInfo(Prices);
         UILabel times = Shop.Card(store, "free_diamond_2").Find("Free_button/btn_text/times").GetComponent<UILabel>();
-        Ui.Reply(() => times.text == "5");
+        Online.FramesUntil(() => times.text == "5");
 
         IronSourceEvents.InvokeRewardedVideoAdRewarded(new IronSourcePlacement("diamonds", 2));
-        Ui.Reply(() => times.text == "4");
+        Online.FramesUntil(() => times.text == "4");
 
         Assert.Equal("4", times.text);
         Assert.Equal(2, UserDataManager.Instance.DiamondNum);
@@ -162,7 +162,7 @@ public class StoreTests
         Assert.True(card.Find("Get_button").gameObject.activeSelf);
 
         UICamera.Click(card.Find("Get_button").gameObject);
-        Ui.Reply(() => Shop.Tipped("get_reward_failed"));
+        Online.FramesUntil(() => Shop.Tipped("get_reward_failed"));
 
         Assert.True(Shop.Tipped("get_reward_failed"));
         Assert.Equal(0, UserDataManager.Instance.DiamondNum);

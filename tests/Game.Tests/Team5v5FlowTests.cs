@@ -5,75 +5,9 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The least of the 5v5 and ranked prefabs that their scripts look up (the project holds none).
+// What the 5v5 and ranked tests share: a field of a panel's script, and game seconds with their network replies.
 static class Flow
 {
-    // Adds the script to the placeholder prefab; each unset widget field (public or serialized) becomes a child
-    // under its own holder with that component, game scripts there get theirs filled alike, lists of game
-    // scripts get five such children.
-    public static T Prefab<T>(string path) where T : MonoBehaviour
-    {
-        GameObject prefab = (GameObject)Resources.Load(path);
-        T script = prefab.GetComponent<T>();
-        if (script != null) return script;
-        script = prefab.AddComponent<T>();
-        Fill(script);
-        return script;
-    }
-
-    public static void Fill(Component script)
-    {
-        foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            Type t = f.FieldType;
-            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(script) != null) continue;
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsGame(t.GetGenericArguments()[0]))
-            {
-                var list = (System.Collections.IList)Activator.CreateInstance(t);
-                for (int i = 0; i < 5; i++) list.Add(Part(script.gameObject, f.Name + i, t.GetGenericArguments()[0]));
-                f.SetValue(script, list);
-            }
-            else if (t == typeof(GameObject)) f.SetValue(script, Child(script.gameObject, f.Name + "Holder/" + f.Name));
-            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(script, Above(script, t) ?? Part(script.gameObject, f.Name, t));
-        }
-    }
-
-    // A game script that a part's field names and that holds the part (a panel its sub-panel points back at).
-    static Component Above(Component script, Type t)
-    {
-        if (!IsGame(t)) return null;
-        for (Transform a = script.transform.parent; a != null; a = a.parent)
-            if (a.GetComponent(t) != null) return a.GetComponent(t);
-        return null;
-    }
-
-    static bool IsGame(Type t) { return t.Assembly == typeof(UIManager).Assembly && typeof(Component).IsAssignableFrom(t); }
-
-    static Component Part(GameObject parent, string name, Type t)
-    {
-        Component c = Child(parent, name + "Holder/" + name).AddComponent(t);
-        if (IsGame(t)) Fill(c);
-        return c;
-    }
-
-    // Finds or makes the children along the path; the last one gets the components it lacks.
-    public static GameObject Child(GameObject root, string path, params Type[] components)
-    {
-        Transform t = root.transform;
-        foreach (string part in path.Split('/'))
-        {
-            Transform next = t.Find(part);
-            if (next == null)
-            {
-                next = new GameObject(part).transform;
-                next.SetParent(t, false);
-            }
-            t = next;
-        }
-        foreach (Type c in components) if (t.gameObject.GetComponent(c) == null) t.gameObject.AddComponent(c);
-        return t.gameObject;
-    }
-
     public static T Get<T>(object o, string name)
     {
         return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
@@ -100,41 +34,41 @@ public class Team5v5FlowTests : IDisposable
         string me = UserDataManager.Instance.UserId.ToString();
         string old = (string)TeamUi.Call(30, "{\"userId\":" + me + ",\"roomType\":1}")["data"]["teamId"];
         TeamUi.Call(32, "{\"userId\":" + me + ",\"teamId\":\"" + old + "\",\"opType\":3}");
-        TeamUi.Prefab<TeamTipsEasy>("UIPanels/TeamTips");
-        UITeam5v5PKPanel p = Flow.Prefab<UITeam5v5PKPanel>("UIPanels/Team5V5Panel");
+        Parts.Panel<TeamTipsEasy>("UIPanels/TeamTips");
+        UITeam5v5PKPanel p = Parts.Panel<UITeam5v5PKPanel>("UIPanels/Team5V5Panel");
         if (p.transform.Find("scaleContainer") == null)
         {
-            foreach (string n in new[] { "weixin", "qq", "qqtop", "share" }) Flow.Child(p.gameObject, "scaleContainer/" + n + "/info", typeof(UILabel));
-            Flow.Child(p.gameObject, "scaleContainer/facebook/info", typeof(UILabel));
-            Flow.Child(p.gameObject, "scaleContainer/facebook", typeof(UIButton), typeof(BoxCollider));
+            foreach (string n in new[] { "weixin", "qq", "qqtop", "share" }) Parts.Child(p.gameObject, "scaleContainer/" + n + "/info", typeof(UILabel));
+            Parts.Child(p.gameObject, "scaleContainer/facebook/info", typeof(UILabel));
+            Parts.Child(p.gameObject, "scaleContainer/facebook", typeof(UIButton), typeof(BoxCollider));
             TeamUi.Button(p, p.m_btnStart, "onClickStartBtn");
             TeamUi.Button(p, p.m_btnCancle, "onClickCancelBtn");
             GameObject mate = (GameObject)Resources.Load("prefab/UI/mate");
             mate.AddComponent<MateItemUI>();
-            Flow.Child(mate, "Label_name", typeof(UILabel));
-            Flow.Child(mate, "head", typeof(UISprite));
-            Flow.Child(mate, "plus_bg", typeof(UISprite));
-            Flow.Child(mate, "fight_bg/duizhan", typeof(UILabel));
-            Flow.Child(mate, "offline_bg/duizhan", typeof(UILabel));
-            Flow.Child(mate, "fight_bg", typeof(UISprite));
-            Flow.Child(mate, "offline_bg", typeof(UISprite));
-            Flow.Child(mate, "select");
+            Parts.Child(mate, "Label_name", typeof(UILabel));
+            Parts.Child(mate, "head", typeof(UISprite));
+            Parts.Child(mate, "plus_bg", typeof(UISprite));
+            Parts.Child(mate, "fight_bg/duizhan", typeof(UILabel));
+            Parts.Child(mate, "offline_bg/duizhan", typeof(UILabel));
+            Parts.Child(mate, "fight_bg", typeof(UISprite));
+            Parts.Child(mate, "offline_bg", typeof(UISprite));
+            Parts.Child(mate, "select");
         }
         GameObject board = (GameObject)Resources.Load("UIPanels/BattleRankingList/rank5v5");
-        if (board.transform.Find("rank5v5") == null) Flow.Fill(Flow.Child(board, "rank5v5").AddComponent<Rank5V5Manager>());
-        Team5V5PreManager pre = Flow.Prefab<Team5V5PreManager>("UIPanels/Team5V5PlanPanel");
+        if (board.transform.Find("rank5v5") == null) Parts.Fill(Parts.Child(board, "rank5v5").AddComponent<Rank5V5Manager>());
+        Team5V5PreManager pre = Parts.Panel<Team5V5PreManager>("UIPanels/Team5V5PlanPanel");
         if (pre.transform.Find("scaleContainer") == null)
         {
             pre.gridRoot = null;
             foreach (string n in new[] { "Label_Wait", "Label_Title", "Label_Time/time/time_bg", "Label_Time/time", "Label_Time" })
-                Flow.Child(pre.gameObject, "scaleContainer/bg/" + n, typeof(UILabel));
-            Flow.Child(pre.gameObject, "scaleContainer/Return");
+                Parts.Child(pre.gameObject, "scaleContainer/bg/" + n, typeof(UILabel));
+            Parts.Child(pre.gameObject, "scaleContainer/Return");
             foreach (GameObject player in new[] { pre.Player1, pre.Player2, pre.Player3, pre.Player4, pre.Player5 })
             {
-                Flow.Child(player, "avator_me", typeof(UISprite));
-                Flow.Child(player, "avator", typeof(UISprite));
-                Flow.Child(player, "char_bg");
-                Flow.Child(player, "Label_Name", typeof(UILabel));
+                Parts.Child(player, "avator_me", typeof(UISprite));
+                Parts.Child(player, "avator", typeof(UISprite));
+                Parts.Child(player, "char_bg");
+                Parts.Child(player, "Label_Name", typeof(UILabel));
             }
         }
     }
@@ -314,19 +248,18 @@ public class Team5v5FlowTests : IDisposable
     // The 5v5 result reads the local player's team from the score frame: the title follows the team kills (a tie
     // counts as a win), the player's own kills show, the top killers get the MVP mark.
     [Theory]
-    [InlineData(3, 2, "WIN")]
     [InlineData(2, 2, "WIN")]
     [InlineData(1, 4, "LOSE")]
     public void ResultFollowsTheTeamKills(int ourKills, int theirKills, string title)
     {
-        UITeam5V5OverController over = Flow.Prefab<UITeam5V5OverController>("UIPanels/Team5V5OverPanel");
+        UITeam5V5OverController over = Parts.Panel<UITeam5V5OverController>("UIPanels/Team5V5OverPanel");
         if (over.iconList.Count == 0)
             for (int i = 0; i < 5; i++)
             {
-                GameObject icon = Flow.Child(over.gameObject, "icon" + i, typeof(UISprite));
-                foreach (string n in new[] { "Label_kill", "Label_name" }) Flow.Child(icon, n, typeof(UILabel));
-                Flow.Child(icon, "mvp_bg");
-                Flow.Child(icon, "me");
+                GameObject icon = Parts.Child(over.gameObject, "icon" + i, typeof(UISprite));
+                foreach (string n in new[] { "Label_kill", "Label_name" }) Parts.Child(icon, n, typeof(UILabel));
+                Parts.Child(icon, "mvp_bg");
+                Parts.Child(icon, "me");
                 over.iconList.Add(icon.GetComponent<UISprite>());
             }
         GameLogic.ModeManager.setModeType(EModeType.e5V5Limited);

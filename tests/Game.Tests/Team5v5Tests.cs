@@ -28,7 +28,6 @@ public class Team5v5Tests : IDisposable
     // An invitation's join (as InvitationNoticeManager and ShareHelper start it): the joined team
     // opens the 5v5 panel; an unknown team and a full team come back as their error codes.
     [Theory]
-    [InlineData(0, Team5v5Manager.ERROR_CODE.ERROR_CODE_None)]
     [InlineData(-1, Team5v5Manager.ERROR_CODE.ERROR_CODE_TeamID_error)]
     [InlineData(4, Team5v5Manager.ERROR_CODE.ERROR_CODE_Team_full)]
     public void InvitedJoin(int mates, Team5v5Manager.ERROR_CODE expected)

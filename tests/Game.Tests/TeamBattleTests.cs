@@ -21,12 +21,12 @@ public class TeamBattleTests : IDisposable
         GameRun.Boot();
         Online.Prefabs();
         UserDataManager.Instance.setIsFirstGame();
-        CreateTeamPanelManager create = TeamUi.Prefab<CreateTeamPanelManager>("UIPanels/TeamCreatePanel");
+        CreateTeamPanelManager create = Parts.Panel<CreateTeamPanelManager>("UIPanels/TeamCreatePanel");
         TeamUi.Button(create, create.createBtn, "OnCreateTeamButton");
         TeamUi.Button(create, create.joinBtn, "OnjoinButton");
-        TeamPanelManager team = TeamUi.Prefab<TeamPanelManager>("UIPanels/TeamPanel");
+        TeamPanelManager team = Parts.Panel<TeamPanelManager>("UIPanels/TeamPanel");
         TeamUi.Button(team, team.m_btnStart, "onClickStartBtn");
-        TeamUi.Prefab<TeamTipsSelected>("UIPanels/TeamTips2");
+        Parts.Panel<TeamTipsSelected>("UIPanels/TeamTips2");
         create = UIManager.CreateUI(UIType.UI_CreateTeam).obj.GetComponent<CreateTeamPanelManager>();
         GameRun.Frames(1);
         create.startAnimationCallBack();

@@ -1,36 +1,14 @@
 using System;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Helpers for the team tests: the least of a panel prefab that its script looks up, and a second
-// player talking to the server stand-in.
+// Helpers for the team tests: a button's handler as the prefab joins it, and a second player talking to the
+// server stand-in.
 static class TeamUi
 {
     static readonly HttpClient http = new HttpClient();
-
-    // Adds the script to the placeholder prefab the game loads, each unset public widget field a
-    // child (under its own holder, as a prefab nests them) with that component.
-    public static T Prefab<T>(string path) where T : MonoBehaviour
-    {
-        GameObject prefab = Resources.Load(path) as GameObject;
-        T script = prefab.GetComponent<T>();
-        if (script != null) return script;
-        script = prefab.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            if (f.GetValue(script) != null) continue;
-            GameObject holder = new GameObject(f.Name + "Holder");
-            holder.transform.parent = prefab.transform;
-            GameObject child = new GameObject(f.Name);
-            child.transform.parent = holder.transform;
-            if (f.FieldType == typeof(GameObject)) f.SetValue(script, child);
-            else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(script, child.AddComponent(f.FieldType));
-        }
-        return script;
-    }
 
     public static void Button(MonoBehaviour script, UIButton button, string method)
     {
@@ -64,12 +42,12 @@ public class TeamTests
 {
     static CreateTeamPanelManager OpenCreatePanel()
     {
-        CreateTeamPanelManager p = TeamUi.Prefab<CreateTeamPanelManager>("UIPanels/TeamCreatePanel");
+        CreateTeamPanelManager p = Parts.Panel<CreateTeamPanelManager>("UIPanels/TeamCreatePanel");
         TeamUi.Button(p, p.createBtn, "OnCreateTeamButton");
         TeamUi.Button(p, p.joinBtn, "OnjoinButton");
-        TeamTipsEasy tips = TeamUi.Prefab<TeamTipsEasy>("UIPanels/TeamTips");
+        TeamTipsEasy tips = Parts.Panel<TeamTipsEasy>("UIPanels/TeamTips");
         foreach (UILabel l in tips.GetComponentsInChildren<UILabel>(true)) l.gameObject.SetActive(false);
-        TeamPanelManager team = TeamUi.Prefab<TeamPanelManager>("UIPanels/TeamPanel");
+        TeamPanelManager team = Parts.Panel<TeamPanelManager>("UIPanels/TeamPanel");
         TeamUi.Button(team, team.m_btnStart, "onClickStartGrayBtn");
         CreateTeamPanelManager panel = UIManager.CreateUI(UIType.UI_CreateTeam).obj.GetComponent<CreateTeamPanelManager>();
         GameRun.Frames(1);
