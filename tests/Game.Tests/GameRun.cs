@@ -1,5 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -35,13 +40,39 @@ static class GameRun
         Frames(30);
     }
 
-    // Runs frames, giving the network threads time to answer between them.
+    // Runs frames; before each, waits (a few seconds at most) until every request the game is
+    // waiting on has its answer back from the network threads, so that a slow machine sees the same
+    // frames as a fast one.
     public static void Frames(int n)
     {
         for (int i = 0; i < n; i++)
         {
+            Settle();
             EngineLoop.Step();
-            System.Threading.Thread.Sleep(5);
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
+    const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+    static readonly FieldInfo NetInstance = typeof(Singleton<NetManager>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+    static readonly FieldInfo Callbacks = typeof(NetManager).GetField("m_mapCallbacks", Private);
+    static readonly FieldInfo Received = typeof(NetManager).GetField("m_listHttpRecvDatas", Private);
+    static readonly FieldInfo ReceivedLock = typeof(NetManager).GetField("m_httpRecvDataLock", BindingFlags.Static | BindingFlags.NonPublic);
+    static readonly HashSet<string> GivenUp = new HashSet<string>();
+
+    static void Settle()
+    {
+        NetManager net = NetInstance.GetValue(null) as NetManager;
+        if (net == null) return;
+        List<string> waiting = ((IDictionary)Callbacks.GetValue(net)).Keys.Cast<string>().Where(k => !GivenUp.Contains(k)).ToList();
+        Stopwatch clock = Stopwatch.StartNew();
+        while (waiting.Count > 0)
+        {
+            lock (ReceivedLock.GetValue(null))
+                foreach (NetData data in (List<NetData>)Received.GetValue(net)) waiting.Remove(data._key);
+            if (waiting.Count == 0) return;
+            if (clock.ElapsedMilliseconds > 3000) { GivenUp.UnionWith(waiting); return; }
+            System.Threading.Thread.Sleep(1);
         }
     }
 }
