@@ -124,6 +124,8 @@ public class OfflineMatchTests
         EngineLoop.Step(2f);
         GameRun.Frames(2);
         Assert.True(v.canChooseSkill);
+        // The machine's pick is random; a stat skill keeps the player's plain arrow for the shot below.
+        ((int[])typeof(SkillManager).GetField("skillShow", MatchKit.Flags).GetValue(SkillManager.Instance))[0] = (int)ESkillType.Ability_AddHit1;
         UICamera.Click(SkillManager.Instance.skill[0].obj);
         Assert.Single(v.m_skillController.m_learnSkillList);
         Assert.False(SkillManager.Instance.SkillObject.activeSelf);
