@@ -64,8 +64,7 @@ public class SettingsTests
         Assert.Equal((int)SystemLanguage.ChineseSimplified, NativeDataManager.Instance.GetLanguage());
         Assert.True(SettingsPanel.Lit(SettingsPanel.Tile(panel, 5)));
         Assert.False(SettingsPanel.Lit(SettingsPanel.Tile(panel, 1)));
-        Assert.Equal(LanguageManager.Instance.data[SystemLanguage.ChineseSimplified]["music"],
-            panel.musicGroup.transform.Find("Label").GetComponent<UILabel>().text);
+        Assert.Equal("音乐", panel.musicGroup.transform.Find("Label").GetComponent<UILabel>().text);
         Assert.StartsWith("无", LanguageManager.Instance.getLanguageByTID("no such text"));
     }
 
