@@ -28,6 +28,8 @@ public static class MainScene
         Child(uiRoot, "exp");
         Wire(uiRoot.AddComponent<UIRootController>());
         Child(uiRoot.GetComponent<UIRootController>().havePeople, "Label_info").AddComponent<UILabel>();
+        UIRootController rootController = uiRoot.GetComponent<UIRootController>();
+        foreach (GameObject wifi in new[] { rootController.wifiGood, rootController.wifiusual, rootController.wifibed }) Child(wifi, "num").AddComponent<UILabel>();
         Child(uiRoot, "label3").AddComponent<UILabel>();
         Child(uiRoot, "HpSliderPanel");
         Child(uiRoot, "Camera").AddComponent<Camera>().orthographic = true;
@@ -67,6 +69,9 @@ public static class MainScene
         Child(dataManager.SkillObject, "skill1");
         Child(Child(Child(dataManager.SkillObject, "skill2"), "Panel"), "SlotMachine").AddComponent<SlotMachine>();
         Child(dataManager.SkillObject, "skill3");
+        GameObject levelBg = Child(dataManager.gameObject, "level_bg");
+        levelBg.AddComponent<UISprite>();
+        dataManager.level = Child(levelBg, "level").AddComponent<UILabel>();
         Wire(dataManager);
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the game's HTTP server: a plain in-memory server on 127.0.0.1 that answers the client's menu tasks; it plays no battles.
+// Stand-in for the game's HTTP server: a plain in-memory server on 127.0.0.1 that answers the client's menu tasks; its
+// battle side (Battle.cs) relays the match rooms over websockets on the same port.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +18,7 @@ namespace GameServer
     public static class Server
     {
         public static string BaseUrl { get; private set; }
-        // A ws:// address on 127.0.0.1 where nothing listens: rooms name it, so the client's socket-failure path runs.
+        // The ws:// address of the battle side (the same port): rooms name it as their websocketUrl.
         public static string SocketUrl { get; private set; }
         // What the server holds besides its users; a test or the start may change it before or while it runs.
         //   config: the data of the config task ({version, skillDatas, ...}); unset = the config task answers an error.
@@ -32,6 +33,7 @@ namespace GameServer
         //   limitHero: the limited hero offer {heroId, productCode, start, end (ms)}; unset = none
         //   roomNet: fields added to each room's data (the socket diagnosis settings: diagnoseOpen, delayTolerate, ...)
         //   firstChargeSkin (default 137) and firstChargeDiamond (default 120): the first-charge offer
+        //   battleSeconds: the roomOpenTime of the timed match rooms (default 180); toxicSmog: the royale rooms' gas table
         public static JsonObject Settings = DefaultSettings();
         // Every request taken, as "path key=<task>", for tests.
         public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new System.Collections.Concurrent.ConcurrentQueue<string>();
@@ -56,7 +58,8 @@ namespace GameServer
                 ["marquee"] = new JsonObject(), ["noticeVersion"] = "1", ["noticeRewards"] = new JsonObject(),
                 ["coinPacks"] = new JsonObject(), ["coinsPerDiamond"] = 100, ["videosPerDay"] = 5, ["weekCardDiamonds"] = 20,
                 ["newUserCoin"] = 0, ["newUserDiamond"] = 0, ["qualifyingDan"] = "[[0,100,200],[300,450,600],[800,1000,1200]]",
-                ["qualifyingOpenTime"] = "0", ["qualifyingMatchTimeOut"] = 60000, ["pollsToMatch"] = 2, ["mapId"] = 1,
+                ["qualifyingOpenTime"] = "0", ["qualifyingMatchTimeOut"] = 60000, ["pollsToMatch"] = 2, ["mapId"] = 1, ["battleSeconds"] = 180,
+                ["toxicSmog"] = JsonNode.Parse("[{\"type\":0,\"st\":0,\"wt\":45,\"radius\":90},{\"type\":1,\"st\":45,\"wt\":15,\"radius\":50},{\"type\":0,\"st\":60,\"wt\":40,\"radius\":50},{\"type\":1,\"st\":100,\"wt\":10,\"radius\":35}]"),
             };
         }
 
@@ -64,7 +67,7 @@ namespace GameServer
         {
             Stop();
             if (port == 0) port = FreePort();
-            SocketUrl = "ws://127.0.0.1:" + FreePort();
+            SocketUrl = "ws://127.0.0.1:" + port;
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
@@ -103,6 +106,7 @@ namespace GameServer
 
         static void Answer(HttpListenerContext ctx)
         {
+            if (ctx.Request.IsWebSocketRequest) { Battle.Accept(ctx); return; }
             int status = 200;
             string reply;
             try
@@ -266,8 +270,10 @@ namespace GameServer
             handlers[15] = RoomTeam;
             handlers[16] = RoomTeamOp;
             handlers[17] = RoomTeamStart;
-            handlers[19] = r => true;
-            handlers[12] = r => WithUser(r, u => Room(new List<JsonObject> { Member(u, r) }));
+            // the quit of a match: the player leaves the battle room
+            handlers[19] = r => { Battle.Leave(Int(r["roomId"]), Int(r["eid"])); return true; };
+            handlers[12] = r => WithUser(r, u => Battle.Join(Int(r["pairType"]), Int(u["userId"]), Str(Member(u, r)["nick"]), Int(r["skinId"], Int(u["skinId"]))) is JsonObject joined
+                ? new JsonObject { ["code"] = 0, ["data"] = joined } : Room(new List<JsonObject> { Member(u, r) }, Int(r["pairType"])));
             handlers[30] = r => WithUser(r, u => TeamJson(FindTeam(u, "5v5") ?? NewTeam(u, r, "5v5")));
             handlers[31] = r => WithTeam(r, t => TeamJson(t));
             handlers[32] = TeamOp;
@@ -720,7 +726,7 @@ namespace GameServer
             return WithUser(r, u => WithTeam(r, t =>
             {
                 if (Int(t["leaderUserId"]) != Int(u["userId"])) return Error(-13, "only the leader starts");
-                JsonObject room = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
+                JsonObject room = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList(), 12);
                 t["state"] = 2;
                 room["data"]["state"] = 2;
                 t["room"] = Copy(room);
@@ -797,7 +803,7 @@ namespace GameServer
                 if ((state == 1 || state == 2) && polls >= need) t["state"] = state = 3;
                 else if (state == 3 && polls >= 2 * need) t["state"] = state = 5;
                 if (state != 5) return PairJson(t);
-                if (t["room"] == null) t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
+                if (t["room"] == null) t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList(), 2);
                 JsonObject room = (JsonObject)Copy(t["room"]);
                 room["data"]["state"] = 5;
                 return room;
@@ -839,7 +845,7 @@ namespace GameServer
             // the match room is made when the countdown begins; its players then have a match to settle
             if ((state == 3 || state == 5) && t["room"] == null)
             {
-                t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
+                t["room"] = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList(), 3);
                 foreach (JsonNode m in (JsonArray)t["members"]) if (users.TryGetValue(Int(m["userId"]), out JsonObject mu)) mu["rankedRoom"] = Int(t["room"]["data"]["room"]["roomId"]);
             }
             data = state == 5 ? (JsonObject)Copy(t["room"]["data"]) : new JsonObject();
@@ -869,7 +875,7 @@ namespace GameServer
                 {
                     if (entry["room"] == null)
                     {
-                        JsonObject room = Room(royaleQueue.Values.Select(e => (JsonObject)e["member"]).ToList());
+                        JsonObject room = Room(royaleQueue.Values.Select(e => (JsonObject)e["member"]).ToList(), 10);
                         foreach (JsonObject e in royaleQueue.Values) e["room"] = Copy(room);
                     }
                     royaleQueue.Remove(uid);
@@ -886,26 +892,14 @@ namespace GameServer
             });
         }
 
-        // a match room for the given players: what the client reads before it opens the battle socket at SocketUrl
-        static JsonObject Room(List<JsonObject> players)
+        // a match room for the given players in a mode (EModeType's number): what the client reads before it opens the
+        // battle socket at SocketUrl; the battle side keeps it
+        static JsonObject Room(List<JsonObject> players, int mode)
         {
             long now = Now();
             int roomId = nextId++;
             JsonObject entities = new JsonObject();
-            for (int i = 0; i < players.Count; i++)
-            {
-                JsonObject p = players[i];
-                entities["1." + (i + 1)] = new JsonObject
-                {
-                    ["eid"] = i + 1,
-                    ["hattr"] = new JsonObject
-                    {
-                        ["hp"] = 100, ["dhp"] = 0, ["uid"] = Int(p["userId"]), ["name"] = Uri.EscapeDataString(Str(p["nick"])), ["lev"] = 1, ["exp"] = 0,
-                        ["max"] = 100, ["move"] = 0, ["etime"] = now, ["skinId"] = Int(p["skinId"]),
-                    },
-                    ["loc"] = new JsonObject { ["x"] = 1000 + 300 * i, ["y"] = 1000 },
-                };
-            }
+            for (int i = 0; i < players.Count; i++) entities["1." + (i + 1)] = Entity(i + 1, Int(players[i]["userId"]), Str(players[i]["nick"]), Int(players[i]["skinId"]), i);
             JsonObject data = new JsonObject
             {
                 ["websocketUrl"] = SocketUrl, ["enterRoomTime"] = now,
@@ -916,8 +910,26 @@ namespace GameServer
                 },
                 ["entities"] = entities,
             };
+            if (mode == 2 || mode == 3 || mode == 11 || mode == 12) data["roomOpenTime"] = Int(Settings["battleSeconds"]);
+            if (mode == 10) { data["toxicSmog"] = Copy(Settings["toxicSmog"]); data["gameStartTime"] = now; }
             if (Settings["roomNet"] is JsonObject net) foreach (KeyValuePair<string, JsonNode> kv in net) data[kv.Key] = Copy(kv.Value);
-            return new JsonObject { ["code"] = 0, ["data"] = data };
+            Battle.Open(roomId, mode, data);
+            return new JsonObject { ["code"] = 0, ["data"] = Copy(data) };
+        }
+
+        // one hero of a room as the pair data lists it, its start a little to the right of the one before
+        public static JsonObject Entity(long eid, int userId, string nick, int skinId, int i)
+        {
+            return new JsonObject
+            {
+                ["eid"] = eid,
+                ["hattr"] = new JsonObject
+                {
+                    ["hp"] = 100, ["dhp"] = 0, ["uid"] = userId, ["name"] = Uri.EscapeDataString(nick), ["lev"] = 1, ["exp"] = 0,
+                    ["max"] = 100, ["move"] = 0, ["etime"] = Now(), ["skinId"] = skinId,
+                },
+                ["loc"] = new JsonObject { ["x"] = 1000 + 300 * i, ["y"] = 1000 },
+            };
         }
     }
 }

@@ -6,24 +6,41 @@ public class BattleRoyaleTests : System.IDisposable
 {
     public void Dispose() { Online.Close(); }
 
+    // The home screen's royale button opens the lobby, whose polls fill its slots until the room is made; the match
+    // plays over the socket with the gas circle, and the frame that leaves one player alive ends it with the result.
     [Fact]
-    public void LobbyPollsUntilTheRoomThenOpensTheSocket()
+    public void LobbyFillsItsSlotsThenTheMatchPlaysToTheLastOneAlive()
     {
-        GameRun.Boot();
-        Online.Prefabs();
-        GameServer.Server.Received.Clear();
-        GameLogic.ModeManager.setModeType(EModeType.eOneUnlimited);
-        new GameObject("BattleRoyalePanel").AddComponent<UIBattleRoyalePanel>();
+        RoyaleKit.Match(false);
+        int rival = TeamUi.Player("royale-rival");
+        TeamUi.Call(80, "{\"userId\":" + rival + ",\"skinId\":3}");
+        UIBattleRoyalePanel lobby = Parts.Wire<UIBattleRoyalePanel>((GameObject)Resources.Load("UIPanels/BattleRoyalePanel"));
+        for (int i = 1; i <= 12; i++)
+            Parts.Build(lobby.m_widgetPlayersContainer.gameObject, "Player_" + i + ":UIPanel", "Player_" + i + "/avator:UISprite", "Player_" + i + "/Label_Name:UILabel",
+                "Player_" + i + "/Search:UISprite", "Player_" + i + "/me:UISprite");
+        LoginPanelManager home = MatchKit.HomePanel();
+        home.inputItem.value = "Me";
+        home.onClickBattleRoyaleBtn();
+        Online.FramesUntil(() => UIManager.GetUI(UIType.UI_BattleRoyalePanel) != null);
+        Transform slots = UIManager.GetUI(UIType.UI_BattleRoyalePanel).GetComponent<UIBattleRoyalePanel>().m_widgetPlayersContainer.transform;
         for (int i = 0; i < 6 && GameLogic.ModeManager.getModeType() != EModeType.eBattleRoyale; i++)
         {
             EngineLoop.Step(2.1f);
-            Online.FramesUntil(() => GameServer.Server.Received.Count(r => r.EndsWith("key=80")) > i, 20);
+            Online.FramesUntil(() => GameServer.Server.Received.Count(r => r.EndsWith("key=80")) > i + 1, 20);
             GameRun.Frames(3);
+            if (i == 0) Assert.Equal(new[] { "Me", "royale-rival" }, Enumerable.Range(1, 2).Select(n => slots.Find("Player_" + n + "/Label_Name").GetComponent<UILabel>().text));
         }
         Assert.Equal(EModeType.eBattleRoyale, GameLogic.ModeManager.getModeType());
-        Assert.Equal(3, GameServer.Server.Received.Count(r => r.EndsWith("key=80")));
-        Assert.True(GameValues.Instance.OnNet);
-        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_Start);
-        Assert.Equal(UIType.UI_Start, UIManager.GetStackTopUIType());
+        Online.InTheMatch();
+        Assert.NotNull(GameLogic.Escape.circleController);
+        Online.FramesUntil(() => EnemyManager.Instance.enemyDic.Count == 1);
+        Assert.Equal("royale-rival", EnemyManager.Instance.enemyDic.Values.Single().name);
+
+        Frame.Head().Hero(TempNetData.Instance.entityId, "Me", 0, 0, 100, 2, true).Mark('s', '`').Bytes(1, 1).Hand();
+        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_BattleRoyaleEndPanel);
+        Online.FramesUntil(() => GameServer.Server.Received.Contains("/arrow/operation key=84"));
+        GameRun.Frames(2);
+        Assert.Contains("/arrow/operation key=84", GameServer.Server.Received);
+        Assert.Equal("1", ResultKit.Shown<UIBattleRoyaleOverPanel>().m_labelRank.text);
     }
 }

@@ -29,6 +29,9 @@ public class Frame
         return Mark('b', 'u').Bytes(1).I16(12).I64(8000);
     }
 
+    // Hands the frame to the server stand-in's battle side, which sends it to the clients of the player's room.
+    public void Hand() { GameServer.Battle.Hand(TempNetData.Instance.roomId, ToArray()); }
+
     // Feeds the frame to NetManager as the network library hands received data on.
     public void Send()
     {

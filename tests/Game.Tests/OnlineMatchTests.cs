@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.WebSockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -67,9 +70,42 @@ public static class Online
         ((SocketListener)NetManager.Instance).onSocketOpend("socket", 0);
     }
 
+    // Boots a device of its own (ResultKit.Boot) with the match prefabs, taps the home screen's online button (its
+    // prefab joins it to OnStartButtonClick) and plays until the battle socket's frames have put the hero on the field.
+    public static void QuickMatch(string nick = "Me")
+    {
+        ResultKit.Boot();
+        MatchKit.Scene();
+        UserDataManager.Instance.setIsFirstGame();
+        Func<string, string, object[], object> device = AndroidJavaObject.Answer;
+        Prefabs();
+        AndroidJavaObject.Answer = (c, m, a) => m == "getNetworkState" ? (object)1 : device(c, m, a);
+        LoginPanelManager panel = MatchKit.HomePanel();
+        panel.inputItem.value = nick;
+        UIButton online = Parts.Child(panel.gameObject, "online").AddComponent<UIButton>();
+        online.onClick.Add(new EventDelegate(panel, "OnStartButtonClick"));
+        UICamera.Click(online.gameObject);
+        InTheMatch();
+    }
+
+    public static void InTheMatch()
+    {
+        FramesUntil(() => GameValues.Instance.player != null && NetManager.Instance.netState == NetState.E_Connent_Success);
+        Assert.NotNull(GameValues.Instance.player);
+    }
+
+    // The in-match quit button, as the Main scene's prefab joins it to UIRootController.
+    public static void Quit()
+    {
+        UIButton quit = GameValues.Instance.quitGameBtn.GetComponent<UIButton>() ?? GameValues.Instance.quitGameBtn.AddComponent<UIButton>();
+        if (quit.onClick.Count == 0) quit.onClick.Add(new EventDelegate(GameLogic.UIRootController, "OnQuitGameBtnClick"));
+        UICamera.Click(quit.gameObject);
+    }
+
     // The network library reports the socket closed, and the phone's answers are the stand-in's again.
     public static void Close()
     {
+        NetManager.Instance.quitTaskLoop(NetConfig.SocketName);
         ((SocketListener)NetManager.Instance).onSocketClosedBySelf("socket");
         TempNetData.Instance.isInGame = false;
         AndroidJavaObject.Answer = null;
@@ -92,21 +128,31 @@ public class OnlineMatchTests : IDisposable
 {
     public void Dispose() { Online.Close(); }
 
+    // A second player's client joins the room over its own socket: its hero stands where it reports, both rank; the
+    // player's quit leaves the room and uploads the result.
     [Fact]
-    public void QuickMatchPairsThenReturnsHomeWhenTheSocketFails()
+    public void QuickMatchPlaysOverTheSocketAndTheQuitUploadsTheResult()
     {
-        GameRun.Boot();
-        Online.Prefabs();
-        GameServer.Server.Received.Clear();
-        GameLogic.ModeManager.setModeType(EModeType.eOneUnlimited);
-        UserDataManager.Instance.setIsFirstGame();
-        GameConfigs.StartGame(true, "Tester");
-        Online.FramesUntil(() => GameServer.Server.Received.Contains("/arrow/operation key=12") && TempNetData.Instance.gameState == GameState.E_Game_Paring);
-        Assert.Contains("/arrow/operation key=10", GameServer.Server.Received);
+        Online.QuickMatch("Tester");
         Assert.Equal(GameServer.Server.SocketUrl, NetConfig.SocketUrl);
-        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_Start);
-        Assert.Equal(UIType.UI_Start, UIManager.GetStackTopUIType());
-        Assert.Contains(Umeng.Analytics.Sent, s => s.Value == "Error_Socket_SocketConnectError");
-        Assert.True(BattleStartNet.Instance.isCanSendMsg);
+        Assert.Equal("Tester", GameValues.Instance.player.name);
+        int mate = TeamUi.Player("quick-mate");
+        Assert.Equal(TempNetData.Instance.roomId, (int)TeamUi.Call(12, "{\"userId\":" + mate + ",\"pairType\":0,\"skinId\":3}")["data"]["room"]["roomId"]);
+        using (ClientWebSocket other = new ClientWebSocket())
+        {
+            other.ConnectAsync(new Uri(GameServer.Server.SocketUrl + "/" + TempNetData.Instance.roomId + "/" + (TempNetData.Instance.entityId + 1)), CancellationToken.None).Wait();
+            other.SendAsync(Encoding.UTF8.GetBytes("{\"timestamp\":1,\"x\":500,\"y\":-300,\"pairType\":0}"), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+            Online.FramesUntil(() => EnemyManager.Instance.enemyDic.Count == 1 && EnemyManager.Instance.enemyDic.Values.First().transform.position.x == 5f);
+            EnemyMove hero = EnemyManager.Instance.enemyDic.Values.Single();
+            Assert.Equal(("quick-mate", 5f, -3f), (hero.name, hero.transform.position.x, hero.transform.position.z));
+            string ranked = "";
+            Online.FramesUntil(() => (ranked = string.Join(",", NetDataCache.Instance.getRankList().Select(r => r.name).OrderBy(n => n, StringComparer.Ordinal))) == "Tester,quick-mate");
+            Assert.Equal("Tester,quick-mate", ranked);
+        }
+        GameServer.Server.Received.Clear();
+        Online.Quit();
+        Online.FramesUntil(() => GameServer.Server.Received.Contains("/arrow/operation key=37"));
+        Assert.Equal(new[] { "/arrow/operation key=19", "/arrow/operation key=37" }, GameServer.Server.Received.Where(r => r.EndsWith("19") || r.EndsWith("37")));
+        Assert.False(TempNetData.Instance.isInGame);
     }
 }

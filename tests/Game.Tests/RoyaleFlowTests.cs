@@ -34,12 +34,13 @@ static class RoyaleKit
     }
 
     // In a royale match with the hero made: the minimap shown and the gas started, as onCreateHeros does.
-    public static void Match()
+    public static void Match(bool open = true)
     {
         ResultKit.Boot();
         Online.Prefabs();
         MatchKit.Scene();
         Prefabs();
+        if (!open) return;
         Online.OpenSocket(EModeType.eBattleRoyale);
         EscapeConfig.toxicSmogInfos = NetClassData.getToxicSmogInfos(JsonMapper.ToObject(
             "{\"toxicSmog\":[{\"type\":0,\"st\":0,\"wt\":45,\"radius\":90},{\"type\":1,\"st\":45,\"wt\":15,\"radius\":50},{\"type\":0,\"st\":60,\"wt\":40,\"radius\":50},{\"type\":1,\"st\":100,\"wt\":10,\"radius\":35}]}"));

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The room team's start: the leader's start button or, for a member, the team poll -> pairing -> the
-// battle socket, which fails against the stand-in, so the team's failure dialog runs.
+// battle socket, where the team's room plays.
 public class TeamBattleTests : IDisposable
 {
     string teamId;
@@ -18,9 +18,8 @@ public class TeamBattleTests : IDisposable
 
     static CreateTeamPanelManager CreatePanel()
     {
-        GameRun.Boot();
+        MatchKit.Home();
         Online.Prefabs();
-        UserDataManager.Instance.setIsFirstGame();
         CreateTeamPanelManager create = Parts.Panel<CreateTeamPanelManager>("UIPanels/TeamCreatePanel");
         TeamUi.Button(create, create.createBtn, "OnCreateTeamButton");
         TeamUi.Button(create, create.joinBtn, "OnjoinButton");
@@ -45,22 +44,20 @@ public class TeamBattleTests : IDisposable
         return team;
     }
 
-    static void AssertTeamDialogGoesHome()
+    // The team's room plays over the battle socket: this client's hero and its mate's are on the field from the frames.
+    static void AssertTheTeamPlays()
     {
-        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_TeamSelectTips);
-        Assert.Equal(UIType.UI_TeamSelectTips, UIManager.GetStackTopUIType());
-        TeamTipsSelected tips = UIManager.GetUI(UIType.UI_TeamSelectTips).GetComponent<TeamTipsSelected>();
-        GameRun.Frames(1);
-        Assert.True(tips.Label_TryAgain.gameObject.activeSelf);
-        Assert.Contains(Umeng.Analytics.Sent, s => s.Value == "Error_Socket_SocketConnectError");
-        UICamera.Click(tips.Button_Cancel.gameObject);
-        GameRun.Frames(2);
-        Assert.Equal(UIType.UI_Start, UIManager.GetStackTopUIType());
-        Assert.False(GameValues.Instance.TeamBattle);
+        Online.InTheMatch();
+        Assert.True(GameValues.Instance.TeamBattle);
+        Online.FramesUntil(() => EnemyManager.Instance.enemyDic.Count == 1);
+        Assert.Single(EnemyManager.Instance.enemyDic);
+        int ranked = 0;
+        Online.FramesUntil(() => (ranked = NetDataCache.Instance.getRankList().Count) == 2);
+        Assert.Equal(2, ranked);
     }
 
     [Fact]
-    public void LeaderStartsTheTeamBattleAndReturnsHomeWhenTheSocketFails()
+    public void LeaderStartsTheTeamBattle()
     {
         TeamPanelManager team = TeamOfTwo();
         Assert.True(team.m_btnStart.gameObject.activeSelf);
@@ -69,7 +66,7 @@ public class TeamBattleTests : IDisposable
         Online.FramesUntil(() => TempNetData.Instance.gameState == GameState.E_Game_Paring);
         Assert.Contains("/arrow/operation key=17", GameServer.Server.Received);
         Assert.Equal(EModeType.eTeamLimited, GameLogic.ModeManager.getModeType());
-        AssertTeamDialogGoesHome();
+        AssertTheTeamPlays();
     }
 
     // A member's panel learns of the leader's start from its poll, leaves the team panel and connects.
@@ -86,7 +83,7 @@ public class TeamBattleTests : IDisposable
         Assert.Equal(0, (int)TeamUi.Call(17, "{\"userId\":" + leader + ",\"groupId\":\"" + teamId + "\",\"roomType\":1}")["code"]);
         for (int i = 0; i < 3 && TempNetData.Instance.gameState != GameState.E_Game_Paring; i++) { EngineLoop.Step(0.6f); GameRun.Frames(10); }
         Assert.Equal(GameState.E_Game_Paring, TempNetData.Instance.gameState);
-        AssertTeamDialogGoesHome();
+        AssertTheTeamPlays();
     }
 
     // The server refuses the start (the team is gone): the leader is sent home with the "room crowded" tip.
