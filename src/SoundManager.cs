@@ -14,6 +14,7 @@ public class SoundManager : Singleton<SoundManager>
         // The camera must have a child named "bgmusic" with an AudioSource, or this throws.
         bgAudioSource = Singleton<GameValues>.Instance.camera.transform.Find("bgmusic").GetComponent<AudioSource>();
         music = getMusic();
+        bgAudioSource.mute = !music;
     }
 
     private void setSound(bool isOpen)

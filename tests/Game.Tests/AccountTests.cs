@@ -49,12 +49,14 @@ public class AccountTests
         int id = UserDataManager.Instance.UserId;
         NativeDataManager.Instance.saveOfflineBestScore(120);
         NativeDataManager.Instance.saveOnlineBestScore(80);
+        SoundManager.Instance.changeMusic();
         Restart();
         PfKit.Until(() => UserDataManager.Instance.UserSynchroizedType == UserSynchroizedType.SynchronizedFinish);
         Assert.Equal(id, UserDataManager.Instance.UserId);
         Assert.False(Sent(NetConfig.HttpTaskType.HttpTaskType_REGISTER));
         Assert.Equal(120, UserDataManager.Instance.OfflineBestScore);
         Assert.Equal(80, UserDataManager.Instance.OnlineBestScore);
+        Assert.True(SoundManager.Instance.bgAudioSource.mute);
     }
 
     [Fact]
