@@ -11,6 +11,7 @@ public static class MainScene
     {
         NetConfig.HttpUrl = httpUrl;
         NetConfig.ReportUrl = httpUrl;
+        NetConfig.FeedbackUrl = httpUrl + "/report";
         NetConfig.messageServerHttpUrl = httpUrl;
         NetConfig.SocketUrl = socketUrl;
     }

@@ -192,7 +192,7 @@ public class DeviceListener : MonoBehaviour
             IDictionary jsonDict = (IDictionary)jsonData;
 
             int appid = 42;
-            string tuUrl = "https://tuc.report.example/report";
+            string tuUrl = NetConfig.FeedbackUrl;
             Debugger.Log("feedback appid: " + appid + "..." + tuUrl);
             wForm.AddField("app_id", appid);
             wForm.AddField("chanel", "0");

@@ -3,6 +3,7 @@ using UnityEngine;
 public class NetConfig
 {
 	public static string ReportUrl = "http://report.example";
+	public static string FeedbackUrl = "https://tuc.report.example/report";
 	
 	public static string HttpUrl = "http://game.example";
 

@@ -140,6 +140,8 @@ namespace GameServer
 
         static string Dispatch(string path, string key, Dictionary<string, string> args, ref int status)
         {
+            // the player's feedback form (NetConfig.FeedbackUrl) is taken and answered; delay reports come to /arrowAgent/report
+            if (path == "/report") return new JsonObject { ["code"] = 0, ["message"] = "feedback taken" }.ToJsonString(json);
             if (path.EndsWith("/report"))
             {
                 Reports.Enqueue(args.TryGetValue("content", out string report) ? report : "");

@@ -105,7 +105,7 @@ public class SettingsTests
     [Fact]
     public void FeedbackIsPostedToTheReportServerWithTheUserId()
     {
-        GameRun.Boot();
+        Shop.Boot();
         SettingPanelManager panel = SettingsPanel.Open();
         lock (AndroidJavaObject.Calls) AndroidJavaObject.Calls.Clear();
         UICamera.Click(panel.transform.Find("moveContainer2").Find("Button_fankui").gameObject);
@@ -113,7 +113,8 @@ public class SettingsTests
         lock (WWW.Posted) WWW.Posted.Clear();
         // The plug-in's feedback page hands the message back to the device listener.
         GameValues.Instance.deviceListener.SendFeedbackMessage("{\"feedback_msg\":\"no sound\",\"contact\":\"me@test\"}");
-        GameRun.Frames(2);
+        PfKit.Until(() => Shop.Tipped("feedback_succeed"));
+        Assert.Contains("/report key=", GameServer.Server.Received);
         string post = Assert.Single(WWW.Posted);
         Assert.EndsWith("/report", post.Substring(0, post.IndexOf(' ')));
         Assert.Contains("type=feedback", post);
