@@ -356,6 +356,7 @@ public class ChristmasPanel : MonoBehaviour {
                 }
             }
 #endif
+            Singleton<UserDataManager>.Instance.setUnlockSkinId(data.heroId, true);
         }
     }
 

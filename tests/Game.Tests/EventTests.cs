@@ -131,6 +131,9 @@ public class EventTests : IDisposable
         Assert.Equal(40, UserDataManager.Instance.DiamondNum);
         Assert.True(Shown(panel, "scaleContainer/item_1/button_complete"));
         Assert.False(Shown(panel, "scaleContainer/item_1/button_ok"));
+        // A day's hero is the player's at the claim, before any sync.
+        ChristmasPanel.Instance.AddReward(new GetChristmasRewardReturnData.GetRewardReturnDataClass { type = 3, heroId = 153 });
+        Assert.True(UserDataManager.Instance.getIsUnlockSkinId(153));
     }
 
     // A day already signed in: opening the panel again that day claims nothing.
