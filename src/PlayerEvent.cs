@@ -1843,6 +1843,7 @@ public class PlayerEvent : MonoBehaviour
                     // the same place and size.
                     TempNetData.Instance.m_fPlayerScale = this.playerCurrentScale;
                     TempNetData.Instance.m_offLinePlayerPos = this.transform.position;
+                    TempNetData.Instance.m_nOffLineScore = m_skillController.totalCount;
                     UIManager.CreateUI(UIType.UI_RelivePanel);
 					Destroy(gameObject);
                 }

@@ -36,6 +36,7 @@ public class ReviveTests
         Assert.False(GameValues.Instance.player.GetComponent<PlayerEvent>().getIsDead());
         Assert.True(TempNetData.Instance.isInGame);
         Assert.Equal(2, LevelManager.Instance.getLevel());
+        Assert.Equal(LevelManager.Instance.totalCount, GameValues.Instance.m_skillController.totalCount);
         Assert.DoesNotContain(UIManager.m_stack, u => u.type == UIType.UI_RelivePanel);
     }
 
