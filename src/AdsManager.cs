@@ -418,7 +418,7 @@ public class AdsManager : Singleton<AdsManager>
 			{
 				LorvelixUtils.reportAdsArchive(AD_SENCE.SENCE_LOGIN_VIDEO, 3);
 				curVideoNum--;
-				Singleton<UserDataManager>.Instance.addCoin(vidoRewardNum);
+				Singleton<CommonHttpManager>.Instance.syncCoinData(null, vidoRewardNum);
 				tempStore.GetComponent<UIFreeAdPanel>().videoComplete();
 			}
 		}

@@ -65,7 +65,8 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
     /// </summary>
     public bool isShowWeakNet = true;
 
-    public void syncCoinData(EventHandler handler = null)
+    // With addNum the server adds that many coins (COIN_ADD); either way its reply's total is taken.
+    public void syncCoinData(EventHandler handler = null, int addNum = 0)
 	{
         // When offline, the sync is dropped silently: no handler call and no tip.
         if (DeviceHelper.isNetworkReady())
@@ -83,7 +84,8 @@ public class CommonHttpManager : Singleton<CommonHttpManager>
             data.idType = int.Parse(NetConfig.platform);
             data.deviceId = DeviceHelper.getDeviceId();
             data.oldHardid = SystemInfo.deviceUniqueIdentifier;
-            data.type = (int)COIN_CHANGE_TYPE.COIN_SYNC;
+            data.type = (int)(addNum > 0 ? COIN_CHANGE_TYPE.COIN_ADD : COIN_CHANGE_TYPE.COIN_SYNC);
+            data.num = addNum;
 
             string url = Singleton<NetManager>.Instance.call(NetConfig.HttpTaskType.HttpTaskType_CoinChange, data, responseSyncOfflineCoinData);
             Debugger.Log("wwss syncCoiinData url :" + url);

@@ -83,6 +83,9 @@ public class AdsTests : IDisposable
         Assert.True(PfKit.Called("showEvrozoVideo"));
 
         IronSourceEvents.InvokeRewardedVideoAdRewarded(new IronSourcePlacement("coins", 1));
+        // The next reply with a coin total keeps them: the server holds them too.
+        CommonHttpManager.Instance.syncCoinData();
+        GameRun.Frames(2);
 
         Assert.Equal(coins + AdsManager.vidoRewardNum, UserDataManager.Instance.CoinNum);
         Assert.Equal(AdsManager.loginVideoMaxNum - 1, AdsManager.Instance.curVideoNum);
