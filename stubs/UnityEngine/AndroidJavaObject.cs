@@ -1,8 +1,11 @@
 // Stand-in for the Unity engine's bridge to Java (AndroidJavaObject) and the Java plug-ins behind it: there is no Java
 // side, so each call is recorded in Calls and answered with the empty value of its type (false, 0, "") unless a test
-// sets Answer; only the network state answers from Application.internetReachability. Ads thus answer "not available" and billing stays unpaid.
+// sets Answer; only the network state answers from Application.internetReachability, and billing answers the product
+// request with the products its init registered, each at ProductPrice. Ads thus answer "not available" and buying stays unpaid.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -18,6 +21,9 @@ namespace UnityEngine
         public static readonly List<JavaCall> Calls = new List<JavaCall>();
         // Test hook: (class, method, args) -> answer; a null answer falls back to the empty value.
         public static Func<string, string, object[], object> Answer;
+        // The price billing gives every product.
+        public static string ProductPrice = "$0.99";
+        static string s_Products = "[]";
 
         readonly string m_ClassName;
 
@@ -35,6 +41,11 @@ namespace UnityEngine
             // The device's network state follows the engine's reachability: 0 offline, 1 wifi, 4 mobile data.
             if (answer == null && method == "getNetworkState")
                 answer = Application.internetReachability == NetworkReachability.NotReachable ? 0 : Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork ? 1 : 4;
+            // Billing keeps the product ids its init takes (a JSON list) and sends their prices to the scene's device listener.
+            if (method == "CMPInitPurchase") s_Products = (string)args[3];
+            if (method == "CMPRequestProducts")
+                GameObject.Find("deviceObj")?.SendMessage("sendPurchaseInfo",
+                    JsonSerializer.Serialize(JsonSerializer.Deserialize<string[]>(s_Products).Select(id => new { productId = id, price = ProductPrice })));
             return answer;
         }
 

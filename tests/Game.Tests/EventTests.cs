@@ -231,8 +231,7 @@ public class EventTests : IDisposable
         GameRun.Frames(2);
         Transform panel = UIManager.GetUI(UIType.UI_BuyHeroActivities).transform;
         Assert.True(Shop.Called("CMPRequestProducts"));
-        GameValues.Instance.deviceListener.sendPurchaseInfo("[{\"productId\":\"nyear_hero_1\",\"price\":\"$4.99\"}]");
-        Assert.Equal("$4.99", panel.Find("_price").GetComponent<UILabel>().text);
+        Assert.Equal("$0.99", panel.Find("_price").GetComponent<UILabel>().text);
 
         UICamera.Click(panel.Find("_buyButtonNode").gameObject);
         GameRun.Frames(3);
@@ -318,7 +317,6 @@ public class EventTests : IDisposable
         GameRun.Frames(1);
         StorePanelManager store = UIManager.GetUI(UIType.UI_DiamondStore).GetComponent<StorePanelManager>();
         UICamera.Click(store.toggle.gameObject);
-        GameValues.Instance.deviceListener.sendPurchaseInfo("[{\"productId\":\"diamond1\",\"price\":\"$0.99\"}]");
         UICamera.Click(Shop.Card(store, "diamond1").Find("Buy_button").gameObject);
         Assert.False(UserDataManager.Instance.getIsUnlockSkinId(137));
         int rewards = Umeng.Analytics.Sent.Count(e => e.Key == GAEventType.GET_FIRST_PAY_REWARD);

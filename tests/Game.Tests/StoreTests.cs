@@ -63,9 +63,6 @@ static class Shop
 
 public class StoreTests
 {
-    // The plug-in's answer to the product request: the prices of the packs.
-    const string Prices = "[{\"productId\":\"diamond1\",\"price\":\"$0.99\"},{\"productId\":\"free_diamond_2\",\"price\":\"0\"}]";
-
     [Fact]
     public void BuyingCoinsSpendsDiamondsOnTheServer()
     {
@@ -113,7 +110,6 @@ public class StoreTests
         Ui.Fund(0, 0);
         StorePanelManager store = Shop.Open(UIType.UI_DiamondStore);
         Assert.True(Shop.Called("CMPRequestProducts"));
-        GameValues.Instance.deviceListener.sendPurchaseInfo(Prices);
         Transform pack = Shop.Card(store, "diamond1");
         Assert.Equal("$0.99", pack.Find("Buy_button/btn_text").GetComponent<UILabel>().text);
 
@@ -138,7 +134,6 @@ public class StoreTests
         Shop.Boot();
         Ui.Fund(0, 0);
         StorePanelManager store = Shop.Open(UIType.UI_DiamondStore);
-        GameValues.Instance.deviceListener.sendPurchaseInfo(Prices);
         UILabel times = Shop.Card(store, "free_diamond_2").Find("Free_button/btn_text/times").GetComponent<UILabel>();
         Online.FramesUntil(() => times.text == "5");
 
@@ -157,7 +152,6 @@ public class StoreTests
         Ui.Fund(0, 0);
         NativeDataManager.Instance.setWeekCardCommon(1);
         StorePanelManager store = Shop.Open(UIType.UI_DiamondStore, false);
-        GameValues.Instance.deviceListener.sendPurchaseInfo(Prices);
         Transform card = Shop.Card(store, "common_weekly_card");
         Assert.True(card.Find("Get_button").gameObject.activeSelf);
 
