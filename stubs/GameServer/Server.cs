@@ -54,7 +54,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["marquee"] = new JsonObject(), ["noticeVersion"] = "1", ["noticeRewards"] = new JsonObject(),
-                ["coinPacks"] = new JsonObject(), ["coinsPerDiamond"] = 100, ["videosPerDay"] = 5, ["weekCardDiamonds"] = 20,
+                ["coinPacks"] = new JsonObject { ["coin1"] = 1000, ["coin2"] = 6000 }, ["coinsPerDiamond"] = 100, ["videosPerDay"] = 5, ["weekCardDiamonds"] = 20,
                 ["newUserCoin"] = 0, ["newUserDiamond"] = 0, ["qualifyingDan"] = "[[0,100,200],[300,450,600],[800,1000,1200]]",
                 ["qualifyingOpenTime"] = "0", ["qualifyingMatchTimeOut"] = 60000, ["pollsToMatch"] = 2, ["mapId"] = 1,
             };

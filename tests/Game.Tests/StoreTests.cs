@@ -70,12 +70,12 @@ public class StoreTests
         Ui.Fund(0, 50);
         StorePanelManager store = Shop.Open(UIType.UI_GlodCoinStore);
 
-        UICamera.Click(Shop.Card(store, "coin1").Find("Buy_button").gameObject);
-        Online.FramesUntil(() => UserDataManager.Instance.CoinNum == 1000);
+        UICamera.Click(Shop.Card(store, "coin2").Find("Buy_button").gameObject);
+        Online.FramesUntil(() => UserDataManager.Instance.CoinNum > 0);
 
-        Assert.Equal(1000, UserDataManager.Instance.CoinNum);
-        Assert.Equal(40, UserDataManager.Instance.DiamondNum);
-        Assert.Equal("1000", store.transform.Find("MoveContainer/Num_gold/gold_label").GetComponent<UILabel>().text);
+        Assert.Equal(6000, UserDataManager.Instance.CoinNum);
+        Assert.Equal(0, UserDataManager.Instance.DiamondNum);
+        Assert.Equal("6000", store.transform.Find("MoveContainer/Num_gold/gold_label").GetComponent<UILabel>().text);
     }
 
     // Too few diamonds on the client: no request, the "buy gems" prompt opens. Too few on the server: its op_code -1
