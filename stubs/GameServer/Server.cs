@@ -629,7 +629,7 @@ namespace GameServer
 
         static JsonObject FindTeam(JsonObject u, string kind)
         {
-            return teams.Values.FirstOrDefault(t => Str(t["kind"]) == kind && Int(t["state"]) != 5 && Int(t["state"]) != 6 &&
+            return teams.Values.FirstOrDefault(t => Str(t["kind"]) == kind && Int(t["state"]) != 4 && Int(t["state"]) != 5 && Int(t["state"]) != 6 &&
                 ((JsonArray)t["members"]).Any(m => Int(m["userId"]) == Int(u["userId"])));
         }
 
@@ -690,13 +690,14 @@ namespace GameServer
             });
         }
 
-        // opType 1 join, 2 kick (kickUid), 3 quit (the leader's quit dissolves the team)
+        // opType 1 join, 2 kick (kickUid), 3 quit (the leader's quit dissolves the team: state 4, which only the members' polls still see)
         static JsonNode RoomTeamOp(JsonObject r)
         {
             return WithUser(r, u => WithTeam(r, t =>
             {
                 int op = Int(r["opType"]), uid = Int(u["userId"]);
                 JsonArray members = (JsonArray)t["members"];
+                if (Int(t["state"]) == 4) return Error(-22, "unknown team " + Str(t["teamId"]));
                 if (op == 1)
                 {
                     if (members.Count >= 3 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-24, "team full");
@@ -711,7 +712,7 @@ namespace GameServer
                     if (members.Count < 2) t["state"] = 0;
                     return TeamJson(t);
                 }
-                if (Int(t["leaderUserId"]) == uid) { t["state"] = 4; teams.Remove(Str(t["teamId"])); }
+                if (Int(t["leaderUserId"]) == uid) t["state"] = 4;
                 else Leave(t, uid);
                 return true;
             }, -22));
@@ -721,6 +722,7 @@ namespace GameServer
         {
             return WithUser(r, u => WithTeam(r, t =>
             {
+                if (Int(t["state"]) == 4) return Error(-203, "unknown team " + Str(t["teamId"]));
                 if (Int(t["leaderUserId"]) != Int(u["userId"])) return Error(-13, "only the leader starts");
                 JsonObject room = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList());
                 t["state"] = 2;

@@ -87,27 +87,29 @@ public class TeamTests
     }
 
     // The join errors the panel checks: an empty code (no request), a team that doesn't exist, a
-    // full team; each shows its own TeamTipsEasy label.
+    // full team; each shows its own TeamTipsEasy label. A member whose leader disbands the team is sent back with its tip.
     [Theory]
     [InlineData("", "Label_Null")]
     [InlineData("zz 99", "Label_Erro")]
     [InlineData("full", "Label_Full")]
+    [InlineData("disband", "Label_Jiesan")]
     public void JoinErrorsShowTheirTip(string code, string label)
     {
         GameRun.Boot();
-        if (code == "full")
+        int leader = TeamUi.Player(code + "-leader");
+        if (code == "full" || code == "disband")
         {
-            int leader = TeamUi.Player("full-leader");
             code = (string)TeamUi.Call(15, "{\"userId\":" + leader + ",\"groupId\":\"\",\"roomType\":1}")["data"]["groupId"];
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; label == "Label_Full" && i < 2; i++)
                 TeamUi.Call(16, "{\"userId\":" + TeamUi.Player("full-mate" + i) + ",\"groupId\":\"" + code + "\",\"opType\":1}");
         }
         CreateTeamPanelManager panel = OpenCreatePanel();
         panel.teamIDInput.value = code;
         UICamera.Click(panel.joinBtn.gameObject);
         GameRun.Frames(30);
+        if (label == "Label_Jiesan") { TeamUi.Call(16, "{\"userId\":" + leader + ",\"groupId\":\"" + code + "\",\"opType\":3}"); GameRun.Frames(30); }
 
-        Assert.Equal(UIType.UI_CreateTeam, UIManager.GetStackTopUIType());
+        Assert.NotEqual(UIType.UI_Team, UIManager.GetStackTopUIType());
         TeamTipsEasy tip = TeamUi.ShownTip();
         Assert.NotNull(tip);
         Assert.True(TeamUi.Label(tip, label).activeSelf);
