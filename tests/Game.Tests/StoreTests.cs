@@ -142,6 +142,7 @@ public class StoreTests
 
         Assert.Equal("4", times.text);
         Assert.Equal(2, UserDataManager.Instance.DiamondNum);
+        Assert.Equal("2", Shop.Card(store, "free_diamond_2").Find("sell_count").GetComponent<UILabel>().text);
     }
 
     // Claiming a week card's daily diamonds without holding the card: the server refuses and the player is told.
