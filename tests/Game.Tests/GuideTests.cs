@@ -31,7 +31,7 @@ public class GuideTests
         GameRun.Frames(2);
         ArrowController arrow = MatchKit.ArrowsOf(v.player).First();
         arrow.OnTriggerEnter(dummy.GetComponent<BoxCollider>());
-        Assert.True(v.guideTransfer.activeSelf);
+        Assert.True(v.moveJoy.activeSelf);
 
         v.guideTransfer.SendMessage("OnTriggerEnter", v.player.GetComponent<BoxCollider>());
         EngineLoop.Step(2f);
