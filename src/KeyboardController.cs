@@ -99,38 +99,6 @@ public class KeyboardController : MonoBehaviour {
 		// Cleared each frame and set again by SetMoveOffset while the move stick is held, so the
 		// flag only holds during input.
 		Singleton<GameValues>.Instance.moveOffsetDir = false;
-
-        // The arrow keys work the move stick and Space the aim stick (aiming the last key
-        // direction), through the same handlers as the on-screen sticks.
-        keyValue = (Input.GetKey(KeyCode.UpArrow) ? up : 0) | (Input.GetKey(KeyCode.DownArrow) ? down : 0)
-            | (Input.GetKey(KeyCode.LeftArrow) ? left : 0) | (Input.GetKey(KeyCode.RightArrow) ? right : 0);
-        if (this.mMovingJoystick != null && (keyValue != 0 || lastKeyValue != 0))
-        {
-            if (keyValue != 0)
-                offsetMove = new Vector2(((keyValue & right) != 0 ? 1 : 0) - ((keyValue & left) != 0 ? 1 : 0), ((keyValue & up) != 0 ? 1 : 0) - ((keyValue & down) != 0 ? 1 : 0));
-            this.mMovingJoystick.joystickAxis = keyValue != 0 ? offsetMove : Vector2.zero;
-            if (lastKeyValue == 0 && On_ButtonDown != null)
-                On_ButtonDown(this.mMovingJoystick);
-            if (keyValue != 0 && On_ButtonPress != null)
-                On_ButtonPress(this.mMovingJoystick);
-            if (keyValue == 0 && On_ButtonUp != null)
-                On_ButtonUp(this.mMovingJoystick);
-        }
-        lastKeyValue = keyValue;
-        if (this.mArrowJoystick != null && Input.GetKeyDown(KeyCode.Space) && offsetMove != Vector2.zero)
-        {
-            isStartMove = true;
-            this.mArrowJoystick.joystickAxis = offsetMove;
-            if (On_JoystickMoveStart != null)
-                On_JoystickMoveStart(this.mArrowJoystick);
-            if (On_JoystickMove != null)
-                On_JoystickMove(this.mArrowJoystick);
-        }
-        if (isStartMove && !Input.GetKey(KeyCode.Space))
-        {
-            isStartMove = false;
-            CallOnJoystickMoveEnd();
-        }
     }
 
     private void SetMoveOffset(Vector2 pos)

@@ -279,9 +279,6 @@ public class PlayerEvent : MonoBehaviour
             EasyJoystick.On_JoystickMoveStart += On_JoystickMoveStart;
             EasyJoystick.On_JoystickMove += On_JoystickMove;
             EasyJoystick.On_JoystickMoveEnd += On_JoystickMoveEnd;
-            KeyboardController.On_ButtonDown += On_JoystickMoveStart;
-            KeyboardController.On_ButtonPress += On_JoystickMove;
-            KeyboardController.On_ButtonUp += On_JoystickMoveEnd;
         }
         else if (Singleton<GameValues>.Instance.OnNet)
         {
