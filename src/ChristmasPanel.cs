@@ -351,7 +351,7 @@ public class ChristmasPanel : MonoBehaviour {
             //英雄
 #if UNITY_IOS
             if (Singleton<DataManager>.Instance.isNeedReview) {
-                if (Singleton<UserDataManager>.Instance.getSkinIdAll(data.heroId) == -1) {
+                if (Singleton<UserDataManager>.Instance.getSkinIdAll(data.awardId) == -1) {
                     return;
                 }
             }

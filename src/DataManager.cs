@@ -6,8 +6,6 @@ using UnityEngine;
 public class DataManager : MonoBehaviour
 {
     public bool OnNet = false;
-    // True while the build is under store review; the review build holds back hero rewards.
-    public bool isNeedReview = false;
 
     public float mapSize = 40;
     public GameObject ArrowObjects;

@@ -1178,14 +1178,6 @@ public class UserDataManager : Singleton<UserDataManager>
 	{
 		return SkinId;
 	}
-
-	/// <summary>
-	/// skinId when the skin table holds that skin, otherwise -1.
-	/// </summary>
-	public int getSkinIdAll(int skinId)
-	{
-		return Singleton<ConditionManager>.Instance.getSkinItemConfig(skinId) != null ? skinId : -1;
-	}
 	
 	public void setUnlockSkinId(int skinId, bool isUnlock)
 	{
