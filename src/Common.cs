@@ -8,7 +8,6 @@ public static class Common
     /// </summary>
     public static class ADvertiseType
     {
-        public const int LAUNCH = 1;
         public const int GAMEOVER = 2;
     }
 }
