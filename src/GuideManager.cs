@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Tutorial stage; Disable is never assigned in this file, the three steps are set in order by
-/// guide1, eatExp and overGuide.
+/// Tutorial stage: None outside the tutorial; StepFirst to StepThird are set in order by guide1,
+/// eatExp and overGuide, StepFourth by the guide's skill pick (SkillManager), and leaving the game-over
+/// panel from it goes back to None. Disable is never assigned.
 /// </summary>
 public enum eGuideStep
 {
