@@ -279,9 +279,6 @@ public class PlayerEvent : MonoBehaviour
             EasyJoystick.On_JoystickMoveStart += On_JoystickMoveStart;
             EasyJoystick.On_JoystickMove += On_JoystickMove;
             EasyJoystick.On_JoystickMoveEnd += On_JoystickMoveEnd;
-            KeyboardController.On_ButtonDown += On_JoystickMoveStart;
-            KeyboardController.On_ButtonPress += On_JoystickMove;
-            KeyboardController.On_ButtonUp += On_JoystickMoveEnd;
         }
         else if (Singleton<GameValues>.Instance.OnNet)
         {
@@ -1843,6 +1840,7 @@ public class PlayerEvent : MonoBehaviour
                     // the same place and size.
                     TempNetData.Instance.m_fPlayerScale = this.playerCurrentScale;
                     TempNetData.Instance.m_offLinePlayerPos = this.transform.position;
+                    TempNetData.Instance.m_nOffLineScore = m_skillController.totalCount;
                     UIManager.CreateUI(UIType.UI_RelivePanel);
 					Destroy(gameObject);
                 }

@@ -56,7 +56,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["marquee"] = new JsonObject(), ["noticeVersion"] = "1", ["noticeRewards"] = new JsonObject(),
-                ["coinPacks"] = new JsonObject(), ["coinsPerDiamond"] = 100, ["videosPerDay"] = 5, ["weekCardDiamonds"] = 20,
+                ["coinPacks"] = new JsonObject { ["coin1"] = 1000, ["coin2"] = 6000 }, ["coinsPerDiamond"] = 100, ["videosPerDay"] = 5, ["weekCardDiamonds"] = 20,
                 ["newUserCoin"] = 0, ["newUserDiamond"] = 0, ["qualifyingDan"] = "[[0,100,200],[300,450,600],[800,1000,1200]]",
                 ["qualifyingOpenTime"] = "0", ["qualifyingMatchTimeOut"] = 60000, ["pollsToMatch"] = 2, ["mapId"] = 1, ["battleSeconds"] = 180,
                 ["toxicSmog"] = JsonNode.Parse("[{\"type\":0,\"st\":0,\"wt\":45,\"radius\":90},{\"type\":1,\"st\":45,\"wt\":15,\"radius\":50},{\"type\":0,\"st\":60,\"wt\":40,\"radius\":50},{\"type\":1,\"st\":100,\"wt\":10,\"radius\":35}]"),
@@ -144,6 +144,8 @@ namespace GameServer
 
         static string Dispatch(string path, string key, Dictionary<string, string> args, ref int status)
         {
+            // the player's feedback form (NetConfig.FeedbackUrl) is taken and answered; delay reports come to /arrowAgent/report
+            if (path == "/report") return new JsonObject { ["code"] = 0, ["message"] = "feedback taken" }.ToJsonString(json);
             if (path.EndsWith("/report"))
             {
                 Reports.Enqueue(args.TryGetValue("content", out string report) ? report : "");
@@ -633,7 +635,7 @@ namespace GameServer
 
         static JsonObject FindTeam(JsonObject u, string kind)
         {
-            return teams.Values.FirstOrDefault(t => Str(t["kind"]) == kind && Int(t["state"]) != 5 && Int(t["state"]) != 6 &&
+            return teams.Values.FirstOrDefault(t => Str(t["kind"]) == kind && Int(t["state"]) != 4 && Int(t["state"]) != 5 && Int(t["state"]) != 6 &&
                 ((JsonArray)t["members"]).Any(m => Int(m["userId"]) == Int(u["userId"])));
         }
 
@@ -694,13 +696,14 @@ namespace GameServer
             });
         }
 
-        // opType 1 join, 2 kick (kickUid), 3 quit (the leader's quit dissolves the team)
+        // opType 1 join, 2 kick (kickUid), 3 quit (the leader's quit dissolves the team: state 4, which only the members' polls still see)
         static JsonNode RoomTeamOp(JsonObject r)
         {
             return WithUser(r, u => WithTeam(r, t =>
             {
                 int op = Int(r["opType"]), uid = Int(u["userId"]);
                 JsonArray members = (JsonArray)t["members"];
+                if (Int(t["state"]) == 4) return Error(-22, "unknown team " + Str(t["teamId"]));
                 if (op == 1)
                 {
                     if (members.Count >= 3 && !members.Any(m => Int(m["userId"]) == uid)) return Error(-24, "team full");
@@ -715,7 +718,7 @@ namespace GameServer
                     if (members.Count < 2) t["state"] = 0;
                     return TeamJson(t);
                 }
-                if (Int(t["leaderUserId"]) == uid) { t["state"] = 4; teams.Remove(Str(t["teamId"])); }
+                if (Int(t["leaderUserId"]) == uid) t["state"] = 4;
                 else Leave(t, uid);
                 return true;
             }, -22));
@@ -725,6 +728,7 @@ namespace GameServer
         {
             return WithUser(r, u => WithTeam(r, t =>
             {
+                if (Int(t["state"]) == 4) return Error(-203, "unknown team " + Str(t["teamId"]));
                 if (Int(t["leaderUserId"]) != Int(u["userId"])) return Error(-13, "only the leader starts");
                 JsonObject room = Room(((JsonArray)t["members"]).Select(m => (JsonObject)m).ToList(), 12);
                 t["state"] = 2;

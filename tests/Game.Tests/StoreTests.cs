@@ -63,9 +63,6 @@ static class Shop
 
 public class StoreTests
 {
-    // The plug-in's answer to the product request: the prices of the packs.
-    const string Prices = "[{\"productId\":\"diamond1\",\"price\":\"$0.99\"},{\"productId\":\"free_diamond_2\",\"price\":\"0\"}]";
-
     [Fact]
     public void BuyingCoinsSpendsDiamondsOnTheServer()
     {
@@ -73,12 +70,12 @@ public class StoreTests
         Ui.Fund(0, 50);
         StorePanelManager store = Shop.Open(UIType.UI_GlodCoinStore);
 
-        UICamera.Click(Shop.Card(store, "coin1").Find("Buy_button").gameObject);
-        Online.FramesUntil(() => UserDataManager.Instance.CoinNum == 1000);
+        UICamera.Click(Shop.Card(store, "coin2").Find("Buy_button").gameObject);
+        Online.FramesUntil(() => UserDataManager.Instance.CoinNum > 0);
 
-        Assert.Equal(1000, UserDataManager.Instance.CoinNum);
-        Assert.Equal(40, UserDataManager.Instance.DiamondNum);
-        Assert.Equal("1000", store.transform.Find("MoveContainer/Num_gold/gold_label").GetComponent<UILabel>().text);
+        Assert.Equal(6000, UserDataManager.Instance.CoinNum);
+        Assert.Equal(0, UserDataManager.Instance.DiamondNum);
+        Assert.Equal("6000", store.transform.Find("MoveContainer/Num_gold/gold_label").GetComponent<UILabel>().text);
     }
 
     // Too few diamonds on the client: no request, the "buy gems" prompt opens. Too few on the server: its op_code -1
@@ -113,7 +110,6 @@ public class StoreTests
         Ui.Fund(0, 0);
         StorePanelManager store = Shop.Open(UIType.UI_DiamondStore);
         Assert.True(Shop.Called("CMPRequestProducts"));
-        GameValues.Instance.deviceListener.sendPurchaseInfo(Prices);
         Transform pack = Shop.Card(store, "diamond1");
         Assert.Equal("$0.99", pack.Find("Buy_button/btn_text").GetComponent<UILabel>().text);
 
@@ -138,7 +134,6 @@ public class StoreTests
         Shop.Boot();
         Ui.Fund(0, 0);
         StorePanelManager store = Shop.Open(UIType.UI_DiamondStore);
-        GameValues.Instance.deviceListener.sendPurchaseInfo(Prices);
         UILabel times = Shop.Card(store, "free_diamond_2").Find("Free_button/btn_text/times").GetComponent<UILabel>();
         Online.FramesUntil(() => times.text == "5");
 
@@ -147,6 +142,7 @@ public class StoreTests
 
         Assert.Equal("4", times.text);
         Assert.Equal(2, UserDataManager.Instance.DiamondNum);
+        Assert.Equal("2", Shop.Card(store, "free_diamond_2").Find("sell_count").GetComponent<UILabel>().text);
     }
 
     // Claiming a week card's daily diamonds without holding the card: the server refuses and the player is told.
@@ -157,7 +153,6 @@ public class StoreTests
         Ui.Fund(0, 0);
         NativeDataManager.Instance.setWeekCardCommon(1);
         StorePanelManager store = Shop.Open(UIType.UI_DiamondStore, false);
-        GameValues.Instance.deviceListener.sendPurchaseInfo(Prices);
         Transform card = Shop.Card(store, "common_weekly_card");
         Assert.True(card.Find("Get_button").gameObject.activeSelf);
 
