@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -36,51 +37,48 @@ static class ResultKit
         return f.I32(eid).Bytes((byte)rank).Name(name).I32(1).I32(kills);
     }
 
-    // The time-limited match's last frame: the player (entity 1) and the leader (entity 9), then the
+    // The time-limited match's last frame, handed to the room: the player and the leader (entity 90), then the
     // server's time-end flag.
     public static void TimeEnd(int myRank, int myKills, int topKills)
     {
-        Frame f = Frame.Head().Hero(1, "Me", 0, 0, 100, 2, false).Mark('s', 'l').Bytes(2).Row(9, myRank == 1 ? 2 : 1, "Top", topKills);
-        f.Row(1, myRank, "Me", myKills).Mark('t', 'm').Bytes(1).Send();
+        int me = (int)TempNetData.Instance.entityId;
+        Frame f = Frame.Head().Hero(me, "Me", 0, 0, 100, 2, false).Mark('s', 'l').Bytes(2).Row(90, myRank == 1 ? 2 : 1, "Top", topKills);
+        f.Row(me, myRank, "Me", myKills).Mark('t', 'm').Bytes(1).Hand();
     }
 }
 
 public class LimitedMatchTests : IDisposable
 {
-    public void Dispose() { Online.Close(); }
+    public void Dispose() { GameServer.Server.Settings["battleSeconds"] = 180; TempNetData.Instance.OneUnlimitedMode = 2; Online.Close(); }
 
-    static UIRoomOverController EndLimitedMatch(int myRank, int myKills, int topKills)
+    static UIRoomOverController Shown()
     {
-        ResultKit.Boot();
-        ResultKit.Panels();
-        Online.OpenSocket(EModeType.eOneLimited);
-        GameServer.Server.Received.Clear();
-        ResultKit.TimeEnd(myRank, myKills, topKills);
-        // NetManager.onUpdate runs this each frame of the match.
-        BattleManager.Instance.checkLimitedNetOver();
-        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_SingleLimitedResultView);
+        Assert.Equal(UIType.UI_SingleLimitedResultView, UIManager.GetStackTopUIType());
         return ResultKit.Shown<UIRoomOverController>();
     }
 
+    // The room's time runs out on the server: its end flag uploads the result and shows the kill ranking, the
+    // player alone in it first.
     [Fact]
-    public void TimeEndUploadsTheResultAndShowsTheKillRanking()
+    public void TheRoomsTimeEndsTheMatchWithTheUploadAndTheKillRanking()
     {
-        UIRoomOverController panel = EndLimitedMatch(2, 4, 6);
+        GameServer.Server.Settings["battleSeconds"] = 1;
+        Online.QuickMatch("Me", true);
+        ResultKit.Panels();
+        Assert.Equal(EModeType.eOneLimited, GameLogic.ModeManager.getModeType());
+        Online.SecondsUntil(() => UIManager.GetStackTopUIType() == UIType.UI_SingleLimitedResultView, 10);
+        UIRoomOverController panel = Shown();
+        Online.FramesUntil(() => GameServer.Server.Received.Contains("/arrow/operation key=37"));
         Assert.Contains("/arrow/operation key=37", GameServer.Server.Received);
-        Assert.Equal(UIType.UI_SingleLimitedResultView, UIManager.GetStackTopUIType());
-        Assert.Equal(2, NetDataCache.Instance.getTimeTriaEnd());
-        Assert.Equal(("Top", "6", "2", "4"), (panel.Label_MVP_name.text, panel.Label_MVP_score.text, panel.Label_my_rank.text, panel.Label_my_score.text));
-        Assert.Equal("70", panel.Label_coin_gold.text);
-        Assert.Equal(70, UserDataManager.Instance.CoinNum);
-        Assert.False(panel.mvp_node.activeSelf);
+        Assert.Equal(("Me", "0", "1", "0"), (panel.Label_MVP_name.text, panel.Label_MVP_score.text, panel.Label_my_rank.text, panel.Label_my_score.text));
+        Assert.Equal("80", panel.Label_coin_gold.text);
         // The flag is now 2: a later frame of the match doesn't end it again.
-        BattleManager.Instance.checkLimitedNetOver();
-        GameRun.Frames(3);
+        GameRun.Frames(10);
         Assert.Single(GameServer.Server.Received, r => r.EndsWith("key=37"));
     }
 
-    // Coins follow the server's rank (80/70/60/55/50, 50 beyond); the MVP is the most kills, the
-    // player on a tie, and with no kills at all the highest entity id.
+    // Coins follow the server's rank (80/70/60/55/50, 50 beyond); the MVP is the most kills, the player on a tie, and
+    // with no kills at all the highest entity id.
     [Theory]
     [InlineData(1, 6, 3, 80, "Me", "1")]
     [InlineData(4, 6, 6, 55, "Me", "1")]
@@ -89,7 +87,11 @@ public class LimitedMatchTests : IDisposable
     [InlineData(2, 0, 0, 70, "Top", "2")]
     public void RewardFollowsTheRankAndTheMvpTheKills(int myRank, int myKills, int topKills, int coins, string mvp, string shownRank)
     {
-        UIRoomOverController panel = EndLimitedMatch(myRank, myKills, topKills);
+        Online.QuickMatch("Me", true);
+        ResultKit.Panels();
+        ResultKit.TimeEnd(myRank, myKills, topKills);
+        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_SingleLimitedResultView);
+        UIRoomOverController panel = Shown();
         Assert.Equal((coins.ToString(), mvp, shownRank), (panel.Label_coin_gold.text, panel.Label_MVP_name.text, panel.Label_my_rank.text));
         Assert.Equal(mvp == "Me", panel.mvp_node.activeSelf);
     }

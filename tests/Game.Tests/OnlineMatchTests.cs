@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Net.WebSockets;
 using System.Reflection;
@@ -72,7 +73,8 @@ public static class Online
 
     // Boots a device of its own (ResultKit.Boot) with the match prefabs, taps the home screen's online button (its
     // prefab joins it to OnStartButtonClick) and plays until the battle socket's frames have put the hero on the field.
-    public static void QuickMatch(string nick = "Me")
+    // The config's home mode 1 (limited) makes the button start the time-limited match, 2 (its default) the quick match.
+    public static void QuickMatch(string nick = "Me", bool limited = false)
     {
         ResultKit.Boot();
         MatchKit.Scene();
@@ -84,6 +86,7 @@ public static class Online
         panel.inputItem.value = nick;
         UIButton online = Parts.Child(panel.gameObject, "online").AddComponent<UIButton>();
         online.onClick.Add(new EventDelegate(panel, "OnStartButtonClick"));
+        TempNetData.Instance.OneUnlimitedMode = limited ? 1 : 2;
         UICamera.Click(online.gameObject);
         InTheMatch();
     }
@@ -121,6 +124,12 @@ public static class Online
     public static void FramesUntil(Func<bool> done, int max = 200)
     {
         for (int i = 0; i < max && !done(); i++) GameRun.Frames(1);
+    }
+
+    // Frames for up to the given seconds of real time (the server's clock), until the condition holds.
+    public static void SecondsUntil(Func<bool> done, int seconds)
+    {
+        for (Stopwatch clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds && !done(); Thread.Sleep(5)) GameRun.Frames(1);
     }
 }
 
