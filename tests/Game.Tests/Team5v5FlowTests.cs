@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -28,7 +29,12 @@ public class Team5v5FlowTests : IDisposable
 {
     public Team5v5FlowTests()
     {
-        GameRun.Boot();
+        // A device of its own: the match's coins count to its own day limit.
+        ResultKit.Boot();
+        MatchKit.Scene();
+        // The team mark that 5v5 heroes wear.
+        Parts.Load("player/duiwu", "duiwu_blue", "duiwu_red");
+        UserDataManager.Instance.setIsFirstGame();
         Online.Prefabs();
         // The player leaves a 5v5 team an earlier test left him in (the server hands that one back on create).
         string me = UserDataManager.Instance.UserId.ToString();
@@ -76,7 +82,34 @@ public class Team5v5FlowTests : IDisposable
     public void Dispose()
     {
         GameServer.Server.Settings["pollsToMatch"] = 2;
-        AndroidJavaObject.Answer = null;
+        GameServer.Server.Settings["battleSeconds"] = 180;
+        Online.Close();
+    }
+
+    // The 5v5 result panel's prefab: the script and its five player icons.
+    static void OverPanel()
+    {
+        UITeam5V5OverController over = Parts.Panel<UITeam5V5OverController>("UIPanels/Team5V5OverPanel");
+        if (over.iconList.Count > 0) return;
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject icon = Parts.Child(over.gameObject, "icon" + i, typeof(UISprite));
+            foreach (string n in new[] { "Label_kill", "Label_name" }) Parts.Child(icon, n, typeof(UILabel));
+            Parts.Child(icon, "mvp_bg");
+            Parts.Child(icon, "me");
+            over.iconList.Add(icon.GetComponent<UISprite>());
+        }
+    }
+
+    // The captain's team with its mates started from the panel and paired into its match over the battle socket.
+    static UITeam5v5PKPanel PairedIntoTheMatch(int mates)
+    {
+        UITeam5v5PKPanel panel = CaptainsTeam(mates);
+        UICamera.Click(panel.m_btnStart.gameObject);
+        GameRun.Frames(10);
+        for (int i = 0; i < 6 && !GameValues.Instance.Team5V5Battle; i++) Flow.Seconds(1);
+        Online.InTheMatch();
+        return panel;
     }
 
     static UITeam5v5PKPanel Panel()
@@ -106,6 +139,8 @@ public class Team5v5FlowTests : IDisposable
     [Fact]
     public void CaptainsPairingRunsToTheMatch()
     {
+        // The room's time counts from the countdown, so it outlasts the seconds of pairing that follow.
+        GameServer.Server.Settings["battleSeconds"] = 3;
         UITeam5v5PKPanel panel = CaptainsTeam(2);
         Assert.True(Team5v5Manager.Instance.IsCaptain);
         Assert.Equal("mate0", panel.m_labelMemberName_1.text);
@@ -129,6 +164,16 @@ public class Team5v5FlowTests : IDisposable
         Assert.Equal(string.Empty, Team5v5Manager.Instance.TeamId);
         Assert.Equal(Team5v5Manager.TEAM_STATE.TEAM_STATE_None, Team5v5Manager.Instance.Team_State);
         Assert.Equal(5, (int)ServerTeam(teamId)["state"]);
+
+        // The match over the socket: the mates' heroes from the frames, then the room's time ends it with the result.
+        Online.InTheMatch();
+        Online.FramesUntil(() => EnemyManager.Instance.enemyDic.Count == 2);
+        Assert.Equal(new[] { "mate0", "mate1" }, EnemyManager.Instance.enemyDic.Values.Select(h => h.name).OrderBy(n => n));
+        OverPanel();
+        GameServer.Server.Received.Clear();
+        Online.SecondsUntil(() => UIManager.GetStackTopUIType() == UIType.UI_Team5V5Over, 10);
+        Assert.Equal(UIType.UI_Team5V5Over, UIManager.GetStackTopUIType());
+        Assert.Contains("/arrow/operation key=37", GameServer.Server.Received);
     }
 
     // The captain's ten-second search runs out with no match: the panel cancels the pairing itself, the team is
@@ -245,41 +290,23 @@ public class Team5v5FlowTests : IDisposable
         Assert.Equal(UserDataManager.Instance.UserId, (int)messages[0]["fromUser"]);
     }
 
-    // The 5v5 result reads the local player's team from the score frame: the title follows the team kills (a tie
-    // counts as a win), the player's own kills show, the top killers get the MVP mark.
+    // The 5v5 result follows the team kills that the in-match board counts from the frames (a tie counts as a win),
+    // the player's own kills show, the top killers get the MVP mark.
     [Theory]
     [InlineData(2, 2, "WIN")]
     [InlineData(1, 4, "LOSE")]
     public void ResultFollowsTheTeamKills(int ourKills, int theirKills, string title)
     {
-        UITeam5V5OverController over = Parts.Panel<UITeam5V5OverController>("UIPanels/Team5V5OverPanel");
-        if (over.iconList.Count == 0)
-            for (int i = 0; i < 5; i++)
-            {
-                GameObject icon = Parts.Child(over.gameObject, "icon" + i, typeof(UISprite));
-                foreach (string n in new[] { "Label_kill", "Label_name" }) Parts.Child(icon, n, typeof(UILabel));
-                Parts.Child(icon, "mvp_bg");
-                Parts.Child(icon, "me");
-                over.iconList.Add(icon.GetComponent<UISprite>());
-            }
-        GameLogic.ModeManager.setModeType(EModeType.e5V5Limited);
-        TempNetData.Instance.entityId = 1;
-        TempNetData.Instance.blueAllKills = ourKills;
-        TempNetData.Instance.redAllKills = theirKills;
-        // The score frame's entries: eid, NUL-ended name, icon (skin config id), kills; 1-5 our team, 6 theirs.
-        var frame = new List<byte>();
+        PairedIntoTheMatch(0);
+        OverPanel();
+        // The frame of the match's end: the board's entries (eid, name, icon, kills; 1-5 our team, 6 theirs), then
+        // the end flag.
+        Frame f = Frame.Head().Hero(1, "Me", 0, 0, 100, 2, false).Bytes(0x83, 0x8c, 4);
         int[] kills = { ourKills - 1, 1, 0, theirKills };
         int[] eids = { 1, 2, 3, 6 };
-        for (int i = 0; i < eids.Length; i++)
-        {
-            frame.AddRange(BitConverter.GetBytes(eids[i]));
-            frame.AddRange(System.Text.Encoding.UTF8.GetBytes("p" + eids[i] + "\0"));
-            frame.AddRange(BitConverter.GetBytes(1));
-            frame.AddRange(BitConverter.GetBytes(kills[i]));
-        }
-        int at = 0;
-        NetDataCache.Instance.update5V5RankData(frame.ToArray(), ref at, eids.Length);
-        UIManager.CreateUI(UIType.UI_Team5V5Over);
+        for (int i = 0; i < eids.Length; i++) f.I32(eids[i]).Name("p" + eids[i]).I32(1).I32(kills[i]);
+        f.Bytes(0x84, 0x8d, 1).Hand();
+        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_Team5V5Over, 400);
         GameRun.Frames(5);
 
         UITeam5V5OverController shown = UIManager.GetUI(UIType.UI_Team5V5Over).GetComponent<UITeam5V5OverController>();
