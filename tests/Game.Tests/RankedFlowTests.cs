@@ -11,7 +11,12 @@ public class RankedFlowTests : IDisposable
 {
     public RankedFlowTests()
     {
-        GameRun.Boot();
+        // A device of its own: its ranked score and coins start fresh.
+        ResultKit.Boot();
+        MatchKit.Scene();
+        UserDataManager.Instance.setIsFirstGame();
+        Parts.Load("player/duiwu", "duiwu_blue", "duiwu_red");
+        Parts.Panel<QualifyingRankPanelComponent>("UIPanels/BattleRankingList/rank5v5_");
         Online.Prefabs();
         Parts.Panel<QualifyingReadyPanelComponent>("UIPanels/TeamQualifyingPanel");
         QualifyingSelectPanelComponent select = Parts.Panel<QualifyingSelectPanelComponent>("UIPanels/TeamQualifyingSelectPanel");
@@ -28,7 +33,8 @@ public class RankedFlowTests : IDisposable
     {
         foreach (string k in new[] { "qualifyingScoreChange", "qualifyingCoin", "seasonReward" }) GameServer.Server.Settings.Remove(k);
         GameServer.Server.Settings["pollsToMatch"] = 2;
-        AndroidJavaObject.Answer = null;
+        QualifyingConfig.TeamNumber = 0;
+        Online.Close();
     }
 
     static int Sent(int key) { return GameServer.Server.Received.Count(r => r == "/arrow/operation key=" + key); }
@@ -57,6 +63,26 @@ public class RankedFlowTests : IDisposable
         return ready;
     }
 
+    // The ranked settlement panel's prefab, its more-games part taken out.
+    static void OverPanel()
+    {
+        QualifyingOverPanelComponent prefab = Parts.Panel<QualifyingOverPanelComponent>("UIPanels/TeamQualifyingOverPanel");
+        if (Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent") != null)
+        {
+            UnityEngine.Object.DestroyImmediate(Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent").transform.parent.gameObject);
+            Flow.Get<GameObject>(prefab, "_segmentParticle").SetActive(false);
+        }
+    }
+
+    // From the ranked entry through ready and hero select into the match over the battle socket.
+    static void IntoTheMatch()
+    {
+        ReadyAndStart();
+        for (int i = 0; i < 8 && GameValues.Instance.player == null; i++) Flow.Seconds(1);
+        Online.InTheMatch();
+        Assert.Equal(EModeType.eQualifying, GameLogic.ModeManager.getModeType());
+    }
+
     // Ready -> matching members (the ready panel shows the search) -> countdown (the hero select replaces it and
     // keeps the room) -> in game: the poll reply is the match's pair data and polling stops.
     [Fact]
@@ -82,6 +108,12 @@ public class RankedFlowTests : IDisposable
         int polls = Sent(93);
         Flow.Seconds(2);
         Assert.Equal(polls, Sent(93));
+
+        // The match over the socket: the hero on the field and the player's row on the team board from the frames.
+        Online.InTheMatch();
+        int rows = 0;
+        Online.FramesUntil(() => (rows = NetDataCache.Instance.getRank5V5BlueList().Count(r => r.eid == TempNetData.Instance.entityId)) == 1);
+        Assert.Equal(1, rows);
     }
 
     // Stopping a search: cancel keeps the team on the ready panel, ready to start again; leaving (confirmed in
@@ -110,55 +142,39 @@ public class RankedFlowTests : IDisposable
         else Assert.Equal(UIType.UI_Start, UIManager.GetStackTopUIType());
     }
 
-    // The settlement after a ranked match: a changed score is taken from the first reply; an unchanged one only
-    // from the last of the three. The panel shows the change, the new score's tier, the coins won, and the new
-    // score and coins become the player's.
+    // The settlement after a ranked match that a handed frame ends, 5 team kills to 3 on the in-match board: a
+    // changed score is taken from the first reply; an unchanged one only from the last of the three. The panel shows
+    // the change, the new score's tier, the coins won, and the new score and coins become the player's.
     [Theory]
     [InlineData(30, 1)]
     [InlineData(0, 3)]
     public void SettlementShowsTheScoreChange(int change, int requests)
     {
-        QualifyingOverPanelComponent prefab = Parts.Panel<QualifyingOverPanelComponent>("UIPanels/TeamQualifyingOverPanel");
-        if (Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent") != null)
-        {
-            UnityEngine.Object.DestroyImmediate(Flow.Get<MoreGameComponent>(prefab, "_moreGameComponent").transform.parent.gameObject);
-            Flow.Get<GameObject>(prefab, "_segmentParticle").SetActive(false);
-        }
-        int me = UserDataManager.Instance.UserId, s0 = UserDataManager.Instance.QualifyingScore, coins = UserDataManager.Instance.CoinNum;
-        if (change != 0)
-        {
-            // A ranked match on the server: the team's polls run it to its room and into the game.
-            string team = (string)TeamUi.Call(91, "{\"userId\":" + me + "}")["data"]["teamId"];
-            TeamUi.Call(92, "{\"userId\":" + me + ",\"teamId\":\"" + team + "\"}");
-            for (int i = 0; i < 4; i++) TeamUi.Call(93, "{\"userId\":" + me + ",\"teamId\":\"" + team + "\"}");
-        }
+        OverPanel();
+        // The config's team size: the in-match board counts once it holds both teams.
+        QualifyingConfig.TeamNumber = 5;
+        int s0 = UserDataManager.Instance.QualifyingScore, coins = UserDataManager.Instance.CoinNum;
         GameServer.Server.Settings["qualifyingScoreChange"] = change;
         GameServer.Server.Settings["qualifyingCoin"] = 40;
         QualifyingDataManager.Instance.ParseQualifyingRankData("[[0],[" + (s0 + 1) + "]]");
-        // The match ends: the socket's end flag in a ranked match, 5 team kills to 3.
-        GameValues.Instance.OnNet = true;
-        GameLogic.ModeManager.setModeType(EModeType.eQualifying);
-        TempNetData.Instance.isInGame = true;
-        TempNetData.Instance.myAllKills = 5;
-        TempNetData.Instance.enemyAllKills = 3;
-        TempNetData.Instance.myScoreData = new List<ScoreData>();
-        UIManager.PopAll();
-        NetDataCache.Instance.setTimeTriaEnd(1);
+        IntoTheMatch();
+        // The board's ten entries (eid, name, icon, kills; 1-5 our team, 6-10 theirs), then the end flag.
+        Frame f = Frame.Head().Hero(TempNetData.Instance.entityId, "Ranker", 0, 0, 100, 2, false).Bytes(0x83, 0x8c, 10);
+        for (int eid = 1; eid <= 10; eid++) f.I32(eid).Name("p" + eid).I32(1).I32(eid == 1 ? 5 : eid == 6 ? 3 : 0);
+        f.Bytes(0x84, 0x8d, 1).Hand();
         GameServer.Server.Received.Clear();
-        BattleManager.Instance.checkLimitedNetOver();
-        for (int i = 0; i < 4 && UIManager.GetUI(UIType.UI_QualifyingSettlement) == null; i++) Flow.Seconds(1);
-        TempNetData.Instance.isInGame = false;
+        for (int i = 0; i < 5 && UIManager.GetUI(UIType.UI_QualifyingSettlement) == null; i++) Flow.Seconds(1);
 
         Assert.Equal(requests, Sent(95));
         QualifyingOverPanelComponent over = UIManager.GetUI(UIType.UI_QualifyingSettlement).GetComponent<QualifyingOverPanelComponent>();
         Assert.Equal("WIN", Flow.Get<UILabel>(over, "_title").text);
         Assert.Equal(change.ToString(), Flow.Get<UILabel>(over, "_sorceChange").text);
-        Assert.Equal((change == 0 ? 0 : 40).ToString(), Flow.Get<UILabel>(over, "_money").text);
+        Assert.Equal("40", Flow.Get<UILabel>(over, "_money").text);
         Segment tier = change == 0 ? Segment.BRONZE : Segment.SILVER;
         Assert.Equal(LanguageManager.Instance.getLanguageByTID(QualifyingConfig.GetSegmentTid(tier)) + "1", Flow.Get<UILabel>(over, "_segment").text);
         Assert.Equal(change > 0, Flow.Get<GameObject>(over, "_segmentParticle").activeSelf);
         Assert.Equal(s0 + change, UserDataManager.Instance.QualifyingScore);
-        Assert.Equal(coins + (change == 0 ? 0 : 40), UserDataManager.Instance.CoinNum);
+        Assert.Equal(coins + 40, UserDataManager.Instance.CoinNum);
     }
 
     // The season settlement's chest: opening it takes the season's coins and diamonds once (the cards show the
