@@ -7,7 +7,7 @@ public class BattleRoyaleTests : System.IDisposable
     public void Dispose() { Online.Close(); }
 
     // The home screen's royale button opens the lobby, whose polls fill its slots until the room is made; the match
-    // plays over the socket with the gas circle, and the frame that leaves one player alive ends it with the result.
+    // plays over the socket with the gas circle, and the frame that leaves one player alive ends it with the rank's gold on the result.
     [Fact]
     public void LobbyFillsItsSlotsThenTheMatchPlaysToTheLastOneAlive()
     {
@@ -36,11 +36,16 @@ public class BattleRoyaleTests : System.IDisposable
         Online.FramesUntil(() => EnemyManager.Instance.enemyDic.Count == 1);
         Assert.Equal("royale-rival", EnemyManager.Instance.enemyDic.Values.Single().name);
 
-        Frame.Head().Hero(TempNetData.Instance.entityId, "Me", 0, 0, 100, 2, true).Mark('s', '`').Bytes(1, 1).Hand();
+        // The last frame: the player first with 3 kills, one player alive.
+        int coins = UserDataManager.Instance.CoinNum, me = (int)TempNetData.Instance.entityId;
+        Frame.Head().Hero(me, "Me", 0, 0, 100, 2, true).Mark('s', 'l').Bytes(1).I32(me).Bytes(1).Name("Me").I32(900).I32(1).I32(3).I32(0)
+            .Mark('s', '`').Bytes(1, 1).Hand();
         Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_BattleRoyaleEndPanel);
         Online.FramesUntil(() => GameServer.Server.Received.Contains("/arrow/operation key=84"));
         GameRun.Frames(2);
         Assert.Contains("/arrow/operation key=84", GameServer.Server.Received);
-        Assert.Equal("1", ResultKit.Shown<UIBattleRoyaleOverPanel>().m_labelRank.text);
+        UIBattleRoyaleOverPanel panel = ResultKit.Shown<UIBattleRoyaleOverPanel>();
+        Assert.Equal(("1", "3", "+80"), (panel.m_labelRank.text, panel.m_labelKill.text, panel.m_labelReward.text));
+        Assert.Equal(coins + 80, UserDataManager.Instance.CoinNum);
     }
 }

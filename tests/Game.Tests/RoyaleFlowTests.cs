@@ -89,23 +89,4 @@ public class RoyaleFlowTests : IDisposable
         if (countdown >= 0) expected = string.Format(expected, countdown);
         Assert.Equal(expected, GameLogic.Escape.escapeTipsController.GetComponent<UILabel>().text);
     }
-
-    [Fact]
-    public void TheLastOneAliveEndsWithTheRankGoldOnTheResult()
-    {
-        RoyaleKit.Match();
-        // The in-match ranking, as MapRandomer.initMap makes it.
-        RankManager.Instance.initView();
-        int coins = UserDataManager.Instance.CoinNum;
-        Frame.Head().Hero(1, "Me", 0, 0, 100, 2, true).Mark('s', 'l').Bytes(1).I32(1).Bytes(1).Name("Me").I32(900).I32(1).I32(3).I32(0).Mark('s', '`').Bytes(1, 1).Send();
-        BattleManager.Instance.onEnemysMove();
-        BattleManager.Instance.updateBattleRankingList();
-        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_BattleRoyaleEndPanel);
-        UIBattleRoyaleOverPanel panel = ResultKit.Shown<UIBattleRoyaleOverPanel>();
-        GameRun.Frames(1);
-        Assert.Contains("/arrow/operation key=84", GameServer.Server.Received);
-        Assert.Equal(("1", "3", "+80"), (panel.m_labelRank.text, panel.m_labelKill.text, panel.m_labelReward.text));
-        Assert.Equal(coins + 80, UserDataManager.Instance.CoinNum);
-    }
-
 }
