@@ -38,9 +38,13 @@ public class BattleRoyaleTests : System.IDisposable
 
         // The last frame: the player first with 3 kills, one player alive.
         int coins = UserDataManager.Instance.CoinNum, me = (int)TempNetData.Instance.entityId;
-        Frame.Head().Hero(me, "Me", 0, 0, 100, 2, true).Mark('s', 'l').Bytes(1).I32(me).Bytes(1).Name("Me").I32(900).I32(1).I32(3).I32(0)
-            .Mark('s', '`').Bytes(1, 1).Hand();
-        Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_BattleRoyaleEndPanel);
+        // Sent again until the game has read it: the count is read only while a frame waits in the cache.
+        for (int i = 0; i < 5 && UIManager.GetStackTopUIType() != UIType.UI_BattleRoyaleEndPanel; i++)
+        {
+            Frame.Head().Hero(me, "Me", 0, 0, 100, 2, true).Mark('s', 'l').Bytes(1).I32(me).Bytes(1).Name("Me").I32(900).I32(1).I32(3).I32(0)
+                .Mark('s', '`').Bytes(1, 1).Hand();
+            Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_BattleRoyaleEndPanel, 50);
+        }
         Online.FramesUntil(() => GameServer.Server.Received.Contains("/arrow/operation key=84"));
         GameRun.Frames(2);
         Assert.Contains("/arrow/operation key=84", GameServer.Server.Received);

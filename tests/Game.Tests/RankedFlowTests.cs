@@ -23,8 +23,9 @@ public class RankedFlowTests : IDisposable
         GameObject cell = Flow.Get<GameObject>(select, "_heroCellPrefab");
         if (cell.GetComponent<QualifyingHeroCellComponent>() == null) Parts.Fill(cell.AddComponent<QualifyingHeroCellComponent>());
         Parts.Panel<TeamTipsSelected>("UIPanels/TeamTips2");
-        // The poll replies go to one status proxy: earlier boots' proxies are gone.
+        // The poll and settlement replies go to this boot's proxy and battle manager: earlier boots' are gone.
         QualifyingNetManager.Instance.PollingStatusHandle = null;
+        QualifyingNetManager.Instance.SettlementHandle = null;
         UnityEngine.Object.DestroyImmediate(QualifyingPollingStatusProxy.Instance.gameObject);
         Assert.NotNull(QualifyingPollingStatusProxy.Instance);
     }
@@ -158,11 +159,18 @@ public class RankedFlowTests : IDisposable
         GameServer.Server.Settings["qualifyingCoin"] = 40;
         QualifyingDataManager.Instance.ParseQualifyingRankData("[[0],[" + (s0 + 1) + "]]");
         IntoTheMatch();
-        // The board's ten entries (eid, name, icon, kills; 1-5 our team, 6-10 theirs), then the end flag.
-        Frame f = Frame.Head().Hero(TempNetData.Instance.entityId, "Ranker", 0, 0, 100, 2, false).Bytes(0x83, 0x8c, 10);
-        for (int eid = 1; eid <= 10; eid++) f.I32(eid).Name("p" + eid).I32(1).I32(eid == 1 ? 5 : eid == 6 ? 3 : 0);
-        f.Bytes(0x84, 0x8d, 1).Hand();
+        // Frames with the board's ten entries (eid, name, icon, kills; 1-5 our team, 6-10 theirs) until the in-match
+        // board has counted them, then the last one with the end flag.
+        Func<Frame> board = () =>
+        {
+            Frame f = Frame.Head().Hero(TempNetData.Instance.entityId, "Ranker", 0, 0, 100, 2, false).Bytes(0x83, 0x8c, 10);
+            for (int eid = 1; eid <= 10; eid++) f.I32(eid).Name("p" + eid).I32(1).I32(eid == 1 ? 5 : eid == 6 ? 3 : 0);
+            return f;
+        };
+        for (int i = 0; i < 5 && TempNetData.Instance.myAllKills != 5; i++) { board().Hand(); Online.FramesUntil(() => TempNetData.Instance.myAllKills == 5, 50); }
         GameServer.Server.Received.Clear();
+        board().Bytes(0x84, 0x8d, 1).Hand();
+        Online.FramesUntil(() => QualifyingDataManager.Instance.CurClientStatus == QualifyingClientStatus.SETTLEMENT);
         for (int i = 0; i < 5 && UIManager.GetUI(UIType.UI_QualifyingSettlement) == null; i++) Flow.Seconds(1);
 
         Assert.Equal(requests, Sent(95));

@@ -299,13 +299,18 @@ public class Team5v5FlowTests : IDisposable
     {
         PairedIntoTheMatch(0);
         OverPanel();
-        // The frame of the match's end: the board's entries (eid, name, icon, kills; 1-5 our team, 6 theirs), then
-        // the end flag.
-        Frame f = Frame.Head().Hero(1, "Me", 0, 0, 100, 2, false).Bytes(0x83, 0x8c, 4);
-        int[] kills = { ourKills - 1, 1, 0, theirKills };
-        int[] eids = { 1, 2, 3, 6 };
-        for (int i = 0; i < eids.Length; i++) f.I32(eids[i]).Name("p" + eids[i]).I32(1).I32(kills[i]);
-        f.Bytes(0x84, 0x8d, 1).Hand();
+        // Frames with the board's entries (eid, name, icon, kills; 1-5 our team, 6 theirs) until the in-match board
+        // has counted them, then the last one with the end flag.
+        Func<Frame> board = () =>
+        {
+            Frame f = Frame.Head().Hero(1, "Me", 0, 0, 100, 2, false).Bytes(0x83, 0x8c, 4);
+            int[] kills = { ourKills - 1, 1, 0, theirKills };
+            int[] eids = { 1, 2, 3, 6 };
+            for (int i = 0; i < eids.Length; i++) f.I32(eids[i]).Name("p" + eids[i]).I32(1).I32(kills[i]);
+            return f;
+        };
+        for (int i = 0; i < 5 && TempNetData.Instance.redAllKills != theirKills; i++) { board().Hand(); Online.FramesUntil(() => TempNetData.Instance.redAllKills == theirKills, 50); }
+        board().Bytes(0x84, 0x8d, 1).Hand();
         Online.FramesUntil(() => UIManager.GetStackTopUIType() == UIType.UI_Team5V5Over, 400);
         GameRun.Frames(5);
 
