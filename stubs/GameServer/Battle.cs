@@ -26,7 +26,8 @@ namespace GameServer
 
         class Room
         {
-            public int Id, Mode, Seconds;
+            // Seats: a ranked room's players a side; its board lists the seats of both sides, entity ids 1 to 2 * Seats.
+            public int Id, Mode, Seconds, Seats;
             public long Created;
             public JsonObject Data;
             public readonly SortedDictionary<long, Hero> Heroes = new SortedDictionary<long, Hero>();
@@ -47,6 +48,7 @@ namespace GameServer
         public static void Open(int roomId, int mode, JsonObject data)
         {
             Room room = new Room { Id = roomId, Mode = mode, Data = data, Created = Now(), Seconds = (int?)data["roomOpenTime"] ?? 0 };
+            if (mode == 3) room.Seats = (int?)Server.Settings["qualifyingUserCount"] ?? 5;
             foreach (KeyValuePair<string, JsonNode> e in (JsonObject)data["entities"]) Add(room, e.Value);
             lock (rooms) rooms[roomId] = room;
             lock (rooms) ticker ??= new Timer(_ => Tick(), null, 50, 50);
@@ -222,12 +224,16 @@ namespace GameServer
             me.EndSent |= end;
             if (Teams(mode))
             {
-                b.AddRange(new byte[] { 0x83, 0x8c, (byte)ranked.Count });
-                foreach (Hero h in ranked)
+                // A ranked room lists every seat, a seat that nobody holds as a blank row.
+                List<(long, Hero)> rows = room.Seats > 0
+                    ? Enumerable.Range(1, 2 * room.Seats).Select(e => ((long)e, room.Heroes.GetValueOrDefault(e))).ToList()
+                    : ranked.Select(h => (h.Eid, h)).ToList();
+                b.AddRange(new byte[] { 0x83, 0x8c, (byte)rows.Count });
+                foreach ((long eid, Hero h) in rows)
                 {
-                    b.AddRange(BitConverter.GetBytes((int)h.Eid));
-                    Name(b, h.Name);
-                    b.AddRange(BitConverter.GetBytes(h.Skin));
+                    b.AddRange(BitConverter.GetBytes((int)eid));
+                    Name(b, h?.Name ?? "");
+                    b.AddRange(BitConverter.GetBytes(h?.Skin ?? 0));
                     b.AddRange(BitConverter.GetBytes(0));
                 }
                 if (end) b.AddRange(new byte[] { 0x84, 0x8d, 1 });

@@ -27,6 +27,7 @@ namespace GameServer
         //   coinPacks: {pid: coins}; coinsPerDiamond; videosPerDay; weekCardDiamonds; newUserCoin; newUserDiamond;
         //   qualifyingDan (tier table as JSON text); qualifyingOpenTime; qualifyingMatchTimeOut; pollsToMatch; mapId
         //   qualifyingScoreChange (default 20) and qualifyingCoin: what a ranked match adds at its settlement
+        //   qualifyingUserCount (default 5): the players a side of a ranked room; qualifyingKilledNum (default 20): its kills to win
         //   seasonReward: {season, coin, diamond, skin} that each user may take once a season; unset = none
         //   signIn: the sign-in event {start, end (ms), days: [{type, num, heroId}] (day 1, 2, ...), totals: [{total, type, num, heroId}]};
         //     reward type 1 coins, 2 diamonds, 3 a hero; unset = no event
@@ -59,6 +60,7 @@ namespace GameServer
                 ["coinPacks"] = new JsonObject { ["coin1"] = 1000, ["coin2"] = 6000 }, ["coinsPerDiamond"] = 100, ["videosPerDay"] = 5, ["weekCardDiamonds"] = 20,
                 ["newUserCoin"] = 0, ["newUserDiamond"] = 0, ["qualifyingDan"] = "[[0,100,200],[300,450,600],[800,1000,1200]]",
                 ["qualifyingOpenTime"] = "0", ["qualifyingMatchTimeOut"] = 60000, ["pollsToMatch"] = 2, ["mapId"] = 1, ["battleSeconds"] = 180,
+                ["qualifyingUserCount"] = 5, ["qualifyingKilledNum"] = 20,
                 ["toxicSmog"] = JsonNode.Parse("[{\"type\":0,\"st\":0,\"wt\":45,\"radius\":90},{\"type\":1,\"st\":45,\"wt\":15,\"radius\":50},{\"type\":0,\"st\":60,\"wt\":40,\"radius\":50},{\"type\":1,\"st\":100,\"wt\":10,\"radius\":35}]"),
             };
         }
@@ -428,6 +430,7 @@ namespace GameServer
                     ["qualifyingGameSeasonReward"] = Settings["seasonRewards"] == null ? "[]" : Settings["seasonRewards"].ToJsonString(),
                     ["qualifyingGameMatchTimeOut"] = Int(Settings["qualifyingMatchTimeOut"]),
                     ["qualifyingScore"] = Int(u["qualifyingScore"]),
+                    ["qualifyingUserCount"] = Int(Settings["qualifyingUserCount"], 5), ["qualifyingKilledNum"] = Int(Settings["qualifyingKilledNum"]),
                     ["canReceiveSeasonReward"] = Settings["seasonReward"] is JsonObject season && Str(u["seasonTaken"]) != Str(season["season"]) ? 1 : 0,
                     ["saleActive"] = SaleActive(),
                     ["firstCharge"] = FirstCharged(u) ? 1 : 0,

@@ -4,6 +4,7 @@ using System.Linq;
 using Prefabs.UI;
 using Qualifying;
 using QualifyingNetConfig;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -34,7 +35,7 @@ public class RankedFlowTests : IDisposable
     {
         foreach (string k in new[] { "qualifyingScoreChange", "qualifyingCoin", "seasonReward" }) GameServer.Server.Settings.Remove(k);
         GameServer.Server.Settings["pollsToMatch"] = 2;
-        QualifyingConfig.TeamNumber = 0;
+        GameServer.Server.Settings["battleSeconds"] = 180;
         Online.Close();
     }
 
@@ -85,12 +86,17 @@ public class RankedFlowTests : IDisposable
     }
 
     // Ready -> matching members (the ready panel shows the search) -> countdown (the hero select replaces it and
-    // keeps the room) -> in game: the poll reply is the match's pair data and polling stops.
+    // keeps the room) -> in game: the poll reply is the match's pair data and polling stops. The match over the socket
+    // fills the team board from the room's seats; the room's time ends it with the settlement, whose score and coins
+    // become the server's, and a second match of the same session reaches the game.
     [Fact]
-    public void TeamMatchesThroughReadyAndSelectIntoTheGame()
+    public void TeamPlaysThroughReadyAndSelectToTheSettlementAndAgain()
     {
+        OverPanel();
         GameServer.Server.Settings["pollsToMatch"] = 3;
+        GameServer.Server.Settings["battleSeconds"] = 10;
         QualifyingReadyPanelComponent ready = ReadyAndStart();
+        Assert.Equal(5, QualifyingConfig.TeamNumber);
         Assert.Equal(QualifyingClientStatus.MATCHING, QualifyingDataManager.Instance.CurClientStatus);
         Assert.True(Flow.Get<GameObject>(ready, "_cancelButton").activeSelf);
         Assert.False(Flow.Get<GameObject>(ready, "_startButton").activeSelf);
@@ -100,6 +106,7 @@ public class RankedFlowTests : IDisposable
         Assert.Null(UIManager.GetUI(UIType.UI_QualifyingReady));
         Assert.NotNull(UIManager.GetUI(UIType.UI_QualifyingSelect));
         Assert.NotEqual(0, QualifyingDataManager.Instance.RoomId);
+        GameServer.Server.Settings["battleSeconds"] = 180;
 
         Flow.Seconds(3);
         Assert.Equal(EModeType.eQualifying, GameLogic.ModeManager.getModeType());
@@ -110,11 +117,26 @@ public class RankedFlowTests : IDisposable
         Flow.Seconds(2);
         Assert.Equal(polls, Sent(93));
 
-        // The match over the socket: the hero on the field and the player's row on the team board from the frames.
+        // The hero on the field and the player's row of the full board (both sides' seats) from the frames.
         Online.InTheMatch();
-        int rows = 0;
-        Online.FramesUntil(() => (rows = NetDataCache.Instance.getRank5V5BlueList().Count(r => r.eid == TempNetData.Instance.entityId)) == 1);
-        Assert.Equal(1, rows);
+        Online.FramesUntil(() => TempNetData.Instance.myScoreData != null);
+        Assert.Equal(5, TempNetData.Instance.myScoreData.Count);
+        Assert.Single(TempNetData.Instance.myScoreData, r => r.eid == TempNetData.Instance.entityId);
+
+        int s0 = UserDataManager.Instance.QualifyingScore;
+        Online.SecondsUntil(() => UIManager.GetUI(UIType.UI_QualifyingSettlement) != null, 15);
+        QualifyingOverPanelComponent over = UIManager.GetUI(UIType.UI_QualifyingSettlement).GetComponent<QualifyingOverPanelComponent>();
+        JsonNode server = TeamUi.Call(95, "{\"userId\":" + UserDataManager.Instance.UserId + "}")["data"];
+        Assert.Equal(((int)server["score"] - s0).ToString(), Flow.Get<UILabel>(over, "_sorceChange").text);
+        Assert.Equal(((int)server["score"], (int)server["coin"]), (UserDataManager.Instance.QualifyingScore, UserDataManager.Instance.CoinNum));
+
+        over.OnClickBackHome();
+        GameRun.Frames(2);
+        Assert.True(GameValues.Instance.player == null);
+        ReadyAndStart();
+        Online.SecondsUntil(() => GameValues.Instance.player != null, 15);
+        Online.InTheMatch();
+        Assert.Equal(EModeType.eQualifying, GameLogic.ModeManager.getModeType());
     }
 
     // Stopping a search: cancel keeps the team on the ready panel, ready to start again; leaving (confirmed in
@@ -152,8 +174,6 @@ public class RankedFlowTests : IDisposable
     public void SettlementShowsTheScoreChange(int change, int requests)
     {
         OverPanel();
-        // The config's team size: the in-match board counts once it holds both teams.
-        QualifyingConfig.TeamNumber = 5;
         int s0 = UserDataManager.Instance.QualifyingScore, coins = UserDataManager.Instance.CoinNum;
         GameServer.Server.Settings["qualifyingScoreChange"] = change;
         GameServer.Server.Settings["qualifyingCoin"] = 40;
