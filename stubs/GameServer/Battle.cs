@@ -101,6 +101,14 @@ namespace GameServer
             }
         }
 
+        // For tests: the server closes this entity's connection, as a dropped one.
+        public static void Drop(int roomId, long eid)
+        {
+            WebSocket socket;
+            lock (rooms) socket = rooms.TryGetValue(roomId, out Room room) && room.Heroes.TryGetValue(eid, out Hero hero) ? hero.Socket : null;
+            socket?.CloseOutputAsync(WebSocketCloseStatus.EndpointUnavailable, "dropped", CancellationToken.None).Wait(1000);
+        }
+
         public static async void Accept(HttpListenerContext ctx)
         {
             string[] path = ctx.Request.Url.AbsolutePath.Trim('/').Split('/');
@@ -118,6 +126,9 @@ namespace GameServer
             Hero hero;
             lock (rooms)
             {
+                // An entity of the room's data that the room no longer holds (its connection closed) comes back as itself.
+                JsonNode listed = ((JsonObject)room.Data["entities"]).Select(e => e.Value).FirstOrDefault(e => (long)e["eid"] == eid);
+                if (!room.Heroes.ContainsKey(eid) && listed != null) Add(room, listed);
                 if (!room.Heroes.TryGetValue(eid, out hero)) room.Heroes[eid] = hero = new Hero { Eid = eid, Name = "", Skin = 1 };
                 hero.Socket = socket;
             }
@@ -138,8 +149,8 @@ namespace GameServer
                 }
             }
             catch (Exception) { }
-            lock (rooms) hero.Socket = null;
-            Leave(room.Id, eid);
+            // Only the hero that still holds this connection leaves: a reconnect may have taken it over already.
+            lock (rooms) if (hero.Socket == socket) { hero.Socket = null; Leave(room.Id, eid); }
             try { await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None); } catch (Exception) { }
         }
 

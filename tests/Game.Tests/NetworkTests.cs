@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -53,6 +57,39 @@ public class NetworkTests
         Assert.Contains(Umeng.Analytics.Sent, e => e.Key == GAEventType.BACK_IN_GAME_5v5);
         returnPanel.onReturnBtnClick();
         Assert.Equal(UIType.UI_Null, UIManager.GetStackTopUIType());
+    }
+
+    // The battle socket dropped once on the server's side: the network library reconnects to the same room and entity,
+    // and the match plays on as the same hero: frames come again (the mate's hero moves where he reports), the ranking
+    // names the player once, and no copy of him is on the field as an enemy.
+    [Fact]
+    public void ADroppedSocketReconnectsAsTheSameHero()
+    {
+        Online.QuickMatch("Dropper");
+        long me = TempNetData.Instance.entityId;
+        int mate = TeamUi.Player("drop-mate");
+        TeamUi.Call(12, "{\"userId\":" + mate + ",\"pairType\":0,\"skinId\":3}");
+        try
+        {
+            using (ClientWebSocket other = new ClientWebSocket())
+            {
+                other.ConnectAsync(new Uri(GameServer.Server.SocketUrl + "/" + TempNetData.Instance.roomId + "/" + (me + 1)), CancellationToken.None).Wait();
+                Online.FramesUntil(() => EnemyManager.Instance.enemyDic.Count == 1);
+                GameServer.Battle.Drop(TempNetData.Instance.roomId, me);
+                // A second of play for the close and the library's reconnect.
+                Online.SecondsUntil(() => false, 1);
+                other.SendAsync(Encoding.UTF8.GetBytes("{\"timestamp\":1,\"x\":700,\"y\":-300,\"pairType\":0}"), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+                Online.SecondsUntil(() => EnemyManager.Instance.enemyDic.Values.Any(h => h.transform.position.x == 7f), 5);
+                Online.SecondsUntil(() => NetDataCache.Instance.getRankList().Count == 2, 2);
+
+                Assert.Equal("drop-mate", EnemyManager.Instance.enemyDic.Values.Single(h => h.transform.position.x == 7f).name);
+                Assert.Equal(new[] { "Dropper", "drop-mate" }, NetDataCache.Instance.getRankList().Select(r => r.name).OrderBy(n => n, StringComparer.Ordinal));
+                Assert.DoesNotContain(EnemyManager.Instance.enemyDic.Values, h => h.name == "Dropper");
+                Assert.False(EnemyManager.Instance.enemyDic.ContainsKey(me));
+                Assert.True(TempNetData.Instance.isInGame);
+            }
+        }
+        finally { Online.Close(); }
     }
 
     [Fact]
