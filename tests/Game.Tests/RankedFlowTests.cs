@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Prefabs.UI;
 using Qualifying;
 using QualifyingNetConfig;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
