@@ -70,6 +70,7 @@ public class ArrowEvent : MonoBehaviour
     private List<GameObject> m_trapList = new List<GameObject>();
 
     bool m_bDragonATKDouble = true;
+    bool m_bStarted = false;
 
     int m_nLightSaberDistance = 10;
 
@@ -90,6 +91,7 @@ public class ArrowEvent : MonoBehaviour
             KeyboardController.On_JoystickMove += On_JoystickMove;
             KeyboardController.On_JoystickMoveEnd += On_JoystickMoveEnd;
         }
+        m_bStarted = true;
     }
 
     //角色
@@ -146,6 +148,15 @@ public class ArrowEvent : MonoBehaviour
     void OnEnable()
     {
         m_playerEvent = gameObject.GetComponent<PlayerEvent>();
+        if (m_bStarted && m_playerEvent.playerType == EPlayerType.Self)
+        {
+            EasyJoystick.On_JoystickMoveStart += On_JoystickMoveStart;
+            EasyJoystick.On_JoystickMove += On_JoystickMove;
+            EasyJoystick.On_JoystickMoveEnd += On_JoystickMoveEnd;
+            KeyboardController.On_JoystickMoveStart += On_JoystickMoveStart;
+            KeyboardController.On_JoystickMove += On_JoystickMove;
+            KeyboardController.On_JoystickMoveEnd += On_JoystickMoveEnd;
+        }
     }
 
     public void setXuliTime(float _time)
