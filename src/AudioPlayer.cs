@@ -109,7 +109,7 @@ public class AudioPlayer : MonoBehaviour
         AudioSource audio = audioObj.AddComponent<AudioSource>();
         audio.clip = audioClip;
         audio.volume = audioVolume;//设置音量大小
-        audio.volume = volume;
+        audio.volume *= volume;
         audio.Play();
         CoroutineManager.CreateCoroutine(CoroutineManagerType.AUDIO, WaitDestroyAudio(audio.clip.length, audio));
     }
