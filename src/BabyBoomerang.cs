@@ -19,6 +19,7 @@ public class BabyBoomerang : BabyBase
     private float boomUpdateTime = 0.5f;
     private float boomCurrentTime;
     private EBabyBoomerangState state;
+    private bool useNetDirection;
 
     //距离
     private float m_max = 2.0f;
@@ -213,7 +214,10 @@ public class BabyBoomerang : BabyBase
         // left alone.
         if (state == EBabyBoomerangState.MoveEnd || state == EBabyBoomerangState.None)
         {
-            direction1 = parentPlayer.GetComponent<ArrowEvent>().getLastMove();
+            if (!useNetDirection)
+            {
+                direction1 = parentPlayer.GetComponent<ArrowEvent>().getLastMove();
+            }
 
             //单位向量
             float tempx = direction1.x;
@@ -414,10 +418,11 @@ public class BabyBoomerang : BabyBase
         }
         m_shootTime = shootTime;
 
-        // The received angle becomes a unit vector, which shoot then overwrites with the owner's
-        // last move direction.
+        // The received angle becomes a unit vector, which shoot uses as the throw direction.
         direction1 = new Vector2(Mathf.Cos(shootAngle * Mathf.PI / 180.0f), Mathf.Sin(shootAngle * Mathf.PI / 180.0f));
+        useNetDirection = true;
         shoot();
+        useNetDirection = false;
     }
     #endregion 
 }
