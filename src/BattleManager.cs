@@ -837,7 +837,7 @@ public class BattleManager : Singleton<BattleManager>
                 spikeObj = GameObject.Find("spikes" + spikes[i].idx + "/map");
                 if (spikeObj != null)
                 {
-                    spikeList.Add(spikes[i].idx, spikeObj);
+                    spikeList[spikes[i].idx] = spikeObj;
                 }
             }
 
@@ -906,7 +906,7 @@ public class BattleManager : Singleton<BattleManager>
                 circularSawObj = GameObject.Find("circularSaw" + circularSaws[i].idx);
                 if (circularSawObj != null)
                 {
-                    circularSawList.Add(circularSaws[i].idx, circularSawObj);
+                    circularSawList[circularSaws[i].idx] = circularSawObj;
                 }
             }
 
