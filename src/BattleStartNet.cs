@@ -344,7 +344,7 @@ public class BattleStartNet : Singleton<BattleStartNet>
                 return;
             }
             // 5000 with a message shows that message and stops. Without one, it returns to the
-            // start screen, and the loading UI and isCanSendMsg are left as they are.
+            // start screen after hiding the loading UI and resetting isCanSendMsg.
             if (code == 5000)
             {
                 if (data.Contains("message"))
@@ -360,6 +360,7 @@ public class BattleStartNet : Singleton<BattleStartNet>
                         return;
                     }
                 }
+                connectionFailed();
                 checkGameOverPanel();
 
                 if ((int)UIManager.GetStackTopUIType() == 0)
@@ -410,6 +411,7 @@ public class BattleStartNet : Singleton<BattleStartNet>
         else
         {
             // A response without "code" is shown as a crowded room.
+            connectionFailed();
             TipsManager.Instance.showTipOnce(LanguageManager.Instance.getLanguageByTID("room_crowded"), new Vector3(0, GameConfigs.height / 10 * 2, 0), false);
 
             checkGameOverPanel();
