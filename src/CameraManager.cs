@@ -136,14 +136,14 @@ public class CameraManager : MonoBehaviour
         if (number == 1)
         {
             state = ECameraState.Change2Sniper;
-            TempNetData.Instance.width = (int)(GameConfigs.width * scale1);
-            TempNetData.Instance.height = (int)(GameConfigs.height * scale1);
+            TempNetData.Instance.width = (int)(GameConfigs.width * (scale1 / sizeInit));
+            TempNetData.Instance.height = (int)(GameConfigs.height * (scale1 / sizeInit));
         }
         else if (number == 2)
         {
             state = ECameraState.Change2Sniper2;
-            TempNetData.Instance.width = (int)(GameConfigs.width * scale2);
-            TempNetData.Instance.height = (int)(GameConfigs.height * scale2);
+            TempNetData.Instance.width = (int)(GameConfigs.width * (scale2 / sizeInit));
+            TempNetData.Instance.height = (int)(GameConfigs.height * (scale2 / sizeInit));
         }
     }
 
