@@ -177,8 +177,12 @@ public class CircleController : MonoBehaviour
     this.sphere.radius = radius;
     float constant = radius / this.smokeShapeBaseRadius * 0.5f * this.smokeEmitBaseMaxNum;
     this.smokeEmitParams.constant = constant;
+    ParticleSystem.EmissionModule smokeEmission = base.transform.Find("smoke").GetComponent<ParticleSystem>().emission;
+    smokeEmission.rate = this.smokeEmitParams;
     float constant2 = radius / this.kuluoShapeBaseRadius * 0.5f * this.kuluoEmitBaseMaxNum;
     this.kuluoEmitParams.constant = constant2;
+    ParticleSystem.EmissionModule kuluoEmission = base.transform.Find("kulou").GetComponent<ParticleSystem>().emission;
+    kuluoEmission.rate = this.kuluoEmitParams;
     this.lastRadius = radius;
   }
 }
