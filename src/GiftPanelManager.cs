@@ -138,7 +138,8 @@ public class GiftPanelManager : MonoBehaviour
 
 		if (netdata._isSuccess == false) {
 			Debugger.Log ("giftResponseCallBack 连接失败 1");
-			// The loading spinner stays shown on this path.
+			// The loading spinner is hidden on this path so the button can be clicked again.
+			UIManager.showLoading (false);
 			return;
 		}
 
