@@ -203,7 +203,15 @@ public class HerosList: IDeepCopy {
             }
         }
 
-        // circularSaws is not copied, so it stays null in the copy.
+        if (this.circularSaws != null)
+        {
+            hlDest.circularSaws = new List<CircularSaw>();
+            for (int i = 0; i < this.circularSaws.Count; i++)
+            {
+                hlDest.circularSaws.Add(this.circularSaws[i].DeepCopy() as CircularSaw);
+            }
+        }
+
         if (this.spikes != null)
         {
             hlDest.spikes = new List<Spike>();
@@ -324,13 +332,14 @@ public class SocketHeroData: IDeepCopy {
 	
 		
 	/// <summary>
-	/// type, moving and bReliveFlag are not copied, so they keep their defaults in the copy.
+	/// type, moving and bReliveFlag are copied along with the other fields.
 	/// </summary>
 	public object DeepCopy()
     {
         SocketHeroData hDest = new SocketHeroData();
         hDest.timestamp = this.timestamp;
         hDest.entityId = this.entityId;
+        hDest.type = this.type;
         hDest.hp = this.hp;
         hDest.blueHp = this.blueHp;
         hDest.moving = this.moving;
@@ -378,6 +387,7 @@ public class SocketHeroData: IDeepCopy {
         hDest.fightNum = this.fightNum;
         hDest.topFightNum = this.topFightNum;
         hDest.skinId = this.skinId;
+        hDest.bReliveFlag = this.bReliveFlag;
         return hDest;
     }
 }
