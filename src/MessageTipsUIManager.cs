@@ -51,6 +51,9 @@ public class MessageTipsUIManager : MonoBehaviour
 	void ButtonAccount (GameObject obj)
 	{
         UmengUtils.m_builder.SendMessageByID(GAEventType.INVITE_MESSAGETIPS_AGREE, getCurrentUserModle());
+
+        // Cancels the auto-close so it cannot start a second close animation after this one.
+        CancelInvoke("closeUI");
               
 		// The ids are copied to Team5v5Manager before the animation, because the join call reads
 		// them from there after this pop-up has been popped.
@@ -228,7 +231,11 @@ public class MessageTipsUIManager : MonoBehaviour
     // 关闭界面
 	public void closeUI ()
 	{
-			// Animates moveContainer2 even when the tips layout is the one showing.
+			// Animates moveContainer2; when the tips layout is showing, the pop-up is removed at once.
+			if (!transform.FindChild ("moveContainer2").gameObject.activeSelf) {
+				UIManager.PopMessageUI ();
+				return;
+			}
 			TweenPosition tweenPos = transform.FindChild ("moveContainer2").GetComponent<TweenPosition> ();
 			if (tweenPos) {
 				tweenPos.duration = 0.5f;
