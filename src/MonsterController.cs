@@ -470,8 +470,9 @@ public class MonsterController : MonoBehaviour {
         //在范围外时往回走
         if (Vector3.Distance(this.transform.position, startPosition) > range)
         {
-            random_movex = -random_movex;
-            random_movez = -random_movez;
+            Vector3 backDir = new Vector3(startPosition.x - transform.position.x, 0, startPosition.z - transform.position.z).normalized;
+            random_movex = backDir.x;
+            random_movez = backDir.z;
         }
 
         //计算地图边界范围
