@@ -190,7 +190,10 @@ public class MonsterManager : Singleton<MonsterManager>
 
 		}
 		if(GameValues.Instance.m_skillController == null)
+		{
+			m_monsterObjList.Remove(mc.gameObject);
 			return;
+		}
 		
 		float randomPoint1 = UnityEngine.Random.Range(0f,1f);
 		
@@ -216,7 +219,7 @@ public class MonsterManager : Singleton<MonsterManager>
 				createSkill(skillid,mc.transform.position);
 			}
 		}
-		// Removal runs after the drop, and is skipped when no skill controller exists.
+		// Removal runs after the drop; without a skill controller it happens before returning above.
 		if(m_monsterObjList.Contains(mc.gameObject))
 		{
 			m_monsterObjList.Remove(mc.gameObject);
