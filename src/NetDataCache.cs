@@ -202,10 +202,13 @@ public class NetDataCache : Singleton<NetDataCache>
 
     public void updateRankData(byte[] buffer, ref int skipIdx, int count)
     {
-        // This clear runs outside the lock while readers copy rankListData under it.
-        if (rankListData != null)
+        // This clear runs under the same lock that readers take to copy rankListData.
+        lock (_lock)
         {
-            rankListData.Clear();
+            if (rankListData != null)
+            {
+                rankListData.Clear();
+            }
         }
 
         for (int i = 0; i < count; i++)
