@@ -119,7 +119,7 @@ public class NetUtil
 		string str = jsonData.ToJson();
 		str = str.Replace("\\", string.Empty);
 		str = str.Replace("\"{", "{");
-		str = str.Replace("\"}", "}");
+		str = str.Replace("}\"", "}");
 		return JsonMapper.ToObject(str);
 	}
 
@@ -158,7 +158,7 @@ public class NetUtil
 	public static float getTargetAngle(Vector3 formPos,Vector3 targetPos)
 	{
 		float tempAngle = Mathf.Atan2(targetPos.z - formPos.z , targetPos.x - formPos.x) * 180 / Mathf.PI;
-		if(tempAngle > 90 && tempAngle < 180)
+		if(tempAngle > 90 && tempAngle <= 180)
 			tempAngle = 90 + 360 - tempAngle;
 		else
 			tempAngle = 90 - tempAngle;
