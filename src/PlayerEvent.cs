@@ -264,9 +264,8 @@ public class PlayerEvent : MonoBehaviour
             {
                 ratio = 1.0f / 0.7f;
             }
-            // ChangeSpeed scales the current moveSpeed instead of resetting it. If updateSpeed
-            // runs while the player is in grass, the 0.7 factor is lost, and leaving the grass
-            // then raises speed above base.
+            // ChangeSpeed scales the current moveSpeed instead of resetting it, so updateSpeed
+            // applies the 0.7 factor again while the player is in grass.
             ChangeSpeed(ratio);
             isGrass = value;
         }
@@ -673,6 +672,11 @@ public class PlayerEvent : MonoBehaviour
             moveSpeed *= 0.985f;
         }
 
+        if (isGrass)
+        {
+            moveSpeed *= 0.7f;
+        }
+
         if (playerType == EPlayerType.ePlayer)
         {
             Singleton<GameValues>.Instance.moveJoy.GetComponent<EasyJoystick>().speed = Vector2.one * moveSpeed;
@@ -858,10 +862,10 @@ public class PlayerEvent : MonoBehaviour
         setIsMoving(true);
         show(true);
 
-        // Offset from currentPosition, which is set once in check(), so lastMoveAngle and
-        // lastX/lastY point from the spawn point rather than along the latest step.
-        float offx = transform.localPosition.x - currentPosition.x;
-        float offy = transform.localPosition.z - currentPosition.z;
+        // Direction of the current stick input, so lastMoveAngle and lastX/lastY point along
+        // the latest step.
+        float offx = x;
+        float offy = y;
 
         lastMoveAngle = 360f - Utils.getAngle(offx, offy);
 
@@ -885,7 +889,7 @@ public class PlayerEvent : MonoBehaviour
         }
 
 
-        // If the fighter is exactly at currentPosition this divides by zero and gives NaN.
+        // The stick direction has non-zero length here, so this never divides by zero.
         lastX = offx / Mathf.Sqrt(offx * offx + offy * offy);
         lastY = offy / Mathf.Sqrt(offx * offx + offy * offy);
 
@@ -1929,7 +1933,7 @@ public class PlayerEvent : MonoBehaviour
                     hasReliveSkill = true;
 
                 if (GetComponent<SkillController>().m_skinSkillList[i] != ESkillType.Special_BlueHP)
-                    Singleton<TempNetData>.Instance.m_listLearnedSkills.Insert(i, (int)GetComponent<SkillController>().m_skinSkillList[i]);
+                    Singleton<TempNetData>.Instance.m_listLearnedSkills.Insert(Math.Min(i, Singleton<TempNetData>.Instance.m_listLearnedSkills.Count), (int)GetComponent<SkillController>().m_skinSkillList[i]);
             }
         }
 
