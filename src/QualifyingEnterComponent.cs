@@ -50,6 +50,8 @@ public class QualifyingEnterComponent : MonoBehaviour
     [SerializeField]
     private UISprite _sorceProgressBar;
 
+    private Coroutine _refreshTimeCoroutine;
+
     /// <summary>
     /// Raises the start event.
     /// </summary>
@@ -103,6 +105,12 @@ public class QualifyingEnterComponent : MonoBehaviour
 
         //监听刷新开启时间
         EventDispatcher.instance.AddEventListener(EventNameList.eEventRefreshQualifyingOpenTime, this.CheckOpenTime);
+
+        if (this._refreshTimeCoroutine != null)
+        {
+            this.StopCoroutine(this._refreshTimeCoroutine);
+            this._refreshTimeCoroutine = this.StartCoroutine(this.RefreshTime());
+        }
     }
 
     /// <summary>
@@ -151,13 +159,17 @@ public class QualifyingEnterComponent : MonoBehaviour
 
     private void CheckOpenTime(object obj)
     {
-        // Each call with OpenTime > 0 starts another coroutine; two running at once would
-        // decrement the shared OpenTime twice per second.
+        // Each call with OpenTime > 0 restarts the coroutine, so only one decrements the
+        // shared OpenTime per second.
         if (Singleton<QualifyingDataManager>.Instance.OpenTime > 0)
         {
             this._openNode.SetActive(false);
             this._timeNode.SetActive(true);
-            this.StartCoroutine(this.RefreshTime());
+            if (this._refreshTimeCoroutine != null)
+            {
+                this.StopCoroutine(this._refreshTimeCoroutine);
+            }
+            this._refreshTimeCoroutine = this.StartCoroutine(this.RefreshTime());
         }
 
         this.RefresgSegnent();
@@ -176,6 +188,7 @@ public class QualifyingEnterComponent : MonoBehaviour
 
         this._openNode.SetActive(true);
         this._timeNode.SetActive(false);
+        this._refreshTimeCoroutine = null;
         yield return null;
     }
 
