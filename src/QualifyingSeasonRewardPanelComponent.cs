@@ -61,7 +61,7 @@ public class QualifyingSeasonRewardPanelComponent : MonoBehaviour
 
     /// <summary>
     /// X offsets are indexed by card count minus one. One card sits at 0; four cards sit at -480,
-    /// -160, 160 and 480. More than four rewards would run past the table.
+    /// -160, 160 and 480. More than four rewards are centred using the four-card spacing.
     /// </summary>
     private int[][] POS_X = new int[][] { new int[1], new int[] { -200, 200 }, new int[] { -350, 0, 350 }, new int[] { -480, -160, 160, 480 } };
 
@@ -207,7 +207,8 @@ public class QualifyingSeasonRewardPanelComponent : MonoBehaviour
             Vector3 localPos = shoeTmpeItemList[i].transform.localPosition;
             // The row counts coins, diamonds and skins together. For example, three items go to x
             // = -350, 0 and 350.
-            localPos.x = POS_X[shoeTmpeItemList.Count - 1][i];
+            localPos.x = shoeTmpeItemList.Count <= POS_X.Length ? POS_X[shoeTmpeItemList.Count - 1][i]
+                : (i - (shoeTmpeItemList.Count - 1) * 0.5f) * (POS_X[POS_X.Length - 1][1] - POS_X[POS_X.Length - 1][0]);
             localPos.y = -40;
             shoeTmpeItemList[i].transform.localPosition = localPos;
         }
