@@ -1023,7 +1023,8 @@ public class SkillController : MonoBehaviour
 
     /// <summary>
     /// Fills the 9 offer slots in order. Slots 2, 5 and 8 are the ones reported for the local
-    /// player. If slots 2 and 5 both hold weapons, slot 8 is redrawn until it is not a weapon.
+    /// player. If slots 2 and 5 both hold weapons, slot 8 is redrawn until it is not a weapon,
+    /// when the shown pool still has such a skill.
     /// </summary>
     public void random9()
     {
@@ -1037,7 +1038,7 @@ public class SkillController : MonoBehaviour
             {
                 if (i == 8)
                 {
-                    if (isWeapon(m_ran9[2]) && isWeapon(m_ran9[5]))
+                    if (isWeapon(m_ran9[2]) && isWeapon(m_ran9[5]) && hasNonWeaponShow())
                     {
                         // This draws from what is left of m_currentSkillShow without removing the
                         // pick.
@@ -1328,6 +1329,16 @@ public class SkillController : MonoBehaviour
     public int getRandomAISkill()
     {
         return getRandomV1();
+    }
+
+    private bool hasNonWeaponShow()
+    {
+        foreach (int num in m_currentSkillShow)
+        {
+            if (!isWeapon(num) && Singleton<SkillManager>.Instance.m_SkillList.ContainsKey(num))
+                return true;
+        }
+        return false;
     }
 
     public int getMonsterV2()
