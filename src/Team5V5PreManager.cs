@@ -205,6 +205,10 @@ public class Team5V5PreManager : MonoBehaviour
     if (Singleton<Team5v5Manager>.Instance.Team_State == Team5v5Manager.TEAM_STATE.TEAM_STATE_End)
     {
       UIManager.showLoading(false);
+      if (UIManager.GetStackTopUIType() == UIType.UI_TeamSelectTips)
+      {
+        UIManager.PopUI();
+      }
       if (UIManager.GetStackTopUIType() == UIType.UI_Team5V5Pre)
       {
         UIManager.PopUI();
