@@ -783,19 +783,19 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
                         // 更新按钮
                         DataChanged = true;
                     }
-                    //从原来的其他队长中的位置移除
-                    if (m_aryMembers[0].userId != captain.userId)
+                }
+                //从原来的其他队长中的位置移除
+                if (m_aryMembers[0].userId != captain.userId)
+                {
+                    foreach (TeamMemModel model in m_aryMembers)
                     {
-                        foreach (TeamMemModel model in m_aryMembers)
+                        if (model.userId == captain.userId)
                         {
-                            if (model.userId == captain.userId)
-                            {
-                                model.reset();
-                                break;
-                            }
+                            model.reset();
+                            break;
                         }
-                        DataChanged = true;
                     }
+                    DataChanged = true;
                 }
 
             }
@@ -1297,9 +1297,12 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
             m_handler.Invoke(bSuccess, errCode);
             m_handler = null;
         }
-        // The handler runs before reset() so it can still read team state. Local state is reset
-        // for every server reply, including refusals such as -11.
-        reset();
+        // The handler runs before reset() so it can still read team state. Local state is kept
+        // when the server refuses with -11, since the player is still in the team.
+        if (errCode != ERROR_CODE.ERROR_CODE_TEAM_PAIRING)
+        {
+            reset();
+        }
     }
 
     /// <summary>
