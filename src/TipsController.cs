@@ -52,17 +52,17 @@ public class TipsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Unknown skill ids return before type is set. If onFinish is later called on that tip, it
-    /// reports a defeat event.
+    /// type is set before the skill id is checked, so onFinish on a tip with an unknown skill id
+    /// still reports a skill event.
     /// </summary>
     public void setSkill(int skillId)
     {
+        type = 1;
         if (!Singleton<SkillManager>.Instance.m_SkillList.ContainsKey(skillId))
             return;
         SkillData skillData = Singleton<SkillManager>.Instance.m_SkillList[skillId];
         if (skillData == null)
             return;
-        type = 1;
 
         int contentId = Singleton<SkillManager>.Instance.m_SkillList[skillId].ContentID;
         string des = Singleton<LanguageManager>.Instance.getLanguageByTID("skill_content_des_" + contentId);
