@@ -371,9 +371,9 @@ public class UIBattleRoyalePanel : MonoBehaviour
     {
         for (int i = 0; i < 12; i++)
         {
-            // Slots past the end of the data list are skipped rather than cleared, so a slot
-            // emptied by a leaving player keeps its last contents.
-            if (m_listDatas == null || i >= m_listDatas.Count)
+            // Slots past the end of the data list are cleared, so a slot emptied by a leaving
+            // player goes back to searching.
+            if (m_listDatas == null)
                 continue;
 
             if (i < m_listDatas.Count && m_listDatas[i].userId != 0)
