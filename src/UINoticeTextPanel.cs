@@ -19,10 +19,7 @@ public class UINoticeTextPanel : MonoBehaviour {
         // Expects UINoticePanel two levels up the hierarchy.
         noticePanel = transform.parent.parent.GetComponent<UINoticePanel>();
         content.text = textContent.subjectDocName;
-        if (textContent.button == 2)
-        {
-            ShowButton(false);
-        }
+        ShowButton(false);
         LorvelixUtils.ReportNoticePanel(1, panelId, 0);
     }
 
