@@ -20,6 +20,7 @@ public class UIRelivePanel : MonoBehaviour
 
     private int m_nCountDownTime = 90;
     private long m_nShowRevivePanelTime;
+    private bool m_bCountDownRunning;
 
     // Use this for initialization
     void Start()
@@ -215,13 +216,18 @@ public class UIRelivePanel : MonoBehaviour
                 getFinalScore();
                 UIManager.PopUI();
                 GameConfigs.GameOver(GameConfigs.GameOverType.GameOver);
+                return;
             }
             // The countdown restarts from whatever m_nCountDownTime held when the app was paused.
             // Wall time spent in the background is checked only through the timeout above.
-            InvokeRepeating("countDown", 0, 0.1f);
+            if (m_bCountDownRunning)
+            {
+                InvokeRepeating("countDown", 0, 0.1f);
+            }
         }
         else
         {
+            m_bCountDownRunning = IsInvoking("countDown");
             CancelInvoke("countDown");
         }
     }
@@ -241,6 +247,7 @@ public class UIRelivePanel : MonoBehaviour
         // below, so 1 to 10 all show "1".
         if (m_nCountDownTime <= 0)
         {
+            CancelInvoke("countDown");
             int nScore = getFinalScore();
             UmengUtils.m_builder.SendMessageByID(GAEventType.SCORE, nScore.ToString());
 

@@ -233,6 +233,7 @@ namespace UnityEngine
         {
             s_Invokes.Add(new InvokeEntry { owner = mb, name = name, at = Time.s_Time + Math.Max(0f, time), rate = rate });
         }
+        internal static bool IsInvoking(MonoBehaviour mb, string name) => s_Invokes.Exists(i => i.owner == (object)mb && i.name == name);
         internal static void CancelInvoke(MonoBehaviour mb, string name) { s_Invokes.RemoveAll(i => i.owner == (object)mb && (name == null || i.name == name)); }
 
         static void RunInvokes()
