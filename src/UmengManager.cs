@@ -3,24 +3,23 @@ using Umeng;
 
 public class UmengManager : MonoBehaviour {
 
-	bool isPause = true;
+	bool isPause = false;
 	void Start () {
 		DontDestroyOnLoad (transform.gameObject);
 		Analytics.onResume (Analytics.AppKey, Analytics.ChannelId);
 	}
 	
 	/// <summary>
-	/// OnApplicationPause alternates pause and resume on each call and never reads the paused
-	/// argument, so it assumes calls always come in strict pairs.
+	/// OnApplicationPause reads the paused argument and reports a resume only after a real pause.
 	/// </summary>
-	void OnApplicationPause () {
-		if (isPause){
+	void OnApplicationPause (bool paused) {
+		if (paused){
 			Analytics.onPause ();
 
-		}else{
+		}else if (isPause){
 			Analytics.onResume (Analytics.AppKey, Analytics.ChannelId);
 		}
-		isPause = !isPause;
+		isPause = paused;
 	}
 	void OnApplicationQuit () {
 		Analytics.onKillProcess ();
