@@ -218,8 +218,8 @@ public class UpdateTipsManager : Singleton<UpdateTipsManager>
         {
             Debugger.Log("leeming:" + netData._data);
         }
-        // Parses the reply before the success check; an empty or failed reply body can throw here.
-        returnData = JsonMapper.ToObject<UpdateTipsData>(netData._data);
+        // Parses the reply only when the request succeeded.
+        returnData = netData._isSuccess ? JsonMapper.ToObject<UpdateTipsData>(netData._data) : null;
 
         Debugger.Log("kaiwen : 1");
         if (netData._isSuccess)
