@@ -47,6 +47,8 @@ public class RecvGameDataContent
     /// </summary>
     public void parse()
     {
+        m_listUnlockArenaId.Clear();
+        m_listUnlockSkinId.Clear();
         if (arenaList != null && arenaList != string.Empty)
         {
             string[] arenaStr = arenaList.Split(',');
@@ -66,8 +68,7 @@ public class RecvGameDataContent
     }
 
     /// <summary>
-    /// parse() runs again on every call and appends to the same lists, so a second call returns
-    /// every id twice.
+    /// parse() runs again on every call and rebuilds the same lists from the current strings.
     /// </summary>
     public List<int> getUnlockArenaList()
     {
