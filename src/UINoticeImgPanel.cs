@@ -20,12 +20,9 @@ public class UINoticeImgPanel : MonoBehaviour {
         noticePanel = transform.parent.parent.GetComponent<UINoticePanel>();      
         sp = Resources.Load<Sprite>("Image/" + imgContent.imgId);
         img.sprite = sp;
-        // Only button type 2 has a button. Its initial unclaimed state is drawn here, and claim
-        // status can later call ShowButton(true).
-        if (imgContent.button == 2)
-        {
-            ShowButton(false);
-        }
+        // Only button type 2 has a button; ShowButton hides it for other types. Its initial
+        // unclaimed state is drawn here, and claim status can later call ShowButton(true).
+        ShowButton(false);
         LorvelixUtils.ReportNoticePanel(1, panelId, 0);
     }
 
