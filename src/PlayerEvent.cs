@@ -164,6 +164,7 @@ public class PlayerEvent : MonoBehaviour
     private bool m_bReliveFlag = false;
 
     private bool isInitSkinData = false;
+    private bool m_bStarted = false;
     private Dictionary<string, GameObject> viewGrassTileCache = new Dictionary<string, GameObject>();
     private bool isGrass = false;
     private bool isVisiable = true;
@@ -278,6 +279,7 @@ public class PlayerEvent : MonoBehaviour
             EasyJoystick.On_JoystickMoveStart += On_JoystickMoveStart;
             EasyJoystick.On_JoystickMove += On_JoystickMove;
             EasyJoystick.On_JoystickMoveEnd += On_JoystickMoveEnd;
+            m_bStarted = true;
         }
         else if (Singleton<GameValues>.Instance.OnNet)
         {
@@ -739,6 +741,12 @@ public class PlayerEvent : MonoBehaviour
 
     void OnEnable()
     {
+        if (m_bStarted && playerType == EPlayerType.ePlayer)
+        {
+            EasyJoystick.On_JoystickMoveStart += On_JoystickMoveStart;
+            EasyJoystick.On_JoystickMove += On_JoystickMove;
+            EasyJoystick.On_JoystickMoveEnd += On_JoystickMoveEnd;
+        }
     }
 
     /// <summary>
