@@ -137,4 +137,22 @@ public class OfflineMatchTests
         GameRun.Frames(3);
         Assert.True(MatchKit.ArrowsOf(v.player).Length > arrows);
     }
+
+    [Fact]
+    public void SlotMachineWithOnlyWeaponsLeftStillFillsTheLastSlot()
+    {
+        // A player whose pool holds only weapons opens the slot machine: the ninth slot shows a
+        // weapon instead of the game freezing.
+        MatchKit.Home();
+        MatchKit.StartOffline();
+        SkillController sc = GameValues.Instance.m_skillController;
+        int[] weapons = new[] { ESkillType.Change_FireBall, ESkillType.Change_Sickle, ESkillType.Change_Shuriken, ESkillType.Change_Wave,
+            ESkillType.Change_Dumbbell, ESkillType.Change_BombCircle, ESkillType.Change_BombCross, ESkillType.Change_RotateBall,
+            ESkillType.Change_LaserCannon, ESkillType.Change_BigArrow, ESkillType.Change_Track, ESkillType.Change_Sputter }
+            .Select(t => (int)t).Where(SkillManager.Instance.m_SkillList.ContainsKey).ToArray();
+        Assert.True(weapons.Length > 9);
+        sc.m_currentSkill = weapons.ToList();
+        Assert.True(System.Threading.Tasks.Task.Run(sc.random9).Wait(5000));
+        Assert.Contains(sc.m_ran9[8], weapons);
+    }
 }
