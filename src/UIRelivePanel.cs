@@ -378,11 +378,10 @@ public class UIRelivePanel : MonoBehaviour
                         GameConfigs.GameOver(GameConfigs.GameOverType.GameOver);
                     }
                 });
-                string strLeft = Singleton<LanguageManager>.Instance.getLanguageByTID("not_enough_button_buy");
-                string strRight = Singleton<LanguageManager>.Instance.getLanguageByTID("button_cancel");
-                // Arguments go in (right, left) order: the left button gets the "buy" text, but
-                // the RIGHT_BUTTON callback is the one that opens the store.
-                commonTipsPanel.SetDoubleButtonText(strRight, strLeft);
+                string strRight = Singleton<LanguageManager>.Instance.getLanguageByTID("not_enough_button_buy");
+                string strLeft = Singleton<LanguageManager>.Instance.getLanguageByTID("button_cancel");
+                // The right button gets the "buy" text, and its RIGHT_BUTTON callback opens the store.
+                commonTipsPanel.SetDoubleButtonText(strLeft, strRight);
 
                 // Joysticks stay disabled while the dialog is up. gotoRelive turns them back on.
                 if (Singleton<GameValues>.Instance.moveJoy)
