@@ -105,6 +105,21 @@ public class NetworkTests
             && ((string)c.args[1]).Contains("&uuid=" + UserDataManager.Instance.UserId + "&"));
     }
 
+    // Unity tells the game it resumes once at start: Umeng's session sees no pause until the player
+    // leaves the app, and a resume only when the player comes back.
+    [Fact]
+    public void UmengSessionFollowsTheRealPauses()
+    {
+        GameRun.Boot();
+        UmengManager umeng = UnityEngine.Object.FindObjectOfType<UmengManager>();
+        lock (Umeng.Analytics.Sent) Umeng.Analytics.Sent.Clear();
+        umeng.SendMessage("OnApplicationPause", false);
+        Assert.Empty(Umeng.Analytics.Sent);
+        umeng.SendMessage("OnApplicationPause", true);
+        umeng.SendMessage("OnApplicationPause", false);
+        Assert.Equal(new[] { "onPause", "onResume" }, Umeng.Analytics.Sent.Select(e => e.Key));
+    }
+
     [Theory]
     [InlineData(7, "level-07")]
     [InlineData(12, "level-12")]
