@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Prefabs.UI;
 using Qualifying;
@@ -205,6 +206,19 @@ public class RankedFlowTests : IDisposable
         Assert.Equal(coins + 40, UserDataManager.Instance.CoinNum);
     }
 
+    // The season settlement panel opened and moved on to its chest, the chest's close button hidden.
+    static QualifyingSeasonRewardPanelComponent SeasonChest()
+    {
+        UIManager.CreateUI(UIType.UI_QualifyingSeasonSettlement);
+        GameRun.Frames(3);
+        QualifyingInfoPanelComponent info = Top<QualifyingInfoPanelComponent>();
+        info.OnClickNext();
+        QualifyingSeasonRewardPanelComponent chest = Flow.Get<QualifyingSeasonRewardPanelComponent>(info, "_qualifyingSeasonRewardPanelComponent");
+        GameRun.Frames(2);
+        Flow.Get<GameObject>(chest, "_closeButtonNode").SetActive(false);
+        return chest;
+    }
+
     // The season settlement's chest: opening it takes the season's coins and diamonds once (the cards show the
     // gain, the balances become the server's totals); a second try is refused and only offers the close button.
     [Fact]
@@ -214,13 +228,7 @@ public class RankedFlowTests : IDisposable
         Parts.Panel<QualifyingInfoPanelComponent>("UIPanels/QualifyingInfoPanel");
         UserDataManager.Instance.setIsFirstGame();
         int coins = UserDataManager.Instance.CoinNum, diamonds = UserDataManager.Instance.DiamondNum;
-        UIManager.CreateUI(UIType.UI_QualifyingSeasonSettlement);
-        GameRun.Frames(3);
-        QualifyingInfoPanelComponent info = Top<QualifyingInfoPanelComponent>();
-        info.OnClickNext();
-        QualifyingSeasonRewardPanelComponent chest = Flow.Get<QualifyingSeasonRewardPanelComponent>(info, "_qualifyingSeasonRewardPanelComponent");
-        GameRun.Frames(2);
-        Flow.Get<GameObject>(chest, "_closeButtonNode").SetActive(false);
+        QualifyingSeasonRewardPanelComponent chest = SeasonChest();
         chest.OnCliclBox();
         GameRun.Frames(15);
 
@@ -235,5 +243,32 @@ public class RankedFlowTests : IDisposable
         GameRun.Frames(15);
         Assert.True(Flow.Get<GameObject>(chest, "_closeButtonNode").activeSelf);
         Assert.Equal(coins + 100, UserDataManager.Instance.CoinNum);
+    }
+
+    // A chest of coins, diamonds and three skins: the player gets all five, each card in a place of its own.
+    [Fact]
+    public void SeasonRewardOfFiveItemsIsPaidAndLaidOut()
+    {
+        GameServer.Server.Settings["seasonReward"] = new System.Text.Json.Nodes.JsonObject { ["season"] = Guid.NewGuid().ToString(), ["coin"] = 100, ["diamond"] = 5, ["skin"] = "2,3,4" };
+        QualifyingSeasonRewardPanelComponent prefab = Flow.Get<QualifyingSeasonRewardPanelComponent>(Parts.Panel<QualifyingInfoPanelComponent>("UIPanels/QualifyingInfoPanel"), "_qualifyingSeasonRewardPanelComponent");
+        foreach (string card in new[] { "_normalHeroCardPrefab", "_superHeroCardPrefab" })
+        {
+            QualifyingSeasonHeroCardComponent c = Flow.Get<GameObject>(prefab, card).AddComponent<QualifyingSeasonHeroCardComponent>();
+            Parts.Fill(c);
+            typeof(QualifyingSeasonHeroCardComponent).GetField("_skillIconList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new List<UISprite>());
+        }
+        UserDataManager.Instance.setIsFirstGame();
+        int coins = UserDataManager.Instance.CoinNum, diamonds = UserDataManager.Instance.DiamondNum;
+        QualifyingSeasonRewardPanelComponent chest = SeasonChest();
+        chest.OnCliclBox();
+        GameRun.Frames(15);
+
+        Assert.Equal(coins + 100, UserDataManager.Instance.CoinNum);
+        Assert.Equal(diamonds + 5, UserDataManager.Instance.DiamondNum);
+        Assert.All(new[] { 2, 3, 4 }, s => Assert.True(UserDataManager.Instance.getIsUnlockSkinId(s)));
+        IEnumerable<Transform> cards = chest.GetComponentsInChildren<QualifyingSeasonHeroCardComponent>(true).Select(c => c.transform).Where(t => t.parent == chest.transform);
+        List<float> xs = new[] { Flow.Get<GameObject>(chest, "_goldNode").transform, Flow.Get<GameObject>(chest, "_diamondNode").transform }.Concat(cards).Select(t => t.localPosition.x).ToList();
+        Assert.Equal(5, xs.Count);
+        Assert.Equal(5, xs.Distinct().Count());
     }
 }
