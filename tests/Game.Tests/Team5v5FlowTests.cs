@@ -197,6 +197,25 @@ public class Team5v5FlowTests : IDisposable
         Assert.Contains(Umeng.Analytics.Sent, s => s.Key == GAEventType.AUTO_CANCEL_MATCH_IN_5v5.ToString());
     }
 
+    // The team ends while the pre screen's cancel dialog is open: the player is sent home once, with neither the
+    // dialog nor the pre screen (which would go on making home screens every frame) left behind.
+    [Fact]
+    public void TeamEndingUnderTheCancelDialogGoesHomeOnce()
+    {
+        Parts.Panel<TeamTipsSelected>("UIPanels/TeamTips2");
+        UICamera.Click(CaptainsTeam(1).m_btnStart.gameObject);
+        for (int i = 0; i < 6 && UIManager.GetUI(UIType.UI_Team5V5Pre) == null; i++) Flow.Seconds(1);
+        UIManager.GetUI(UIType.UI_Team5V5Pre).GetComponent<Team5V5PreManager>().onCancelPair(null);
+        Assert.Equal(UIType.UI_TeamSelectTips, UIManager.GetStackTopUIType());
+
+        typeof(Team5v5Manager).GetField("m_emTeamState", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Team5v5Manager.Instance, Team5v5Manager.TEAM_STATE.TEAM_STATE_End);
+        GameRun.Frames(5);
+        UIType[] stack = UIManager.m_stack.Select(u => u.type).ToArray();
+        Assert.Equal(1, stack.Count(t => t == UIType.UI_Start));
+        Assert.DoesNotContain(UIType.UI_Team5V5Pre, stack);
+        Assert.DoesNotContain(UIType.UI_TeamSelectTips, stack);
+    }
+
     // The captain's kick button drops the mate from the server's team, and the next poll empties his slot.
     [Fact]
     public void CaptainKicksAMateOutOfHisSlot()
