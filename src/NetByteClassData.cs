@@ -79,9 +79,9 @@ public class NetByteClassData
 						break;
 						
 					case 1 :
+						Obj ob = getObjNew(ref buffer, ref idx);
 						if(Singleton<GameValues>.Instance.isUpdateNetFood){
 							
-							Obj ob = getObjNew(ref buffer, ref idx);
 							objs.Add(ob);
 						}
 						break;

@@ -75,6 +75,18 @@ public class FrameParserTests : IDisposable
     }
 
     [Fact]
+    public void AnObjectEntityWithoutFoodSyncDoesNotHideTheHeroAfterIt()
+    {
+        GameLogic.ModeManager.setModeType(EModeType.eOneUnlimited);
+        GameValues.Instance.isUpdateNetFood = false;
+        byte[] a = Frame.Head().Bytes(0x45, 0x6e, 1).I16(4).Bytes(1).I16(300).I16(-200).Hero(7, "Ann", 0, 0, 50, 1, false).Mark('s', 'l').ToArray();
+        int end = 0;
+        HerosList list = NetByteClassData.getHerosListNew(a, a.Length, ref end);
+        Assert.Equal("Ann", list.heros[7].nickName);
+        Assert.Empty(list.objs);
+    }
+
+    [Fact]
     public void AnErrorCodeFrameSendsThePlayerHome()
     {
         GameRun.Boot();
