@@ -92,6 +92,9 @@ public class EnemyMove : MonoBehaviour
 		}
 
 		if (!this.playerEvent.getIsDead()) {
+			// The speed is per millisecond, so deltaTime is scaled by 1000. At 0.005 per ms
+			// and 20 ms, that is 0.1 units this frame.
+			float fFrameMoveLen = m_fSpeed * Time.deltaTime*1000;
 			while(true){
 				// No more points
 				if (m_WayPoints.Count == 0)
@@ -100,9 +103,6 @@ public class EnemyMove : MonoBehaviour
 				// Move towards the first point
 				Vector3 vecMove = m_WayPoints[0].position - transform.position;
 				float fMoveLen = vecMove.magnitude;
-				// The speed is per millisecond, so deltaTime is scaled by 1000. At 0.005 per ms
-				// and 20 ms, that is 0.1 units this frame.
-				float fFrameMoveLen = m_fSpeed * Time.deltaTime*1000;
 				// Have we reached?
 				if (fMoveLen <= fFrameMoveLen) {
 					// Set correct position

@@ -86,6 +86,22 @@ public class FrameParserTests : IDisposable
         Assert.Empty(list.objs);
     }
 
+    // A hero's frames queue points 0.1 and 1.1 units on; at the base speed (1/6 unit a frame) it
+    // reaches the first mid-frame and goes on toward the second only by what is left of that frame.
+    [Fact]
+    public void AnEnemyPastAWaypointGoesOnOnlyByTheFramesLeftover()
+    {
+        MatchKit.Home();
+        Online.OpenSocket(EModeType.eOneUnlimited);
+        TempNetData.Instance.gameState = GameState.E_Game_In_Game;
+        Frame.Head().Hero(2, "Bo", 0, 0, 100, 1, false).Bytes(0, 0).Send();
+        GameRun.Frames(2);
+        EnemyMove bo = EnemyManager.Instance.enemyDic[2];
+        foreach (int x in new[] { 0, 10, 110 }) Frame.Head().Hero(2, "Bo", x, 0, 100, 1, false).Bytes(0, 0).Send();
+        Online.FramesUntil(() => bo.transform.position.x > 0, 3);
+        Assert.Equal(1 / 6f, bo.transform.position.x, 4);
+    }
+
     [Fact]
     public void AnErrorCodeFrameSendsThePlayerHome()
     {
