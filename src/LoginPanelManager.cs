@@ -1347,10 +1347,10 @@ public partial class LoginPanelManager : MonoBehaviour
             // no catch here.
             Version localVer = new Version(DeviceHelper.getVersionCode());
             Version cloudVer = new Version((string)updateJson["version"]);
-            // An update prompt is returned when the cloud version is equal to or newer than the
-            // local one. For example, a local version of 1.2.0 against a cloud version of 1.2.0
-            // still returns the url.
-            if (localVer <= cloudVer)
+            // An update prompt is returned only when the cloud version is newer than the local
+            // one. For example, a local version of 1.2.0 against a cloud version of 1.2.0 returns
+            // no url.
+            if (localVer < cloudVer)
             {
                 if (((IDictionary)updateJson).Contains("url"))
                 {
@@ -1366,7 +1366,7 @@ public partial class LoginPanelManager : MonoBehaviour
             }
             else
             {
-                Debugger.Log("[update] localVer > cloudVer (" + localVer + " > " + cloudVer + ").");
+                Debugger.Log("[update] localVer >= cloudVer (" + localVer + " >= " + cloudVer + ").");
                 return string.Empty;
             }
         }

@@ -1720,9 +1720,9 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
         }
     }
     /// <summary>
-    /// Returns the update URL when the cloud section_update config lists a version at or above the
-    /// local build, including an equal one. It returns an empty string when the channel is CN or
-    /// when the config, version or url is missing.
+    /// Returns the update URL when the cloud section_update config lists a version above the local
+    /// build. It returns an empty string when the channel is CN, when the local build is as new or
+    /// newer, or when the config, version or url is missing.
     /// </summary>
     private string _getUpdateUrl()
     {
@@ -1744,7 +1744,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
             Version localTempVer = new Version(DeviceHelper.getVersionCode());
             Version cloudTempVer = new Version((string)table["version"]);
             // Version compares its parts as numbers, so "1.10" is greater than "1.9".
-            if (localTempVer <= cloudTempVer)
+            if (localTempVer < cloudTempVer)
             {
                 if (((IDictionary)table).Contains("url"))
                 {
@@ -1760,7 +1760,7 @@ public class Team5v5Manager : Singleton<Team5v5Manager>
             }
             else
             {
-                Debugger.Log("[update] localVer > cloudVer (" + localTempVer + " > " + cloudTempVer + ").");
+                Debugger.Log("[update] localVer >= cloudVer (" + localTempVer + " >= " + cloudTempVer + ").");
                 return string.Empty;
             }
         }

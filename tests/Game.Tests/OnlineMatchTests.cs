@@ -74,14 +74,17 @@ public static class Online
     // Boots a device of its own (ResultKit.Boot) with the match prefabs, taps the home screen's online button (its
     // prefab joins it to OnStartButtonClick) and plays until the battle socket's frames have put the hero on the field.
     // The config's home mode 1 (limited) makes the button start the time-limited match, 2 (its default) the quick match.
-    public static void QuickMatch(string nick = "Me", bool limited = false)
+    // Given the cloud's "section_update" json, the device is a store build (not CN, which skips the section) whose plug-in
+    // answers the section with it.
+    public static void QuickMatch(string nick = "Me", bool limited = false, string updateSection = null)
     {
         ResultKit.Boot();
+        if (updateSection != null) UmengUtils.m_channel = ChannelType.GP;
         MatchKit.Scene();
         UserDataManager.Instance.setIsFirstGame();
         Func<string, string, object[], object> device = AndroidJavaObject.Answer;
         Prefabs();
-        AndroidJavaObject.Answer = (c, m, a) => m == "getNetworkState" ? (object)1 : device(c, m, a);
+        AndroidJavaObject.Answer = (c, m, a) => m == "getNetworkState" ? (object)1 : updateSection != null && m == "getCloudData" && (string)a[1] == "section_update" ? updateSection : device(c, m, a);
         LoginPanelManager panel = MatchKit.HomePanel();
         panel.inputItem.value = nick;
         UIButton online = Parts.Child(panel.gameObject, "online").AddComponent<UIButton>();
@@ -163,5 +166,14 @@ public class OnlineMatchTests : IDisposable
         Online.FramesUntil(() => GameServer.Server.Received.Contains("/arrow/operation key=37"));
         Assert.Equal(new[] { "/arrow/operation key=19", "/arrow/operation key=37" }, GameServer.Server.Received.Where(r => r.EndsWith("19") || r.EndsWith("37")));
         Assert.False(TempNetData.Instance.isInGame);
+    }
+
+    // The cloud publishes the installed version as the newest: the client is up to date, so the online button starts the
+    // match and shows no update prompt.
+    [Fact]
+    public void TheOnlineButtonStartsAnUpToDateClientWithNoUpdatePrompt()
+    {
+        Online.QuickMatch("Tester", updateSection: "{\"version\":\"" + DeviceHelper.getVersionCode() + "\",\"url\":\"http://127.0.0.1/update\"}");
+        Assert.Null(UIManager.GetUI(UIType.UI_UpdateTips));
     }
 }
