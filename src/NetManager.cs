@@ -1493,6 +1493,9 @@ public class NetManager : Singleton<NetManager>,SocketListener
 				UIManager.CreateUI (UIType.UI_Start);
 			}
 			UIManager.showLoading (false);
+			lock (m_connectLock) {
+				m_bIsConnectSocekt = false;
+			}
 			return;
 		}
         QualifyingNetManager.Instance.DebugLog("onConnectSocket", "11111111111");
@@ -1776,7 +1779,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
             // URL back.
             if (!m_mapHttpSendDatas.ContainsKey(url))
             {
-                m_mapHttpSendDatas.Add(url, handler);
+                m_mapHttpSendDatas[url] = handler;
                 m_mapHttpSendInfos[url] = new KeyValuePair<NetConfig.HttpTaskType, string>(type, string.Empty);
             }
             else

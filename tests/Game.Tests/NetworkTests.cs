@@ -92,6 +92,29 @@ public class NetworkTests
         finally { Online.Close(); }
     }
 
+    // A connect whose pair data holds no room (as a refused pairing leaves it) sends the player home, and the next
+    // quick match still connects and plays.
+    [Fact]
+    public void AConnectWithoutARoomLeavesTheNextMatchFreeToConnect()
+    {
+        MatchKit.Home();
+        Online.Prefabs();
+        TempNetData.Instance.pairJsonData = JsonMapper.ToObject("{\"code\":-1}");
+        NetManager.Instance.onConnectSocket();
+        Assert.Equal(UIType.UI_Start, UIManager.GetStackTopUIType());
+        LoginPanelManager panel = MatchKit.HomePanel();
+        panel.inputItem.value = "Homeward";
+        UIButton online = Parts.Child(panel.gameObject, "online").AddComponent<UIButton>();
+        online.onClick.Add(new EventDelegate(panel, "OnStartButtonClick"));
+        try
+        {
+            UICamera.Click(online.gameObject);
+            Online.InTheMatch();
+            Assert.True(TempNetData.Instance.isInGame);
+        }
+        finally { Online.Close(); }
+    }
+
     [Fact]
     public void AnalyticsEventsReachUmengAndTheReportPlugin()
     {
