@@ -1731,9 +1731,9 @@ public class NetManager : Singleton<NetManager>,SocketListener
             url = urlStringBuilder.ToString();
 
             // Pending requests are keyed by URL. While the HTTP loop is inactive they wait here,
-            // and the next call made while it is active flushes all of them. Dictionary.Add throws
-            // if the same URL is already pending.
-            m_mapHttpSendDatas.Add(url, handler);
+            // and the next call made while it is active flushes all of them. The same URL made
+            // again while pending replaces the pending entry.
+            m_mapHttpSendDatas[url] = handler;
             m_mapHttpSendInfos[url] = new KeyValuePair<NetConfig.HttpTaskType, string>(type, content);
 
             if (isHttpActive())
@@ -1779,7 +1779,7 @@ public class NetManager : Singleton<NetManager>,SocketListener
             // URL back.
             if (!m_mapHttpSendDatas.ContainsKey(url))
             {
-                m_mapHttpSendDatas[url] = handler;
+                m_mapHttpSendDatas.Add(url, handler);
                 m_mapHttpSendInfos[url] = new KeyValuePair<NetConfig.HttpTaskType, string>(type, string.Empty);
             }
             else

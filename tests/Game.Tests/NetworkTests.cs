@@ -35,6 +35,22 @@ public class NetworkTests
         Assert.Contains("/gamep?content=", second);
     }
 
+    // The notices asked for twice while the HTTP loop is down wait once and go out with the next call.
+    [Fact]
+    public void ARequestRepeatedWhileTheLoopIsDownGoesOutOnce()
+    {
+        GameRun.Boot();
+        NetManager.Instance.quitTaskLoop(NetConfig.HttpName);
+        System.Threading.Thread.Sleep(100);
+        GameServer.Server.Received.Clear();
+        NetForNotice.Instance.LoadNoticeData();
+        NetForNotice.Instance.LoadNoticeData();
+        NetManager.Instance.startConnectNet();
+        UserDataManager.Instance.register();
+        PfKit.Until(() => GameServer.Server.Received.Contains("/arrow/operation key=" + (int)NetConfig.HttpTaskType.HttpTaskType_NewNotice));
+        Assert.Single(GameServer.Server.Received, r => r.EndsWith("key=" + (int)NetConfig.HttpTaskType.HttpTaskType_NewNotice));
+    }
+
     [Fact]
     public void LosingTheSocketIn5v5OffersTheReturnAndReportsWhy()
     {
