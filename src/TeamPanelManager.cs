@@ -110,8 +110,8 @@ public class TeamPanelManager : MonoBehaviour
 
   private float passingTime;
   /// <summary>
-  /// A running total, +1 when a slot gets a user and -1 when it becomes empty. It is only right if
-  /// each slot is refreshed exactly once per change.
+  /// A running total, +1 when a slot gets a user and -1 when it becomes empty; a slot that goes
+  /// from one user to another leaves it as it is.
   /// </summary>
   private int curPlayerNum;
 
@@ -368,6 +368,8 @@ public class TeamPanelManager : MonoBehaviour
 
       if (_teamMembers [i].userId != localTeamData [i].userId)
       {
+        // A slot going straight from one user to another keeps the count; refreshUIAtIndex adds one.
+        if (localTeamData [i].userId > 0 && _teamMembers [i].userId > 0) curPlayerNum--;
         localTeamData [i].userId = _teamMembers [i].userId;
         localTeamData [i].eid = _teamMembers [i].eid;
         localTeamData [i].nick = _teamMembers [i].nick;

@@ -86,6 +86,41 @@ public class TeamTests
         Assert.Contains(GameServer.Server.Received, r => r.EndsWith("key=16"));
     }
 
+    // A mate who leaves while another joins before the next poll: the newcomer takes the same slot,
+    // so the count stays two; once the newcomer leaves too, the captain is alone again.
+    [Fact]
+    public void MateSwappedInOnePollKeepsTheStartButtonsCount()
+    {
+        GameRun.Boot();
+        CreateTeamPanelManager panel = OpenCreatePanel();
+        UICamera.Click(panel.createBtn.gameObject);
+        GameRun.Frames(30);
+        TeamPanelManager team = UIManager.GetUI(UIType.UI_Team).GetComponent<TeamPanelManager>();
+        string group = ",\"groupId\":\"" + TeamManager.Instance.TeamId + "\",\"opType\":";
+        int first = TeamUi.Player("swap-first"), second = TeamUi.Player("swap-second");
+        TeamUi.Call(16, "{\"userId\":" + first + group + "1}");
+        EngineLoop.Step(0.6f);
+        GameRun.Frames(10);
+        EngineLoop.Step(0.6f);
+        GameRun.Frames(1);
+
+        TeamUi.Call(16, "{\"userId\":" + first + group + "3}");
+        TeamUi.Call(16, "{\"userId\":" + second + group + "1}");
+        EngineLoop.Step(0.6f);
+        GameRun.Frames(10);
+        EngineLoop.Step(0.6f);
+        Assert.Equal("swap-second", team.m_labelMemberName_1.text);
+        Assert.True(team.m_btnStart.gameObject.activeSelf);
+
+        TeamUi.Call(16, "{\"userId\":" + second + group + "3}");
+        EngineLoop.Step(0.6f);
+        GameRun.Frames(10);
+        EngineLoop.Step(0.6f);
+        Assert.False(team.m_labelMemberName_1.gameObject.activeSelf);
+        Assert.False(team.m_btnStart.gameObject.activeSelf);
+        Assert.True(team.m_btnStart2.gameObject.activeSelf);
+    }
+
     // The join errors the panel checks: an empty code (no request), a team that doesn't exist, a
     // full team; each shows its own TeamTipsEasy label. A member whose leader disbands the team is sent back with its tip.
     [Theory]
