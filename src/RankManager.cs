@@ -62,17 +62,17 @@ public class RankManager : Singleton<RankManager>
             }
         }
 
-        // This chain is separate from the one above, so its else branch also runs for every mode
-        // handled there.
-        if (mode == EModeType.eOneUnlimitedNew
-            || mode == EModeType.eOneUnlimitedRoomNew)
+        // Only online do the expand-map and royale modes add their own panel; otherwise (offline
+        // always) the else parents the panel the chain above created.
+        if (GameValues.Instance.OnNet && (mode == EModeType.eOneUnlimitedNew
+            || mode == EModeType.eOneUnlimitedRoomNew))
 		{
 			GameObject expandMap = Singleton<ResourcesManager>.Instance.getObject("UIPanels/BattleRankingList/rankExpandMap") as GameObject;
 			go = NGUITools.AddChild(GameValues.Instance.UIRoot, expandMap);
 			_monsterRankManager = go.GetComponent<MonsterRankManager>();
 			_monsterRankManager.initView();
         }
-        else if (mode == EModeType.eBattleRoyale)
+        else if (GameValues.Instance.OnNet && mode == EModeType.eBattleRoyale)
         {
             GameObject royale = Singleton<ResourcesManager>.Instance.getObject("UIPanels/BattleRankingList/rankBattleRoyale") as GameObject;
             go = NGUITools.AddChild(GameValues.Instance.UIRoot, royale);
@@ -211,11 +211,14 @@ public class RankManager : Singleton<RankManager>
 
 
 	/// <summary>
-	/// Returns the player's entry from the current mode's panel; the panel for that mode must
-	/// exist, or this throws.
+	/// Returns the player's entry from the single panel offline, else from the current mode's
+	/// panel; the panel for that mode must exist, or this throws.
 	/// </summary>
 	public ScoreData MeItem {
 		get {
+			if (!GameValues.Instance.OnNet) {
+				return _singleRanking.MeItem;
+			}
 			if (GameLogic.ModeManager.getModeType () == EModeType.eOneLimited) {
 				return _limitedManager.MeItem;
 			} else if(GameLogic.ModeManager.getModeType () == EModeType.e5V5Limited){

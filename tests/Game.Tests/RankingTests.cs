@@ -40,6 +40,25 @@ public class RankingTests
         Assert.Equal("#1", rows[5].text);
     }
 
+    // An offline game still in the battle-royale mode (a first royale game ends its tutorial
+    // offline and builds the map) gets only the single board, under the UI root; the player's
+    // entry comes from it.
+    [Fact]
+    public void OfflineGameInTheRoyaleModeGetsOnlyTheSingleBoard()
+    {
+        MatchKit.Home();
+        MatchKit.StartOffline();
+        Parts.Load("UIPanels/BattleRankingList/rankBattleRoyale", "rank5v5/Label_info:UILabel");
+        GameLogic.ModeManager.setModeType(EModeType.eBattleRoyale);
+        MapRandomer.Instance.randomMap();
+        GameRun.Frames(1);
+
+        SingleRanking board = Object.FindObjectOfType<SingleRanking>();
+        Assert.Same(GameValues.Instance.UIRoot.transform, board.transform.parent);
+        Assert.Null(GameValues.Instance.UIRoot.GetComponentInChildren<RoyaleRankManager>());
+        Assert.Same(board.MeItem, RankManager.Instance.MeItem);
+    }
+
     // Online, the board shows the server's ranking as the socket parser caches it: the first five,
     // and the player's own entry (entity 7) in the own row; the leader and the player's rank reach
     // the room. A frame with no entries leaves the board as it was.
