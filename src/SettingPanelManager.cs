@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using LitJson;
 
 /// <summary>
 /// Settings dialog: music and sound toggles, eight language tiles, feedback, privacy, rate and the
@@ -136,6 +137,10 @@ public class SettingPanelManager : MonoBehaviour {
             this.syncDataButton.SetActive(false);
         }
 
+        if (DeviceHelper.canShowSettingInnerCard()) {
+            this._setData = JsonMapper.ToObject<innerPushSettingGameData>(DeviceHelper.getSettingInnerCardData());
+        }
+
 		if (loginButton != null)
         {
 			loginButton.gameObject.SetActive(false);
@@ -216,8 +221,7 @@ public class SettingPanelManager : MonoBehaviour {
     public void clickInnerPush()
     {
         Debugger.Log("innerPush clickInnerPush1");
-        // _setData is never assigned in this class, so this call needs it set some other way
-        // first.
+        // _setData is the plug-in's card data, loaded in Start when the card can be shown.
         DeviceHelper.clickSettingInnerCard(this._setData.getJsonString());
         Debugger.Log("innerPush clickInnerPush2");
     }

@@ -102,6 +102,20 @@ public class SettingsTests
     }
 
     [Fact]
+    public void TheInnerCardClickSendsThePlugInsCardBack()
+    {
+        try
+        {
+            PfKit.Boot(("canShowSettingCard", true), ("getSettingCardData", "{\"pkg_name\":\"com.example.card\",\"title\":\"Card title\"}"));
+            SettingsPanel.Open().clickInnerPush();
+            string sent = (string)Assert.Single(AndroidJavaObject.Calls, c => c.method == "clickSettingCard").args[0];
+            Assert.Contains("com.example.card", sent);
+            Assert.Contains("Card title", sent);
+        }
+        finally { PfKit.Reset(); }
+    }
+
+    [Fact]
     public void FeedbackIsPostedToTheReportServerWithTheUserId()
     {
         Shop.Boot();
