@@ -193,12 +193,13 @@ public class ArrowController : MonoBehaviour {
                 // 180) = 510, which Euler wraps to 150.
                 transform.localRotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x, 360 - (angleL - 2 * angleW) , transform.eulerAngles.z));
 
-                // Each rebound scales the remaining range by the owner's Modify_Eachother value1
-                // and restarts the distance count, so the range is measured again from the wall.
-                // The owner must hold that skill in m_currentSkillList whenever reboundCount is
-                // above zero.
+                // Each rebound scales the remaining range by the owner's Modify_Eachother value1,
+                // restarts the distance count, so the range is measured again from the wall, and
+                // uses up one of reboundCount. The owner must hold that skill in
+                // m_currentSkillList whenever reboundCount is above zero.
                 distance *= parentPlayer.GetComponent<SkillController>().m_currentSkillList[(int)ESkillType.Modify_Eachother].value1;
                 currentDistance = 0;
+                reboundCount--;
             }
             else
             {

@@ -29,6 +29,25 @@ public class RulesTests
         Assert.Equal(200 - damage, hp.HP, 3);
     }
 
+    [Fact]
+    public void AnArrowOfTheReboundSkillReboundsOffOneWallAndSticksInTheNext()
+    {
+        MatchKit.Home();
+        MatchKit.StartOffline();
+        GameValues.Instance.m_skillController.switchSkillType((int)ESkillType.Special_ReboundWall);
+        GameValues.Instance.m_skillController.switchSkillType((int)ESkillType.Modify_Eachother);
+        GameObject wall = new GameObject("wall") { tag = "Wall" };
+        wall.AddComponent<BoxCollider>();
+        ArrowController ac = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefab/arrow/arrow"))).GetComponent<ArrowController>();
+        ac.setPlayer(GameValues.Instance.player.transform);
+        ac.transform.localRotation = Quaternion.Euler(0, 30, 0);
+        ac.OnTriggerEnter(wall.GetComponent<BoxCollider>());
+        Assert.Equal(330f, ac.transform.localEulerAngles.y, 3);
+        ac.OnTriggerEnter(wall.GetComponent<BoxCollider>());
+        Assert.Equal(330f, ac.transform.localEulerAngles.y, 3);
+        Assert.False(ac.GetComponent<BoxCollider>().enabled);
+    }
+
     [Theory]
     [InlineData(10f, 25f, 110f, 0f, false)]
     [InlineData(30f, 25f, 125f, 5f, false)]
