@@ -236,13 +236,13 @@ public class ChooseSkinPanelManager : MonoBehaviour
                 }
             }
         }
-        //如果目前只有新的传说英雄，却选择了普通英雄列表，则自动跳到传奇英雄列表
+        //如果目前只有新的传说英雄，则通过isSuper让Start像点击一样跳到传奇英雄列表
         if (m_nNewNormalHeroId == 0)
         {
-            curSkinTab = 2;
+            isSuper = true;
         }
 
-        if (curSkinTab == 1)
+        if (curSkinTab == 1 && m_nNewNormalHeroId != 0)
         {
             int newNormalSkinID = 0;
             foreach (SkinItemConfig obj in skinListCoinfigData)

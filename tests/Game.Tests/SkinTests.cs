@@ -51,8 +51,9 @@ public class SkinTests : IDisposable
         "bg_Valentine_f", "bg_christmas", "bg_christmas_f", ":skinItemAni",
     };
 
-    // Opens the hero panel as the home screen's hero button does (UIManager.CreateUI) and lets it build its grids.
-    internal static ChooseSkinPanelManager OpenPanel()
+    // Opens the hero panel as the home screen's hero button does (UIManager.CreateUI) and lets it build its grids;
+    // new heroes are handed over before its Start, as the new-hero notice does.
+    internal static ChooseSkinPanelManager OpenPanel(params int[] newHeroes)
     {
         Parts.Load("prefab/Skins/item_skin", ItemParts);
         Ui.TipsPrefab();
@@ -63,6 +64,7 @@ public class SkinTests : IDisposable
             "ScaleContainer/titlebar2/titlebg_on", "ScaleContainer/titlebar2/redot/lebel:UILabel", "ScaleContainer/Num_gold/gold_label:UILabel",
             "ScaleContainer/Num_diamond/diamond_label:UILabel", ":ChooseSkinPanelManager");
         GameObject ui = UIManager.CreateUI(UIType.UI_ChooseSkinPanel).obj;
+        if (newHeroes.Length > 0) ui.GetComponent<ChooseSkinPanelManager>().setNewHeroInfo(newHeroes.ToList(), true);
         GameRun.Frames(2);
         return ui.GetComponent<ChooseSkinPanelManager>();
     }
@@ -148,6 +150,28 @@ public class SkinTests : IDisposable
         ConditionManager.Instance.checkSkinIsUnlock();
 
         Assert.Equal(unlocked, UserDataManager.Instance.getIsUnlockSkinId(2));
+    }
+
+    // New heroes that are all legendary open the panel on the legendary tab, as a tap on it does; both tabs still switch.
+    [Fact]
+    public void OnlyLegendaryNewHeroesOpenTheLegendaryTab()
+    {
+        GameRun.Boot();
+        Transform root = OpenPanel(146, 147).transform.Find("ScaleContainer");
+        UILabel title = root.Find("title").GetComponent<UILabel>();
+        string legend = LanguageManager.Instance.getLanguageByTID("panel_title_legendhero");
+
+        Assert.Equal(legend, title.text);
+        Assert.True(root.Find("SuperScroll/SuperGrid").gameObject.activeSelf && root.Find("titlebg_bg2").gameObject.activeSelf);
+        Assert.False(root.Find("NormalScroll/NormalGrid").gameObject.activeSelf || root.Find("titlebg_bg").gameObject.activeSelf);
+        Assert.True(root.Find("titlebar2/titlebg_on").gameObject.activeSelf);
+        Assert.False(root.Find("titlebar/titlebg_on").gameObject.activeSelf);
+
+        UICamera.Click(root.Find("titlebar/titlebg_off").gameObject);
+        Assert.Equal(LanguageManager.Instance.getLanguageByTID("panel_title_hero"), title.text);
+        UICamera.Click(root.Find("titlebar2/titlebg_off").gameObject);
+        Assert.Equal(legend, title.text);
+        Assert.True(root.Find("SuperScroll/SuperGrid").gameObject.activeSelf && root.Find("titlebar2/titlebg_on").gameObject.activeSelf);
     }
 
     // While the event offers are open, their heroes lead the legendary list, the new one (153) first.
