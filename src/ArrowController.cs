@@ -193,11 +193,13 @@ public class ArrowController : MonoBehaviour {
                 // 180) = 510, which Euler wraps to 150.
                 transform.localRotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x, 360 - (angleL - 2 * angleW) , transform.eulerAngles.z));
 
-                // Each rebound scales the remaining range by the owner's Modify_Eachother value1,
-                // restarts the distance count, so the range is measured again from the wall, and
-                // uses up one of reboundCount. The owner must hold that skill in
-                // m_currentSkillList whenever reboundCount is above zero.
-                distance *= parentPlayer.GetComponent<SkillController>().m_currentSkillList[(int)ESkillType.Modify_Eachother].value1;
+                // Each rebound scales the remaining range by the owner's Modify_Eachother value1
+                // when the owner holds that skill, restarts the distance count, so the range is
+                // measured again from the wall, and uses up one of reboundCount.
+                if (parentPlayer.GetComponent<SkillController>().m_currentSkillList.ContainsKey((int)ESkillType.Modify_Eachother))
+                {
+                    distance *= parentPlayer.GetComponent<SkillController>().m_currentSkillList[(int)ESkillType.Modify_Eachother].value1;
+                }
                 currentDistance = 0;
                 reboundCount--;
             }

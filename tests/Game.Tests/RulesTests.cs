@@ -29,13 +29,13 @@ public class RulesTests
         Assert.Equal(200 - damage, hp.HP, 3);
     }
 
+    // The rebound skill alone, as the slot machine gives it: one bounce off the first wall, none off the next.
     [Fact]
     public void AnArrowOfTheReboundSkillReboundsOffOneWallAndSticksInTheNext()
     {
         MatchKit.Home();
         MatchKit.StartOffline();
         GameValues.Instance.m_skillController.switchSkillType((int)ESkillType.Special_ReboundWall);
-        GameValues.Instance.m_skillController.switchSkillType((int)ESkillType.Modify_Eachother);
         GameObject wall = new GameObject("wall") { tag = "Wall" };
         wall.AddComponent<BoxCollider>();
         ArrowController ac = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefab/arrow/arrow"))).GetComponent<ArrowController>();
