@@ -236,7 +236,7 @@ public class ChooseSkinPanelManager : MonoBehaviour
                 }
             }
         }
-        //如果目前只有新的传说英雄，则通过isSuper让Start像点击一样跳到传奇英雄列表
+        //如果目前只有新的传说英雄，却选择了普通英雄列表，则自动跳到传奇英雄列表
         if (m_nNewNormalHeroId == 0)
         {
             isSuper = true;
